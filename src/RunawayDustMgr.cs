@@ -1,0 +1,39 @@
+using UnityEngine;
+using System.Collections;
+
+public class RunawayDustMgr : MonoBehaviour
+{
+        
+    public Transform dustSet;
+
+    private tk2dSpriteAnimator[] dustAni;
+    // Use this for initialization
+    private void Start()
+    {
+        // Caches and hides every child; each child needs a tk2dSpriteAnimator.
+        dustAni = new tk2dSpriteAnimator[dustSet.childCount];
+        for (int i = 0; i < dustSet.childCount; i++)
+        {
+            dustAni[i] = dustSet.GetChild(i).GetComponent<tk2dSpriteAnimator>();
+            dustAni[i].gameObject.SetActive(false);
+        }
+    }
+
+    public void Play(int index, Vector3 position)
+    {
+        // index must be below the child count.
+        dustAni[index].transform.localPosition = position;
+        dustAni[index].gameObject.SetActive(true);
+        dustAni[index].Play();
+        Singleton<AudioManager>.Instance.Play("Skitter");
+        // Hidden after a fixed 1.2 s. Replaying the same index earlier lets the older coroutine
+        // hide the new play early.
+        StartCoroutine(AniEnd(1.2f, dustAni[index].gameObject));
+    }
+
+    IEnumerator AniEnd(float playTime, GameObject aniObj)
+    {
+        yield return new WaitForSeconds(playTime);
+        aniObj.SetActive(false);
+    }
+}

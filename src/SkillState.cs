@@ -1,0 +1,7 @@
+/// <summary>
+/// Ready is 0, so an unset SkillState reads as Ready.
+/// </summary>
+public enum SkillState
+{
+	Ready,Active,CoolDown
+}
