@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// Keeps local complete/send flags per AchievementKey and sends one unlock at a time. While isLock
 /// is set, new keys wait in waitList.
 /// </summary>
-public class AchieveMgr : Singleton<AchieveMgr>
+public class AchieveMgr : Manager<AchieveMgr>
 {
     public const string SAVE_KEY = "ACHIEVE_KEY";
 
@@ -53,7 +53,7 @@ public class AchieveMgr : Singleton<AchieveMgr>
         if (isLoaded)
             return;
 
-        activeMgr = Singleton<AndroidAchieveMgr>.Instance;
+        activeMgr = Manager<AndroidAchieveMgr>.Instance;
         activeMgr.Activate();
         isLock = false;
         isLoaded = true;

@@ -3,7 +3,7 @@ using GooglePlayGames.BasicApi;
 using System;
 using UnityEngine;
 
-public class AndroidAchieveMgr : Singleton<AndroidAchieveMgr>
+public class AndroidAchieveMgr : Manager<AndroidAchieveMgr>
 {
     public const string SAVE_KEY = "ACHIEVE_KEY";
     private AchievementData data;

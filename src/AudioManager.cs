@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class AudioManager : Singleton<AudioManager>
+public class AudioManager : Manager<AudioManager>
 {
     /// <summary>
     /// Fixed pool of effect sources. An 11th effect playing at the same time is dropped with a

@@ -30,7 +30,7 @@ public class CageChangePop : PopupWindow
             Manager<MenuMgr>.Instance.ActiveMenu(MenuMgr.MenuType.Home);
             HomeMenu.Instance.Refresh(UserData.job.allList[stageNumber - 31]);
             HomeMenu.Instance.AutoShopRefresh();
-            Singleton<AchieveMgr>.Instance.UnlockAchievement(AchievementKey.CHANGE_MINE_1);
+            Manager<AchieveMgr>.Instance.UnlockAchievement(AchievementKey.CHANGE_MINE_1);
         }
 
         Close();

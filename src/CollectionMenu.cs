@@ -59,7 +59,7 @@ public class CollectionMenu : MonoBehaviour {
         // reopens achievements rather than the previous section.
         if (index == 5) {
             restoreIndex = activeIndex;
-            Singleton<AchieveMgr>.Instance.ShowAchievements();
+            Manager<AchieveMgr>.Instance.ShowAchievements();
         } else {
             content.localPosition = positions[index];
         }

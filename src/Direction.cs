@@ -3,5 +3,5 @@
 /// </summary>
 public enum Direction
 {
-	Up,Down,Left,Right
+	None = -1,Up,Down,Left,Right,END
 }

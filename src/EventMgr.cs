@@ -302,7 +302,7 @@ public class EventMgr : Manager<EventMgr>
         playCount--;
 
         // 도망 업적
-        Singleton<AchieveMgr>.Instance.UnlockAchievement(AchievementKey.FIRST_RUNAWAY);
+        Manager<AchieveMgr>.Instance.UnlockAchievement(AchievementKey.FIRST_RUNAWAY);
 
         evt.ChangeLayer(myTrans, false);
 
@@ -332,7 +332,7 @@ public class EventMgr : Manager<EventMgr>
 
         // Unlocks each grade's achievement only if every hero has reached it, stopping at the
         // first grade that fails, since higher grades would fail too.
-        for (var grade = HeroGrade.Expert; grade <= HeroGrade.Grand_Master; ++grade)
+        for (var grade = HeroGrade.Expert; grade <= HeroGrade.GrandMaster; ++grade)
         {
             bool bUnlock = true;
 
@@ -349,7 +349,7 @@ public class EventMgr : Manager<EventMgr>
             if (bUnlock)
             {
                 // Expert maps to key 0, so grades are expected to start at 1.
-                Singleton<AchieveMgr>.Instance.UnlockAchievement(heroKeys[(int)grade - 1]);
+                Manager<AchieveMgr>.Instance.UnlockAchievement(heroKeys[(int)grade - 1]);
             }
             else
             {

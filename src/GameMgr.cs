@@ -17,6 +17,7 @@ public class GameMgr : Manager<GameMgr> {
 	private const float runtimeEscapeTime = 20 * 60f;
 
 	public static bool isReborn = false;
+	public enum FormationPos { Front, Middle, Back, Boss }  // MonsterMgr.transPos 슬롯: 일반 몬스터 0..2, 보스 3
 
 	public Camera inGameCam;
 	public VictoryView victoryView;

@@ -350,7 +350,7 @@ public class HeroCtrl : MonoBehaviour
 			// Damage lands when the attack animation ends.
 			yield return new WaitForSeconds(ani.Attack());
 			// The integer Range excludes its max, so this plays Hit_1 to Hit_4.
-			Singleton<AudioManager>.Instance.Play(string.Format("Hit_{0}", UnityEngine.Random.Range(1, 5)));
+			Manager<AudioManager>.Instance.Play(string.Format("Hit_{0}", UnityEngine.Random.Range(1, 5)));
 			target.Damage(Atk, IsCritical(), IsHit());
 		}
 

@@ -339,7 +339,7 @@ public class HeroMgr : Manager<HeroMgr>
 		// WholeAttack is not Bash, so the hero moves to idlePosition and sTarget does not affect
 		// movement.
 		yield return new WaitForSeconds(hero.SkillFilre(SkillType.WholeAttack, sTarget));
-		Singleton<AudioManager>.Instance.Play("SkillWholeAttack");
+		Manager<AudioManager>.Instance.Play("SkillWholeAttack");
 		yield return new WaitForSeconds(hero.ani.SkillReady());
 
 		hero.ani.SkillFire();
@@ -382,7 +382,7 @@ public class HeroMgr : Manager<HeroMgr>
 		float fireTime = hero.ani.SkillFire();
 		float sndTime = 0.3f;
 		yield return new WaitForSeconds(sndTime);
-		Singleton<AudioManager>.Instance.Play("fx_skill_bash");
+		Manager<AudioManager>.Instance.Play("fx_skill_bash");
 
         // For a fireTime of 1 s, the sound plays at 0.3 s and the hit lands at 0.7 s into the fire
         // animation.
@@ -432,10 +432,10 @@ public class HeroMgr : Manager<HeroMgr>
 
 		switch (skill) {
 		case SkillType.CriticalChance:
-			Singleton<AudioManager>.Instance.Play("fx_skill_critical_chance");
+			Manager<AudioManager>.Instance.Play("fx_skill_critical_chance");
 			break;
 		default:
-			Singleton<AudioManager>.Instance.Play("SkillPowerUp");
+			Manager<AudioManager>.Instance.Play("SkillPowerUp");
 			break;
 		}
 

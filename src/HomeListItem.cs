@@ -418,7 +418,7 @@ public class HomeListItem : UIDynamicListItem
 		{
 			if (data.level >= checkLevel[i] )
 			{
-				Singleton<AchieveMgr>.Instance.UnlockAchievement(achievements[i]);
+				Manager<AchieveMgr>.Instance.UnlockAchievement(achievements[i]);
 			}
 		}
 	}

@@ -3,5 +3,5 @@
 /// </summary>
 public enum MineState
 {
-	None,Normal,Escape,Empty
+	None,Normal,Escape,Empty,Lock = None
 }

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 
 using CodeStage.AntiCheat.ObscuredTypes;
+using ItemMixData = MixInfo;   // 조합표의 예전 이름
 
 public class MixData
 {

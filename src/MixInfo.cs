@@ -3,6 +3,11 @@ using System.Collections.Generic;
 
 public class MixInfo
 {
+	/// <summary> Recipe ids in manual (MixData.IsUseable and MixItem.OnClickMix switch on them). </summary>
+	public enum MixtureID { RuneStone_1 = 1, RuneStone_2, RuneStone_3, BubbleGun, PowerBoard, GoldenArmor, Nitro, DoubleSpeed, HolyWater, MoneyMultiplier, SmartPath, SkillCooldown }
+	/// <summary> Index into MonsterCtrl.immuneItemKey: the immunity items 4..7 against Blind, Sleep, Silenced, AtkDown. </summary>
+	public enum MixItemKeyType { Item_0, Item_1, Item_2, Item_3 }
+
 	public class Information
 	{
 		public int id;

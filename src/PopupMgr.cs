@@ -86,7 +86,7 @@ public class PopupMgr : Manager<PopupMgr>
 
 		// Runs after every duplicate exists, so the clear-result window is linked to the instance
 		// of the cage-change window that is actually shown.
-		popupWindows[(int)PopupType.AreaClear].GetComponent<StageClearResultPop>().changePop = popupWindows[(int)PopupType.CageChange].GetComponent<CageChangePop>();
+		popupWindows[(int)PopupType.StageClearResult].GetComponent<StageClearResultPop>().changePop = popupWindows[(int)PopupType.ChangeCage].GetComponent<CageChangePop>();
 	}
 
 	public PopupWindow GetPopupWIndow(PopupType type)

@@ -23,5 +23,5 @@ public enum PopupType
 		Load,
 		ChangeCage,
 		Language,
-		Coupon
+		Coupon, TutorialStart, HalfDaySale
 }

@@ -69,11 +69,11 @@ public class PopupWindow : MonoBehaviour
 		switch (myType)
 		{
 			case PopupType.Relic:
-				Singleton<AudioManager>.Instance.Play("fx_relic_popup");
+				Manager<AudioManager>.Instance.Play("fx_relic_popup");
 				break;
 
 			default:
-				Singleton<AudioManager>.Instance.Play("PopupIn");
+				Manager<AudioManager>.Instance.Play("PopupIn");
 				break;
 		}
 
@@ -86,7 +86,7 @@ public class PopupWindow : MonoBehaviour
 		if (state == State.Close)
 			return;
 		
-		Singleton<AudioManager>.Instance.Play("fx_popup_confirm");
+		Manager<AudioManager>.Instance.Play("fx_popup_confirm");
 
 		state = State.Close;
 		StartCoroutine(CloseTrans(onFinish));

@@ -21,7 +21,7 @@ public class Prologue : MonoBehaviour {
     private State state;
 
     public void Play(Action onFinished) {
-        Singleton<AudioManager>.Instance.PlayBGM("bgm_prologue");
+        Manager<AudioManager>.Instance.PlayBGM("bgm_prologue");
         sprite = new Sprite[8];
         for (int i = 0; i < sprite.Length; i++) {
             sprite[i] = Resources.Load<Sprite>(

@@ -138,7 +138,7 @@ public class PromotionEvent : EventPopup
         aniLightPillar.gameObject.SetActive(true);
         aniHero.Init(heroType, endGrade);
         aniWhiteHero.gameObject.SetActive(false);
-        Singleton<AudioManager>.Instance.Play("fx_promotion");
+        Manager<AudioManager>.Instance.Play("fx_promotion");
         aniLightPillar.Play("PromotionLightPillar");
         
         // Waits one frame so IsPlaying already sees the clip that was just started.

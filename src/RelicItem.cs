@@ -170,7 +170,7 @@ public class RelicItem : UIDynamicListItem
             UserData.money.AddStar(-Cost);      //돈 차감
             Manager<GameMgr>.Instance.display.Star = UserData.money.Star;
             UpdateTexts();      //UI텍스트 수정
-            Singleton<AudioManager>.Instance.Play("btn/fx_relic_upgrade");
+            Manager<AudioManager>.Instance.Play("btn/fx_relic_upgrade");
         }
         else
         {

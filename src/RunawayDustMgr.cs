@@ -25,7 +25,7 @@ public class RunawayDustMgr : MonoBehaviour
         dustAni[index].transform.localPosition = position;
         dustAni[index].gameObject.SetActive(true);
         dustAni[index].Play();
-        Singleton<AudioManager>.Instance.Play("Skitter");
+        Manager<AudioManager>.Instance.Play("Skitter");
         // Hidden after a fixed 1.2 s. Replaying the same index earlier lets the older coroutine
         // hide the new play early.
         StartCoroutine(AniEnd(1.2f, dustAni[index].gameObject));

@@ -60,9 +60,9 @@ public class ShopMenu : DynamicCanvasCtrl<Product> {
         gameMgr.display.AddMoneyUpdateMethod(GameMgr.DisplayText.MoneyType.Star, UpdateStar);
         gameMgr.display.AddMoneyUpdateMethod(GameMgr.DisplayText.MoneyType.Cash, UpdateCash);
 
-        Singleton<AudioManager>.Instance.PlayBGM("bgm_shop");
-        Singleton<AudioManager>.Instance.SetBGMLock(true);
-        Singleton<AudioManager>.Instance.SetFXLock(true);
+        Manager<AudioManager>.Instance.PlayBGM("bgm_shop");
+        Manager<AudioManager>.Instance.SetBGMLock(true);
+        Manager<AudioManager>.Instance.SetFXLock(true);
     }
 
     private void OnDisable() {
@@ -71,9 +71,9 @@ public class ShopMenu : DynamicCanvasCtrl<Product> {
         gameMgr.display.RemoveMoneyUpdateMethod(GameMgr.DisplayText.MoneyType.Star, UpdateStar);
         gameMgr.display.RemoveMoneyUpdateMethod(GameMgr.DisplayText.MoneyType.Cash, UpdateCash);
 
-        Singleton<AudioManager>.Instance.SetBGMLock(false);
-        Singleton<AudioManager>.Instance.SetFXLock(false);
-        Singleton<AudioManager>.Instance.PlayBGM(Manager<StageMgr>.Instance.BgmName);
+        Manager<AudioManager>.Instance.SetBGMLock(false);
+        Manager<AudioManager>.Instance.SetFXLock(false);
+        Manager<AudioManager>.Instance.PlayBGM(Manager<StageMgr>.Instance.BgmName);
     }
 
     private void InitLabel() {
@@ -257,6 +257,6 @@ public class ShopMenu : DynamicCanvasCtrl<Product> {
         Manager<GameMgr>.Instance.display.Cash = UserData.money.Cash;
         Manager<SaveNLoader>.Instance.SaveToLocalDrive();
         PlayerPrefs.Save();
-        Singleton<AchieveMgr>.Instance.UnlockAchievement(AchievementKey.BUY_IN_APP);
+        Manager<AchieveMgr>.Instance.UnlockAchievement(AchievementKey.BUY_IN_APP);
     }
 }

@@ -128,7 +128,7 @@ public class StageClearResultPop : PopupWindow
 		MineAchieveCheck ();
 
 		// The menu follow-ups run only when no tutorial is active.
-		if (Manager<TutorialMgr>.Instance.CurrentKey == TutorialKey.NONE) {
+		if (Manager<TutorialMgr>.Instance.CurrentKey == TutorialKey.None) {
 
 			if (isBuyJob) {
 				Manager<MenuMgr>.Instance.ActiveMenu (MenuMgr.MenuType.Home);
@@ -158,7 +158,7 @@ public class StageClearResultPop : PopupWindow
 		for (int i = 0; i < check.Length; i++) {
 			if (mineCount >= check [i]) {
 				AchievementKey key = (AchievementKey)System.Enum.Parse (typeof (AchievementKey), string.Format ("OPEN_MINE_{0}", check [i]));
-				Singleton<AchieveMgr>.Instance.UnlockAchievement (key);
+				Manager<AchieveMgr>.Instance.UnlockAchievement (key);
 			} else {
 				break;
 			}
@@ -171,7 +171,7 @@ public class StageClearResultPop : PopupWindow
 		yield return new WaitForSeconds (AUTO_CLOSE_TIME);
 
 		// Closes only if the popup wasn't reopened or closed meanwhile.
-		if (myID == tmpID && state == PopupWindow.State.Opened) {
+		if (myID == tmpID && state == PopupWindow.State.Pop) {
 			Close ();
 		}
 	}

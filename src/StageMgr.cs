@@ -268,7 +268,7 @@ public class StageMgr : Manager<StageMgr>
 
 		Manager<GameMgr>.Instance.StageScrollEnd();
 
-		Singleton<AudioManager>.Instance.PlayBGM(BgmName);
+		Manager<AudioManager>.Instance.PlayBGM(BgmName);
 
 		ReviewCheck ();
 

@@ -32,14 +32,14 @@ public class TitleMgr : Manager<TitleMgr> {
         touchObj.SetActive(false);        
         
         checkConfirm = new bool[2];
-        Singleton<AudioManager>.Instance.Init();
+        Manager<AudioManager>.Instance.Init();
 
 		var config = new GooglePlayGames.BasicApi.PlayGamesClientConfiguration.Builder()
 			.EnableSavedGames()
 			.Build();
 		GooglePlayGames.PlayGamesPlatform.InitializeInstance(config);
 		GooglePlayGames.PlayGamesPlatform.DebugLogEnabled = false;
-        Singleton<AchieveMgr>.Instance.Activate();
+        Manager<AchieveMgr>.Instance.Activate();
 		DRARIRAInapp.Instance.Init (INAPP_KEY, PIDS, InitComplete);
         #if UNITY_ANDROID
          DRARIRANativeUtil.SetHideSystemUI(true);
@@ -52,7 +52,7 @@ public class TitleMgr : Manager<TitleMgr> {
 	}
 
     private void ShowTitle() {
-        Singleton<AudioManager>.Instance.PlayBGM("bgm_title");
+        Manager<AudioManager>.Instance.PlayBGM("bgm_title");
 
         title.SetActive(true);
         StartCoroutine(LoadAction());
@@ -63,9 +63,9 @@ public class TitleMgr : Manager<TitleMgr> {
     }
     
     private void GoogleLoginCheck () {
-        if (!Singleton<AchieveMgr>.Instance.Authenticated) {
+        if (!Manager<AchieveMgr>.Instance.Authenticated) {
             loadingObj.gameObject.SetActive(true);
-            Singleton<AchieveMgr>.Instance.Authenticate(LoginCallback);
+            Manager<AchieveMgr>.Instance.Authenticate(LoginCallback);
         }
         else {
             LoginCallback(true);

@@ -248,7 +248,7 @@ public class TutorialMgr : Manager<TutorialMgr>
                 break;
             case TutorialKey.MineDesc:
                 Manager<PopupMgr>.Instance.Pop(PopupType.StageClearResult);
-                Singleton<AchieveMgr>.Instance.UnlockAchievement(AchievementKey.TUTORIAL_END);
+                Manager<AchieveMgr>.Instance.UnlockAchievement(AchievementKey.TUTORIAL_END);
                 break;
         }
 
@@ -272,7 +272,7 @@ public class TutorialMgr : Manager<TutorialMgr>
             if (currentOpenMine >= mineCount[i])
             {
                 AchievementKey achieveKey = (AchievementKey)System.Enum.Parse(typeof(AchievementKey) , "OPEN_MINE_" + mineCount[i]);
-                Singleton<AchieveMgr>.Instance.UnlockAchievement(achieveKey);
+                Manager<AchieveMgr>.Instance.UnlockAchievement(achieveKey);
             }
             else
                 break;

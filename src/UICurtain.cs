@@ -145,7 +145,7 @@ public class UICurtain : MonoBehaviour
 		myObj.SetActive (true);
 		mainTexture.SetPixels (closeColor);
 		deepFxOnFinish = onFinished;
-		Singleton<AudioManager>.Instance.PlayBGM ("bgm_ingame_deep");
+		Manager<AudioManager>.Instance.PlayBGM ("bgm_ingame_deep");
 		fxDeep.Play (OnFinishedDeepFX);
 	}
 
@@ -154,7 +154,7 @@ public class UICurtain : MonoBehaviour
 	{
 		// Once the deep effect ends, the stage music is restored and the curtain opens from fully
 		// closed.
-		Singleton<AudioManager>.Instance.PlayBGM (Manager<StageMgr>.Instance.BgmName);
+		Manager<AudioManager>.Instance.PlayBGM (Manager<StageMgr>.Instance.BgmName);
 		RetroOpen (deepFxOnFinish);
 	}
 

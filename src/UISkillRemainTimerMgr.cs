@@ -89,7 +89,7 @@ public class UISkillRemainTimerMgr : MonoBehaviour
 
 	private List<EvtData> waitList = new List<EvtData>();
 
-	public void On(BuffSkillType sType, int iconIndex, DateTime endTime, Action onFinished) 
+	public void On(BuffSkillType sType, int iconIndex, DateTime endTime, Action onFinished = null) 
 	{
 		if (!isInitialized) {
 			waitList.Add (new EvtData (sType, iconIndex, endTime, onFinished));

@@ -146,7 +146,7 @@ public class VictoryView : MonoBehaviour {
             time += Time.deltaTime;
         }
         trans.localPosition = endPos;
-        Singleton<AudioManager>.Instance.Play("Victory");
+        Manager<AudioManager>.Instance.Play("Victory");
         for (int i = 0; i < heroAni.Length; i++) {
             heroAni[i].Victory();
         }
@@ -185,7 +185,7 @@ public class VictoryView : MonoBehaviour {
         isActive = false;
         myObj.SetActive(false);
         // The result popup opens only when no tutorial is running.
-        if (Manager<TutorialMgr>.Instance.CurrentKey == TutorialKey.Null) {
+        if (Manager<TutorialMgr>.Instance.CurrentKey == TutorialKey.None) {
             Manager<PopupMgr>.Instance.Pop(PopupType.StageClearResult);
         }
     }

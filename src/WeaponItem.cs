@@ -121,7 +121,7 @@ public class WeaponItem : MonoBehaviour
             return;
         }
 
-        Singleton<AudioManager>.Instance.Play("Btn/fx_weapon_upgrade");
+        Manager<AudioManager>.Instance.Play("Btn/fx_weapon_upgrade");
         
         // Cost still holds the price read before LevelUp, so the gold taken is the price of the
         // level just bought. The new price is assigned further down.
@@ -157,7 +157,7 @@ public class WeaponItem : MonoBehaviour
             AchievementKey key = (AchievementKey)System.Enum.Parse(typeof(AchievementKey), string.Format(format, promoLevels[i]));
             if(WeaponInfo.GetGrade(data.id) >= promoLevels[i])
             {
-                Singleton<AchieveMgr>.Instance.UnlockAchievement(key);
+                Manager<AchieveMgr>.Instance.UnlockAchievement(key);
             }
         }
     }

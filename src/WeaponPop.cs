@@ -98,7 +98,7 @@ public class WeaponPop : PopupWindow
 
         // Runs only while the popup stays open. Each 0.5 s pass moves one way, then the endpoints
         // swap.
-        while(state == State.OPEN)
+        while(state == State.Pop)
         {
             time = 0f;
             while(time < cycle)
