@@ -48,10 +48,8 @@ namespace UnityEngine
             {
                 if (!box.enabled || !box.gameObject.activeInHierarchy)
                     continue;
-                Vector3 scale = new Vector3(1f, 1f, 1f);
-                for (Transform t = box.transform; t != null; t = t.parent)
-                    scale = new Vector3(scale.x * t.localScale.x, scale.y * t.localScale.y, scale.z * t.localScale.z);
-                Vector3 c = box.transform.position + new Vector3(box.center.x * scale.x, box.center.y * scale.y, box.center.z * scale.z);
+                Vector3 scale = box.transform.lossyScale;
+                Vector3 c = box.transform.position + Vector3.Scale(box.center, scale);
                 float hx = System.Math.Abs(box.size.x * scale.x) / 2f, hy = System.Math.Abs(box.size.y * scale.y) / 2f;
                 float front = c.z - System.Math.Abs(box.size.z * scale.z) / 2f;
                 if (System.Math.Abs(ray.origin.x - c.x) > hx || System.Math.Abs(ray.origin.y - c.y) > hy || front >= bestZ)
