@@ -31,6 +31,8 @@ public struct AnalyticsEventData
     /// </summary>
     private static readonly bool[] default_event_complete = new bool[(int)EventType.ALL_HERO_GRANDMASTER + 1];
     private bool[] eventComplete;
+    /// <summary> The flags as SaveNLoader saves them; loaded ones come back through Assign. </summary>
+    public bool[] EventComplete { get { return eventComplete; } set { eventComplete = value; } }
 
     public static AnalyticsEventData Create()
     {

@@ -1,0 +1,272 @@
+// The scenes the scripts load by name (Title, Main, Loading), built the way the editor's scene files held
+// them: one object per manager or view, every empty serialized reference filled with a blank placeholder
+// (Builder), and a short table for what a blank fill cannot know.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Scenes
+{
+	// Array sizes the code needs (indexed by a constant or an enum), by "Type.field".
+	static readonly Dictionary<string, int> Sizes = new Dictionary<string, int> {
+		{ "HeroMgr.heroses", 4 }, { "StageMgr.stage", 2 }, { "MonsterMgr.transPos", 4 },
+		{ "MenuMgr.btns", 7 }, { "MenuMgr.newIcons", 7 }, { "EventMgr.layer", 3 },
+	};
+
+	// Children that pools and lists are built from: under the object itself ("Type") or under the
+	// object a field holds ("Type.field"), with their component and how many.
+	static readonly Dictionary<string, KeyValuePair<Type, int>> Pools = new Dictionary<string, KeyValuePair<Type, int>> {
+		{ "CoinMgr", Pool<Coin>(30) }, { "MonsterMgr.monsterSet", Pool<MonsterCtrl>(6) },
+		{ "DisplayText.goldTextSet", Pool<GoldTxtFX>(10) }, { "SkillButtonMgr", Pool<SkillButton>(4) },
+		{ "SkillFxMgr", Pool<SkillFx>(8) }, { "RunawayDustMgr.dustSet", Pool<tk2dSpriteAnimator>(4) },
+	};
+
+	// The component a GameObject field must carry, or the class behind a field of a base type, by "Type.field".
+	static readonly Dictionary<string, Type> Kinds = new Dictionary<string, Type> {
+		{ "DamageTxtMgr.txtPrefab", typeof(DamageTxtFX) }, { "SystemMsgMgr.sampleText", typeof(SystemMsgText) },
+		{ "UISkillRemainTimerMgr.prefab", typeof(UISkillRemainTimer) }, { "TrainingListCtrl.sampleItem", typeof(TrainingListItem) },
+		{ "SkillMgr.skillItemPrefab", typeof(SkillItem) }, { "WeaponMgr.weaponItemPrefab", typeof(WeaponItem) },
+		{ "DebuffIconBtnMgr.prefab", typeof(DebuffIconBtn) },
+	};
+
+	// PopupType order, with the class that serves each popup.
+	static readonly Type[] Popups = {
+		typeof(GetRelicPopup), typeof(RebornPopup), typeof(PopupWindow), typeof(PopupWindow), typeof(PopupWindow),
+		typeof(TreasurePop), typeof(WeaponPop), typeof(HeroInfoPopup), typeof(AchievePop), typeof(RebornResultPop),
+		typeof(StageClearResultPop), typeof(ReviewPopup), typeof(FBSharePop), typeof(SleepEventPop), typeof(ExitPop),
+		typeof(LoadPop), typeof(CageChangePop), typeof(PopupWindow), typeof(CouponPop), typeof(PopupWindow), typeof(PopupWindow),
+	};
+
+	static KeyValuePair<Type, int> Pool<T>(int n) { return new KeyValuePair<Type, int>(typeof(T), n); }
+
+	public static void Register()
+	{
+		Player.RegisterScene("Title", BuildTitle);
+		Player.RegisterScene("Main", BuildMain);
+		Player.RegisterScene("Loading", BuildLoading);
+	}
+
+	// Objects that live over scene loads: made once, found again later.
+	static void Kept(Builder b)
+	{
+		b.Keep<AudioManager>(); b.Keep<AchieveMgr>(); b.Keep<AndroidAchieveMgr>();
+		b.Keep<ADPlayMgr>(); b.Keep<SaveNLoader>(); b.Keep<SpriteMgr>();
+	}
+
+	static void BuildTitle()
+	{
+		var b = new Builder();
+		Kept(b);
+		b.Add<Camera>().tag = "MainCamera";
+		b.Add<TitleMgr>();
+		b.Fill();
+	}
+
+	static void BuildLoading()
+	{
+		var b = new Builder();
+		Kept(b);
+		b.Add<RebornSceneMgr>();
+		b.Fill();
+	}
+
+	static void BuildMain()
+	{
+		var b = new Builder();
+		Kept(b);
+		foreach (Type t in new[] { typeof(GameMgr), typeof(PopupMgr), typeof(StageMgr), typeof(HeroMgr), typeof(MonsterMgr),
+			typeof(CoinMgr), typeof(DamageTxtMgr), typeof(SkillButtonMgr), typeof(SystemMsgMgr), typeof(TrainingMgr),
+			typeof(WorkingMgr), typeof(TutorialMgr), typeof(EventMgr), typeof(CouponMgr), typeof(MenuMgr), typeof(MapMgr),
+			typeof(VictoryView), typeof(StageSelectView), typeof(HomeMenu), typeof(TrainingListCtrl), typeof(WeapoNSkillMgr),
+			typeof(WeaponMgr), typeof(SkillMgr), typeof(RelicNMixtureMenu), typeof(RelicMenu), typeof(MixtureMenu),
+			typeof(ShopMenu), typeof(CollectionMenu) })
+			b.Add(t);
+		var popups = b.Get<PopupMgr>();
+		var windows = new PopupWindow[Popups.Length];
+		for (int i = 0; i < windows.Length; i++)
+		{
+			windows[i] = (PopupWindow)b.Add(Popups[i], popups.transform, ((PopupType)i).ToString());
+			windows[i].myType = (PopupType)i;
+		}
+		popups.popupWindows = windows;
+		b.Fill();
+		foreach (HeroCtrl hero in b.All<HeroCtrl>()) { hero.tag = GameMgr.TAG_HERO; Collider(hero.gameObject); }
+		foreach (MonsterCtrl mon in b.All<MonsterCtrl>())
+		{
+			var hit = Builder.Child(mon.gameObject, "collider");
+			hit.tag = GameMgr.TAG_MONSTER;
+			Collider(hit);
+		}
+		Transform[] slots = b.Get<MonsterMgr>().transPos;
+		for (int i = 0; i < slots.Length; i++) slots[i].localPosition = new Vector3(i < 3 ? 120 + 100 * i : 220, 0, 0);
+	}
+
+	static void Collider(GameObject g)
+	{
+		g.AddComponent<BoxCollider>().size = new Vector3(80, 120, 1);
+	}
+
+	/// <summary>Builds one scene: its objects, then blank placeholders in every empty serialized field.</summary>
+	public class Builder
+	{
+		const int MaxDepth = 5;
+		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		readonly List<Component> views = new List<Component>();
+		readonly List<Component> made = new List<Component>();
+		readonly List<Component> found = new List<Component>();
+
+		public T Add<T>() where T : Component { return (T)Add(typeof(T)); }
+
+		public Component Add(Type t, Transform parent = null, string name = null)
+		{
+			var g = new GameObject(name ?? t.Name, typeof(RectTransform));
+			if (parent != null) g.transform.SetParent(parent, false);
+			Component c = g.AddComponent(t);
+			views.Add(c);
+			return c;
+		}
+
+		public void Keep<T>() where T : Component
+		{
+			T old = UnityEngine.Object.FindObjectOfType<T>();
+			if (old != null) { views.Add(old); found.Add(old); return; }
+			UnityEngine.Object.DontDestroyOnLoad(Add<T>());
+		}
+
+		public T Get<T>() where T : Component
+		{
+			foreach (Component c in views) if (c is T t) return t;
+			return null;
+		}
+
+		public List<T> All<T>() where T : Component
+		{
+			var list = new List<T>();
+			foreach (Component c in made) if (c is T t) list.Add(t);
+			return list;
+		}
+
+		public void Fill()
+		{
+			foreach (Component c in views.ToArray())
+			{
+				if (found.Contains(c)) continue;
+				made.Add(c);
+				FillObject(c, c.GetType(), c.gameObject, 0);
+				KeyValuePair<Type, int> pool;
+				if (Pools.TryGetValue(c.GetType().Name, out pool)) AddPool(c.gameObject, pool, 0);
+			}
+		}
+
+		public static GameObject Child(GameObject owner, string name)
+		{
+			var g = new GameObject(name, typeof(RectTransform));
+			g.transform.SetParent(owner.transform, false);
+			return g;
+		}
+
+		static bool IsEngine(Type t)
+		{
+			return t.Namespace == null ? t.Name.StartsWith("tk2d") : t.Namespace.StartsWith("UnityEngine");
+		}
+
+		void FillObject(object target, Type type, GameObject owner, int depth)
+		{
+			bool engine = IsEngine(type);
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(Fields))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+					Type ft = f.FieldType;
+					if (engine && !typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject)) continue;
+					string key = type.Name + "." + f.Name;
+					object value = f.GetValue(target);
+					if (ft.IsArray)
+					{
+						var arr = (Array)value;
+						int size;
+						if (arr == null) f.SetValue(target, arr = Array.CreateInstance(ft.GetElementType(), Sizes.TryGetValue(key, out size) ? size : 0));
+						for (int i = 0; i < arr.Length && Fillable(ft.GetElementType()); i++)
+							if (IsNull(arr.GetValue(i))) arr.SetValue(Make(ft.GetElementType(), owner, f.Name + i, key, depth, false), i);
+					}
+					else if (typeof(IList).IsAssignableFrom(ft) && ft.IsGenericType && value == null)
+						f.SetValue(target, Activator.CreateInstance(ft));
+					else if (Fillable(ft) && IsNull(value))
+						f.SetValue(target, Make(ft, owner, f.Name, key, depth, true));
+					else if (ft.IsClass && ft.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && value != null && depth < MaxDepth)
+						FillObject(value, ft, owner, depth + 1);
+				}
+		}
+
+		static bool IsNull(object o) { return o == null || (o is UnityEngine.Object u && u == null); }
+
+		static bool Fillable(Type ft)
+		{
+			if (ft.IsValueType || ft == typeof(string) || ft.ContainsGenericParameters || typeof(Delegate).IsAssignableFrom(ft)) return false;
+			if (typeof(UnityEngine.Object).IsAssignableFrom(ft)) return true;
+			return ft.IsClass && ft.IsSerializable && ft.Namespace == null && ft.GetConstructor(Type.EmptyTypes) != null;
+		}
+
+		object Make(Type ft, GameObject owner, string name, string key, int depth, bool single)
+		{
+			Type kind;
+			Kinds.TryGetValue(key, out kind);
+			if (!typeof(UnityEngine.Object).IsAssignableFrom(ft))
+			{
+				object plain = Activator.CreateInstance(ft);
+				if (depth < MaxDepth) FillObject(plain, ft, owner, depth + 1);
+				return plain;
+			}
+			if (!typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject))
+				return Activator.CreateInstance(ft, true) is UnityEngine.Object asset ? Named(asset, name) : null;
+			if (ft != typeof(GameObject) && single && kind == null)
+			{
+				Component shared = null;
+				int n = 0;
+				foreach (Component v in views) if (ft.IsInstanceOfType(v)) { shared = v; n++; }
+				if (n == 1) return shared;
+			}
+			if (depth >= MaxDepth) return null;
+			GameObject g = Child(owner, name);
+			Type comp = kind ?? (ft.IsAbstract || ft == typeof(Component) ? Concrete(ft, owner) : ft);
+			if (comp != null && typeof(Component).IsAssignableFrom(comp) && !typeof(Transform).IsAssignableFrom(comp))
+			{
+				Component c = g.AddComponent(comp);
+				made.Add(c);
+				if (c is tk2dSpriteAnimator && c.GetComponent<tk2dBaseSprite>() == null) made.Add(g.AddComponent<tk2dSprite>());
+				FillObject(c, comp, g, depth + 1);
+				KeyValuePair<Type, int> pool;
+				if (Pools.TryGetValue(comp.Name, out pool)) AddPool(g, pool, depth);
+			}
+			KeyValuePair<Type, int> inner;
+			if (Pools.TryGetValue(key, out inner)) AddPool(g, inner, depth);
+			if (ft == typeof(GameObject)) return g;
+			return typeof(Transform).IsAssignableFrom(ft) ? g.transform : (object)g.GetComponent(ft);
+		}
+
+		void AddPool(GameObject parent, KeyValuePair<Type, int> pool, int depth)
+		{
+			for (int i = 0; i < pool.Value; i++)
+			{
+				Component c = Child(parent, pool.Key.Name + i).AddComponent(pool.Key);
+				made.Add(c);
+				FillObject(c, pool.Key, c.gameObject, depth + 1);
+			}
+		}
+
+		// A field of an abstract type: the graphic an editor would put there, or the list item a list control is made for.
+		static Type Concrete(Type ft, GameObject owner)
+		{
+			if (ft.IsAssignableFrom(typeof(Image))) return typeof(Image);
+			foreach (Component c in owner.GetComponents<Component>())
+				for (Type t = c.GetType(); t != null; t = t.BaseType)
+					if (t.IsGenericType && ft.IsAssignableFrom(t.GetGenericArguments()[0])) return t.GetGenericArguments()[0];
+			return null;
+		}
+
+		static UnityEngine.Object Named(UnityEngine.Object o, string name) { o.name = name; return o; }
+	}
+}
