@@ -10,10 +10,21 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-	// Array sizes the code needs (indexed by a constant or an enum), by "Type.field".
-	static readonly Dictionary<string, int> Sizes = new Dictionary<string, int> {
-		{ "HeroMgr.heroses", 4 }, { "StageMgr.stage", 2 }, { "MonsterMgr.transPos", 4 },
-		{ "MenuMgr.btns", 7 }, { "MenuMgr.newIcons", 7 }, { "EventMgr.layer", 3 },
+	// Arrays the code indexes by a constant or an enum: their size, or their values, by "Type.field".
+	static readonly Dictionary<string, object> Arrays = new Dictionary<string, object> {
+		{ "HeroMgr.heroses", 4 }, { "StageMgr.stage", 2 }, { "MonsterMgr.transPos", 4 }, { "MenuMgr.btns", 7 },
+		{ "MenuMgr.newIcons", 7 }, { "EventMgr.layer", 3 }, { "CollectionMenu.subContent", 5 }, { "CollectionMenu.btns", 6 },
+		{ "HeroInfoPopup.heroStatus", 4 }, { "VictoryView.heroAni", 4 }, { "VictoryView.objText", 2 }, { "SleepEventPop.objs", 3 },
+		{ "RelicNMixtureMenu.content", 2 }, { "RelicNMixtureMenu.tabBtns", 2 }, { "Stage.spriteDoor", 4 },
+		{ "UIHeroStatus.icons", 4 }, { "TrainingListItem.typeIcons", 4 }, { "HomeListItem.upgradeBtns", 3 },
+		{ "HeroAniCtrl.aniFXBg", 1 }, { "ScrollBg.bgs", 2 }, { "ScrollStar.bgs", 2 }, { "ScrollBg.sprites", 2 },
+		{ "UISpriteAni.ani01", 1 }, { "UISpriteAni.ani02", 1 }, { "UISpriteAni.playTime", new[] { 1f, 1f } },
+		{ "UISpriteAni.clipNames", new[] { "Idle", "LevelUp" } },
+	};
+
+	// Parts the code takes from its own object with GetComponent.
+	static readonly Dictionary<Type, Type> Companions = new Dictionary<Type, Type> {
+		{ typeof(tk2dSpriteAnimator), typeof(tk2dSprite) }, { typeof(SkillButton), typeof(Button) },
 	};
 
 	// Children that pools and lists are built from: under the object itself ("Type") or under the
@@ -151,14 +162,7 @@ public static class Scenes
 
 		public void Fill()
 		{
-			foreach (Component c in views.ToArray())
-			{
-				if (found.Contains(c)) continue;
-				made.Add(c);
-				FillObject(c, c.GetType(), c.gameObject, 0);
-				KeyValuePair<Type, int> pool;
-				if (Pools.TryGetValue(c.GetType().Name, out pool)) AddPool(c.gameObject, pool, 0);
-			}
+			foreach (Component c in views.ToArray()) if (!found.Contains(c)) Complete(c.gameObject, c.GetType(), 0);
 		}
 
 		public static GameObject Child(GameObject owner, string name)
@@ -187,8 +191,9 @@ public static class Scenes
 					if (ft.IsArray)
 					{
 						var arr = (Array)value;
-						int size;
-						if (arr == null) f.SetValue(target, arr = Array.CreateInstance(ft.GetElementType(), Sizes.TryGetValue(key, out size) ? size : 0));
+						object given;
+						Arrays.TryGetValue(key, out given);
+						if (arr == null) f.SetValue(target, arr = given is Array vals ? (Array)vals.Clone() : Array.CreateInstance(ft.GetElementType(), given is int n ? n : 0));
 						for (int i = 0; i < arr.Length && Fillable(ft.GetElementType()); i++)
 							if (IsNull(arr.GetValue(i))) arr.SetValue(Make(ft.GetElementType(), owner, f.Name + i, key, depth, false), i);
 					}
@@ -234,13 +239,7 @@ public static class Scenes
 			Type comp = kind ?? (ft.IsAbstract || ft == typeof(Component) ? Concrete(ft, owner) : ft);
 			if (comp != null && typeof(Component).IsAssignableFrom(comp) && !typeof(Transform).IsAssignableFrom(comp))
 			{
-				Component c = g.AddComponent(comp);
-				made.Add(c);
-				if (c is tk2dSpriteAnimator && c.GetComponent<tk2dBaseSprite>() == null) made.Add(g.AddComponent<tk2dSprite>());
-				FillObject(c, comp, g, depth + 1);
-				KeyValuePair<Type, int> pool;
-				if (Pools.TryGetValue(comp.Name, out pool)) AddPool(g, pool, depth);
-			}
+				Put(g, comp, depth + 1);
 			KeyValuePair<Type, int> inner;
 			if (Pools.TryGetValue(key, out inner)) AddPool(g, inner, depth);
 			if (ft == typeof(GameObject)) return g;
@@ -249,12 +248,24 @@ public static class Scenes
 
 		void AddPool(GameObject parent, KeyValuePair<Type, int> pool, int depth)
 		{
-			for (int i = 0; i < pool.Value; i++)
-			{
-				Component c = Child(parent, pool.Key.Name + i).AddComponent(pool.Key);
-				made.Add(c);
-				FillObject(c, pool.Key, c.gameObject, depth + 1);
-			}
+			for (int i = 0; i < pool.Value; i++) Put(Child(parent, pool.Key.Name + i), pool.Key, depth + 1);
+		}
+
+		// The component with its companions, every part of the object filled, and the pool it holds.
+		Component Put(GameObject g, Type t, int depth)
+		{
+			Component c = g.AddComponent(t);
+			Complete(g, t, depth);
+			return c;
+		}
+
+		void Complete(GameObject g, Type t, int depth)
+		{
+			foreach (var kv in Companions) if (kv.Key.IsAssignableFrom(t) && g.GetComponent(kv.Value) == null) g.AddComponent(kv.Value);
+			foreach (Component part in g.GetComponents<Component>())
+				if (!(part is Transform) && !made.Contains(part)) { made.Add(part); FillObject(part, part.GetType(), g, depth); }
+			KeyValuePair<Type, int> pool;
+			if (Pools.TryGetValue(t.Name, out pool)) AddPool(g, pool, depth);
 		}
 
 		// A field of an abstract type: the graphic an editor would put there, or the list item a list control is made for.
