@@ -30,7 +30,7 @@ public static class Host
 			{
 				case "wait":
 					Player.Run(float.Parse(Arg(w, 1), CultureInfo.InvariantCulture));
-					return "ok " + Player.LoadedLevel + " t=" + Time.time.ToString("0.0", CultureInfo.InvariantCulture);
+					return "ok t=" + Time.time.ToString("0.0", CultureInfo.InvariantCulture);
 				case "call":
 					return Call(Find(Arg(w, 1)), Arg(w, 2), w.Length > 3 ? w[3..] : new string[0]);
 				case "set":
@@ -49,9 +49,11 @@ public static class Host
 				case "tap":
 				{
 					Vector3 p = Find(Arg(w, 1)).transform.position;
+					RaycastHit hit;
+					bool any = Camera.main != null && Physics.Raycast(Camera.main.ScreenPointToRay(p), out hit);
 					Player.Touch(new Vector2(p.x, p.y));
 					Player.Step();
-					return "ok";
+					return any ? "ok: touched " + Path(hit.transform) : "ok: touched nothing";
 				}
 				case "show":
 				{
@@ -70,6 +72,7 @@ public static class Host
 		catch (Exception e)
 		{
 			if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+			Debug.LogException(e);
 			return "error: " + e.Message;
 		}
 	}

@@ -18,21 +18,27 @@ public static class Scenes
 		{ "RelicNMixtureMenu.content", 2 }, { "RelicNMixtureMenu.tabBtns", 2 }, { "Stage.spriteDoor", 4 },
 		{ "UIHeroStatus.icons", 4 }, { "TrainingListItem.typeIcons", 4 }, { "HomeListItem.upgradeBtns", 3 },
 		{ "HeroAniCtrl.aniFXBg", 1 }, { "ScrollBg.bgs", 2 }, { "ScrollStar.bgs", 2 }, { "ScrollBg.sprites", 2 },
+		{ "MineHitFX.spriteParticle", 4 }, { "StageSelectView.normalBtnSprite", 2 }, { "StageSelectView.bossBtnSprite", 2 },
 		{ "UISpriteAni.ani01", 1 }, { "UISpriteAni.ani02", 1 }, { "UISpriteAni.playTime", new[] { 1f, 1f } },
 		{ "UISpriteAni.clipNames", new[] { "Idle", "LevelUp" } },
 	};
 
-	// Parts the code takes from its own object with GetComponent.
-	static readonly Dictionary<Type, Type> Companions = new Dictionary<Type, Type> {
-		{ typeof(tk2dSpriteAnimator), typeof(tk2dSprite) }, { typeof(SkillButton), typeof(Button) },
+	// Parts the code takes from an object with GetComponent, by its type or by "Type.field" that holds it.
+	static readonly Dictionary<string, Type> Companions = new Dictionary<string, Type> {
+		{ "tk2dSpriteAnimator", typeof(tk2dSprite) }, { "SkillButton", typeof(Button) }, { "DamageTxtFX", typeof(Text) },
+		{ "DebuffIconBase", typeof(tk2dSprite) }, { "UIOnOffImage", typeof(Image) }, { "EventMgr.layer", typeof(Canvas) },
+		{ "StageSelectView.btnDirUp", typeof(ImageTwinkle) }, { "StageSelectView.btnDirDown", typeof(ImageTwinkle) },
+		{ "StageSelectView.btnDirLeft", typeof(ImageTwinkle) }, { "StageSelectView.btnDirRight", typeof(ImageTwinkle) },
 	};
 
 	// Children that pools and lists are built from: under the object itself ("Type") or under the
 	// object a field holds ("Type.field"), with their component and how many.
-	static readonly Dictionary<string, KeyValuePair<Type, int>> Pools = new Dictionary<string, KeyValuePair<Type, int>> {
-		{ "CoinMgr", Pool<Coin>(30) }, { "MonsterMgr.monsterSet", Pool<MonsterCtrl>(6) },
-		{ "DisplayText.goldTextSet", Pool<GoldTxtFX>(10) }, { "SkillButtonMgr", Pool<SkillButton>(4) },
-		{ "SkillFxMgr", Pool<SkillFx>(8) }, { "RunawayDustMgr.dustSet", Pool<tk2dSpriteAnimator>(4) },
+	static readonly Dictionary<string, (Type, int)[]> Pools = new Dictionary<string, (Type, int)[]> {
+		{ "CoinMgr", new[] { (typeof(Coin), 30) } }, { "MonsterMgr.monsterSet", new[] { (typeof(MonsterCtrl), 6) } },
+		{ "DisplayText.goldTextSet", new[] { (typeof(GoldTxtFX), 10) } }, { "SkillButtonMgr", new[] { (typeof(SkillButton), 4) } },
+		{ "SkillFxMgr", new[] { (typeof(SkillFx), 8) } }, { "RunawayDustMgr.dustSet", new[] { (typeof(tk2dSpriteAnimator), 4) } },
+		{ "EventMgr", new[] { (typeof(TrainingEvent), 3), (typeof(PromotionEvent), 3) } },
+		{ "PromotionEvent.starSet", new[] { (typeof(UIOnOffImage), 4) } },
 	};
 
 	// The component a GameObject field must carry, or the class behind a field of a base type, by "Type.field".
@@ -40,7 +46,9 @@ public static class Scenes
 		{ "DamageTxtMgr.txtPrefab", typeof(DamageTxtFX) }, { "SystemMsgMgr.sampleText", typeof(SystemMsgText) },
 		{ "UISkillRemainTimerMgr.prefab", typeof(UISkillRemainTimer) }, { "TrainingListCtrl.sampleItem", typeof(TrainingListItem) },
 		{ "SkillMgr.skillItemPrefab", typeof(SkillItem) }, { "WeaponMgr.weaponItemPrefab", typeof(WeaponItem) },
-		{ "DebuffIconBtnMgr.prefab", typeof(DebuffIconBtn) },
+		{ "DebuffIconBtnMgr.prefab", typeof(DebuffIconBtn) }, { "HomeMenu.sampleItem", typeof(HomeListItem) },
+		{ "RelicMenu.sampleItem", typeof(RelicItem) }, { "MixtureMenu.sampleItem", typeof(MixItem) }, { "ShopMenu.sampleItem", typeof(ShopItem) },
+		{ "UIHeroStatus.heroPrefab", typeof(HeroAniCtrl) }, { "RebornEvent.heroSample", typeof(HeroAniCtrl) },
 	};
 
 	// PopupType order, with the class that serves each popup.
@@ -50,8 +58,6 @@ public static class Scenes
 		typeof(StageClearResultPop), typeof(ReviewPopup), typeof(FBSharePop), typeof(SleepEventPop), typeof(ExitPop),
 		typeof(LoadPop), typeof(CageChangePop), typeof(PopupWindow), typeof(CouponPop), typeof(PopupWindow), typeof(PopupWindow),
 	};
-
-	static KeyValuePair<Type, int> Pool<T>(int n) { return new KeyValuePair<Type, int>(typeof(T), n); }
 
 	public static void Register()
 	{
@@ -92,9 +98,13 @@ public static class Scenes
 			typeof(CoinMgr), typeof(DamageTxtMgr), typeof(SkillButtonMgr), typeof(SystemMsgMgr), typeof(TrainingMgr),
 			typeof(WorkingMgr), typeof(TutorialMgr), typeof(EventMgr), typeof(CouponMgr), typeof(MenuMgr), typeof(MapMgr),
 			typeof(VictoryView), typeof(StageSelectView), typeof(HomeMenu), typeof(TrainingListCtrl), typeof(WeapoNSkillMgr),
-			typeof(WeaponMgr), typeof(SkillMgr), typeof(RelicNMixtureMenu), typeof(RelicMenu), typeof(MixtureMenu),
-			typeof(ShopMenu), typeof(CollectionMenu) })
+			typeof(RelicNMixtureMenu), typeof(ShopMenu), typeof(CollectionMenu) })
 			b.Add(t);
+		// Panels that sit inside another panel.
+		b.Add(typeof(WeaponMgr), b.Get<WeapoNSkillMgr>().transform);
+		b.Add(typeof(SkillMgr), b.Get<WeapoNSkillMgr>().transform);
+		b.Add(typeof(RelicMenu), b.Get<RelicNMixtureMenu>().transform);
+		b.Add(typeof(MixtureMenu), b.Get<RelicNMixtureMenu>().transform);
 		var popups = b.Get<PopupMgr>();
 		var windows = new PopupWindow[Popups.Length];
 		for (int i = 0; i < windows.Length; i++)
@@ -105,12 +115,21 @@ public static class Scenes
 		popups.popupWindows = windows;
 		b.Fill();
 		foreach (HeroCtrl hero in b.All<HeroCtrl>()) { hero.tag = GameMgr.TAG_HERO; Collider(hero.gameObject); }
+		HeroCtrl[] heroes = b.Get<HeroMgr>().heroses;
+		for (int i = 0; i < heroes.Length; i++) heroes[i].transform.localPosition = new Vector3(-120 - 90 * i, 0, 0);
 		foreach (MonsterCtrl mon in b.All<MonsterCtrl>())
 		{
 			var hit = Builder.Child(mon.gameObject, "collider");
 			hit.tag = GameMgr.TAG_MONSTER;
 			Collider(hit);
 		}
+		// The tutorial's parts show only while its overlay is on.
+		TutorialMgr tut = b.Get<TutorialMgr>();
+		foreach (Component part in new Component[] { tut.bubble, tut.select, tut.touchObj, tut.pointObj.transform })
+			part.transform.SetParent(tut.totalObj.transform, false);
+		// Sizes of the scrolled lists and their rows, and where the heroes and the monsters stand.
+		foreach (ScrollRect r in b.All<ScrollRect>()) r.GetComponent<RectTransform>().sizeDelta = new Vector2(700, 600);
+		foreach (UIDynamicListItem item in b.All<UIDynamicListItem>()) item.Scale = new Vector2(700, 120);
 		Transform[] slots = b.Get<MonsterMgr>().transPos;
 		for (int i = 0; i < slots.Length; i++) slots[i].localPosition = new Vector3(i < 3 ? 120 + 100 * i : 220, 0, 0);
 	}
@@ -236,46 +255,39 @@ public static class Scenes
 			}
 			if (depth >= MaxDepth) return null;
 			GameObject g = Child(owner, name);
-			Type comp = kind ?? (ft.IsAbstract || ft == typeof(Component) ? Concrete(ft, owner) : ft);
+			Type comp = kind ?? (!ft.IsAbstract ? ft : ft.IsAssignableFrom(typeof(Image)) ? typeof(Image) : null);
 			if (comp != null && typeof(Component).IsAssignableFrom(comp) && !typeof(Transform).IsAssignableFrom(comp))
-			{
-				Put(g, comp, depth + 1);
-			KeyValuePair<Type, int> inner;
-			if (Pools.TryGetValue(key, out inner)) AddPool(g, inner, depth);
+				Put(g, comp, depth + 1, key);
+			AddPool(g, key, depth);
 			if (ft == typeof(GameObject)) return g;
 			return typeof(Transform).IsAssignableFrom(ft) ? g.transform : (object)g.GetComponent(ft);
 		}
 
-		void AddPool(GameObject parent, KeyValuePair<Type, int> pool, int depth)
+		void AddPool(GameObject parent, string key, int depth)
 		{
-			for (int i = 0; i < pool.Value; i++) Put(Child(parent, pool.Key.Name + i), pool.Key, depth + 1);
+			(Type, int)[] pool;
+			if (Pools.TryGetValue(key, out pool))
+				foreach (var (type, count) in pool)
+					for (int i = 0; i < count; i++) Put(Child(parent, type.Name + i), type, depth + 1, null);
 		}
 
 		// The component with its companions, every part of the object filled, and the pool it holds.
-		Component Put(GameObject g, Type t, int depth)
+		void Put(GameObject g, Type t, int depth, string key)
 		{
-			Component c = g.AddComponent(t);
+			g.AddComponent(t);
+			Type with;
+			if (key != null && Companions.TryGetValue(key, out with)) g.AddComponent(with);
 			Complete(g, t, depth);
-			return c;
 		}
 
 		void Complete(GameObject g, Type t, int depth)
 		{
-			foreach (var kv in Companions) if (kv.Key.IsAssignableFrom(t) && g.GetComponent(kv.Value) == null) g.AddComponent(kv.Value);
+			Type with;
+			for (Type b = t; b != null; b = b.BaseType)
+				if (Companions.TryGetValue(b.Name, out with) && g.GetComponent(with) == null) g.AddComponent(with);
 			foreach (Component part in g.GetComponents<Component>())
 				if (!(part is Transform) && !made.Contains(part)) { made.Add(part); FillObject(part, part.GetType(), g, depth); }
-			KeyValuePair<Type, int> pool;
-			if (Pools.TryGetValue(t.Name, out pool)) AddPool(g, pool, depth);
-		}
-
-		// A field of an abstract type: the graphic an editor would put there, or the list item a list control is made for.
-		static Type Concrete(Type ft, GameObject owner)
-		{
-			if (ft.IsAssignableFrom(typeof(Image))) return typeof(Image);
-			foreach (Component c in owner.GetComponents<Component>())
-				for (Type t = c.GetType(); t != null; t = t.BaseType)
-					if (t.IsGenericType && ft.IsAssignableFrom(t.GetGenericArguments()[0])) return t.GetGenericArguments()[0];
-			return null;
+			AddPool(g, t.Name, depth);
 		}
 
 		static UnityEngine.Object Named(UnityEngine.Object o, string name) { o.name = name; return o; }

@@ -154,6 +154,7 @@ public class VictoryView : MonoBehaviour {
         goldCounter.Val = goldVale;
         cashCounter.Val = bonusCash;
         yield return new WaitForSeconds(goldCounter.playTime);
+        MonsterAttack();
         if (Manager<TutorialMgr>.Instance.Condition[4]) {
             yield return new WaitForSeconds(10f);
             // Auto-collects after 10 s only if the player has not already closed the view.
