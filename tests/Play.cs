@@ -10,7 +10,7 @@ public static class Play
 	public static void NewGame()
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N")));
-		Restart();
+		Begin();
 		for (int i = 0; i < 17; i++) Host.Exec("key Space");
 		Host.Exec("wait 3");
 		for (int i = 0; i < 4; i++) { Host.Exec("key Space"); Host.Exec("wait 1"); }
@@ -24,6 +24,24 @@ public static class Play
 	public static void Restart()
 	{
 		Host.Exec("quit");
+		Begin();
+	}
+
+	static readonly bool[] firstCondition = (bool[])TutorialMgr.default_condition.Clone();
+
+	/// <summary>
+	/// The game's static values as a new process has them: a new game writes its lessons into
+	/// TutorialMgr.default_condition, and a reborn sets GameMgr.isReborn for the rest of the process.
+	/// </summary>
+	public static void Fresh()
+	{
+		firstCondition.CopyTo(TutorialMgr.default_condition, 0);
+		GameMgr.isReborn = false;
+	}
+
+	static void Begin()
+	{
+		Fresh();
 		Host.Start();
 		Host.Exec("wait 2");
 		Host.Exec("call TitleMgr TouchStart");

@@ -13,6 +13,7 @@ public class StartTests
 	public void TheTitleLeadsToMainWhereTheHeroesFightAndEarnGold()
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N")));
+		Play.Fresh();
 		Host.Start();
 		Assert.Equal("ok t=2.0", Host.Exec("wait 2"));
 		Assert.Equal("ok", Host.Exec("call TitleMgr TouchStart"));
