@@ -8,92 +8,31 @@ using Xunit;
 /// </summary>
 public class MapTests
 {
-	static MapMgr map;
-	static TreasurePop treasurePop;
-
-	static T Add<T>(Transform parent) where T : Component
-	{
-		var go = new GameObject(typeof(T).Name);
-		go.transform.SetParent(parent);
-		return go.AddComponent<T>();
-	}
-
-	static Sprite NewSprite()
-	{
-		return Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
-	}
+	MapMgr map;
+	TreasurePop treasurePop;
 
 	public MapTests()
 	{
-		if (map == null)
-			Build();
-		UserData.SetDefault();
+		Play.NewGame();
+		map = MapMgr.Instance;
+		treasurePop = (TreasurePop)PopupMgr.Instance.GetPopupWIndow(PopupType.Treasure);
 		map.Refresh();
 	}
 
-	/// <summary>
-	/// What the reward path needs of the Main scene: sound, popups with the treasure window, the
-	/// money display and the sprites.
-	/// </summary>
-	static void Build()
-	{
-		Transform root = new GameObject("Main").transform;
-		Add<AudioManager>(root).Init();
-		Add<SpriteMgr>(root);
-
-		var gameMgrObj = new GameObject("GameMgr");
-		gameMgrObj.SetActive(false);	// no Awake: the title would load
-		var display = gameMgrObj.AddComponent<GameMgr>().display = new GameMgr.DisplayText();
-		display.goldCounter = Add<UICounter>(root);
-		display.goldCounter.txt = Add<Text>(root);
-		display.starText = Add<Text>(root);
-		display.cashText = Add<Text>(root);
-
-		var popupMgr = Add<PopupMgr>(root);
-		popupMgr.backgroundObj = new GameObject("bg");
-		popupMgr.objInGameTouchBlinder = new GameObject("blinder");
-		popupMgr.popupWindows = new PopupWindow[System.Enum.GetValues(typeof(PopupType)).Length];
-		for (int i = 0; i < popupMgr.popupWindows.Length; i++)
-		{
-			var go = new GameObject(((PopupType)i).ToString(), typeof(RectTransform));
-			go.transform.SetParent(root);
-			popupMgr.popupWindows[i] = (PopupType)i == PopupType.Treasure ? go.AddComponent<TreasurePop>() : go.AddComponent<PopupWindow>();
-			popupMgr.popupWindows[i].myType = (PopupType)i;
-		}
-		treasurePop = (TreasurePop)popupMgr.popupWindows[(int)PopupType.Treasure];
-		treasurePop.txtTitle = Add<Text>(root);
-		treasurePop.txtValue = Add<Text>(root);
-		treasurePop.imgIcon = Add<Image>(root);
-		popupMgr.Init();
-
-		map = Add<MapMgr>(root);
-		map.sampleTile = Add<Image>(map.transform);
-		map.sampleRoute = Add<Image>(map.transform).gameObject;
-		map.player = new GameObject("player").transform;
-		map.txtFloor = Add<Text>(root);
-		map.sprClose = NewSprite();
-		map.sprOpen = NewSprite();
-		map.sprBoss = NewSprite();
-		map.sprTreasure = NewSprite();
-		map.sprWarpGate = NewSprite();
-		UserData.SetDefault();
-		map.Init();
-	}
-
-	/// <summary> Route marks are the map's images without a sprite of their own. </summary>
-	static int ShownRoutes()
+	/// <summary> Route marks are the shown copies of the map's sample route mark. </summary>
+	int ShownRoutes()
 	{
 		int cnt = 0;
-		foreach (Image img in map.GetComponentsInChildren<Image>())
-			if (img.overrideSprite == null)
+		foreach (Transform t in map.sampleRoute.transform.parent)
+			if (t.gameObject.activeSelf && t.name.StartsWith(map.sampleRoute.name))
 				cnt++;
 		return cnt;
 	}
 
-	static Sprite TileAt(int x, int y)
+	Sprite TileAt(int x, int y)
 	{
 		Vector3 pos = new Vector3(map.tileSize.x * x, map.tileSize.y * y, 0);
-		foreach (Image img in map.GetComponentsInChildren<Image>())
+		foreach (Image img in map.GetComponentsInChildren<Image>(true))
 			if (img.overrideSprite != null && img.transform.localPosition == pos)
 				return img.overrideSprite;
 		return null;
