@@ -21,12 +21,14 @@ public static class Scenes
 		{ "MineHitFX.spriteParticle", 4 }, { "StageSelectView.normalBtnSprite", 2 }, { "StageSelectView.bossBtnSprite", 2 },
 		{ "UISpriteAni.ani01", 1 }, { "UISpriteAni.ani02", 1 }, { "UISpriteAni.playTime", new[] { 1f, 1f } },
 		{ "UISpriteAni.clipNames", new[] { "Idle", "LevelUp" } },
+		{ "HeroCollection.flameHero", 4 }, { "HeroCollection.forestHero", 4 }, { "HeroCollection.lightHero", 4 },
+		{ "HeroCollection.waterHero", 4 }, { "BossCollection.frames", RecordData.MAX_FLOOR }, { "WeaponCollection.balloons", 3 },
 	};
 
 	// Parts the code takes from an object with GetComponent, by its type or by "Type.field" that holds it.
 	static readonly Dictionary<string, Type> Companions = new Dictionary<string, Type> {
 		{ "tk2dSpriteAnimator", typeof(tk2dSprite) }, { "SkillButton", typeof(Button) }, { "DamageTxtFX", typeof(Text) },
-		{ "DebuffIconBase", typeof(tk2dSprite) }, { "UIOnOffImage", typeof(Image) }, { "EventMgr.layer", typeof(Canvas) },
+		{ "DebuffIconBase", typeof(tk2dSprite) }, { "SystemMsgText", typeof(Text) }, { "UIOnOffImage", typeof(Image) }, { "EventMgr.layer", typeof(Canvas) },
 		{ "StageSelectView.btnDirUp", typeof(ImageTwinkle) }, { "StageSelectView.btnDirDown", typeof(ImageTwinkle) },
 		{ "StageSelectView.btnDirLeft", typeof(ImageTwinkle) }, { "StageSelectView.btnDirRight", typeof(ImageTwinkle) },
 	};
@@ -105,6 +107,10 @@ public static class Scenes
 		b.Add(typeof(SkillMgr), b.Get<WeapoNSkillMgr>().transform);
 		b.Add(typeof(RelicMenu), b.Get<RelicNMixtureMenu>().transform);
 		b.Add(typeof(MixtureMenu), b.Get<RelicNMixtureMenu>().transform);
+		// The collection's sections, in the order of its tabs (heights in CollectionMenu.c_start_y).
+		var codex = b.Get<CollectionMenu>();
+		codex.subContent = Array.ConvertAll(new[] { typeof(HeroCollection), typeof(BossCollection), typeof(WeaponCollection),
+			typeof(RelicCollection), typeof(EtcCollection) }, t => (RectTransform)b.Add(t, codex.transform).transform);
 		var popups = b.Get<PopupMgr>();
 		var windows = new PopupWindow[Popups.Length];
 		for (int i = 0; i < windows.Length; i++)
@@ -115,6 +121,9 @@ public static class Scenes
 		popups.popupWindows = windows;
 		b.Fill();
 		foreach (HeroCtrl hero in b.All<HeroCtrl>()) { hero.tag = GameMgr.TAG_HERO; Collider(hero.gameObject); }
+		// A hero's buff effects sit on its animation, whose drawing order they follow.
+		foreach (HeroCtrl hero in b.All<HeroCtrl>())
+			foreach (HeroBuffFX fx in new[] { hero.powerUpObj, hero.criticalUpObj }) fx.transform.SetParent(hero.ani.transform, false);
 		HeroCtrl[] heroes = b.Get<HeroMgr>().heroses;
 		for (int i = 0; i < heroes.Length; i++) heroes[i].transform.localPosition = new Vector3(-120 - 90 * i, 0, 0);
 		foreach (MonsterCtrl mon in b.All<MonsterCtrl>())
@@ -127,11 +136,18 @@ public static class Scenes
 		TutorialMgr tut = b.Get<TutorialMgr>();
 		foreach (Component part in new Component[] { tut.bubble, tut.select, tut.touchObj, tut.pointObj.transform })
 			part.transform.SetParent(tut.totalObj.transform, false);
+		// The escape popup plays while the catch scene is hidden, so it sits beside it, not inside.
+		b.Get<EventMgr>().evtCatch.pop.transform.SetParent(b.Get<EventMgr>().transform, false);
+		// The event scenes wait hidden until one plays.
+		foreach (EventPopup e in b.Get<EventMgr>().GetComponentsInChildren<EventPopup>()) e.gameObject.SetActive(false);
 		// Sizes of the scrolled lists and their rows, and where the heroes and the monsters stand.
 		foreach (ScrollRect r in b.All<ScrollRect>()) r.GetComponent<RectTransform>().sizeDelta = new Vector2(700, 600);
 		foreach (UIDynamicListItem item in b.All<UIDynamicListItem>()) item.Scale = new Vector2(700, 120);
 		Transform[] slots = b.Get<MonsterMgr>().transPos;
 		for (int i = 0; i < slots.Length; i++) slots[i].localPosition = new Vector3(i < 3 ? 120 + 100 * i : 220, 0, 0);
+		// The direction buttons blink a few times before the move goes on; the view shows only after a clear.
+		foreach (ImageTwinkle t in b.All<ImageTwinkle>()) { t.count = 4; t.playTime = 0.8f; }
+		b.Get<StageSelectView>().gameObject.SetActive(false);
 	}
 
 	static void Collider(GameObject g)
@@ -258,6 +274,7 @@ public static class Scenes
 			Type comp = kind ?? (!ft.IsAbstract ? ft : ft.IsAssignableFrom(typeof(Image)) ? typeof(Image) : null);
 			if (comp != null && typeof(Component).IsAssignableFrom(comp) && !typeof(Transform).IsAssignableFrom(comp))
 				Put(g, comp, depth + 1, key);
+			else if (Companions.TryGetValue(key, out kind)) g.AddComponent(kind);
 			AddPool(g, key, depth);
 			if (ft == typeof(GameObject)) return g;
 			return typeof(Transform).IsAssignableFrom(ft) ? g.transform : (object)g.GetComponent(ft);

@@ -21,6 +21,7 @@ public class FBSharePop : PopupWindow
 
 	public override void Pop()
 	{
+		SetData(new Texture2D(Screen.width, Screen.height));
 		inputField.textComponent.text = null;
 		btnBlock = false;
 		base.Pop();

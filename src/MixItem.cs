@@ -201,8 +201,7 @@ public class MixItem : UIDynamicListItem
                 break;
 
             case 8: //10분 동안 모든 히어로 2배속
-                UserData.record.buffDoubleSpeed.Buy(0, new System.TimeSpan(0, 10, 0));
-                Manager<GameMgr>.Instance.display.buffTimerMgr.On(BuffSkillType.Speed, 0, UserData.record.buffDoubleSpeed.endTime);
+                Manager<GameMgr>.Instance.BuyDoubleSpeed(0, new System.TimeSpan(0, 10, 0));
                 break;
 
             case 9: //1시간 동안 자동 진행

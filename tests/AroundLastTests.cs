@@ -1,0 +1,146 @@
+using System.IO;
+using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The jobs around the fight: the Facebook share, the review request, the back key and quitting,
+/// the bottom menus with the dungeon map, and saving and loading.
+/// </summary>
+public class AroundLastTests
+{
+	static PopupWindow Window(PopupType type)
+	{
+		return PopupMgr.Instance.GetPopupWIndow(type);
+	}
+
+	[Fact]
+	public void SharingTheScreenPostsItOnceAndGives30Cash()
+	{
+		Play.NewGame();
+		Assert.Equal("ok", Host.Exec("call PopupMgr Pop FBShare"));
+		Host.Exec("wait 1");
+		var pop = (FBSharePop)Window(PopupType.FBShare);
+		Assert.Equal(Screen.width, ((Texture2D)pop.img.texture).width);
+		Host.Exec("set FBSharePop inputField my heroes");
+
+		Host.Exec("call FBSharePop OnClickShareBtn");
+		Host.Exec("call FBSharePop OnClickShareBtn");	// a second tap while it closes: the post is gone
+		Host.Exec("wait 1");
+
+		Assert.Equal((LargeFloat)30, UserData.money.Cash);
+		Assert.Contains("GameMgr/cashText: 30", Host.Exec("show"));
+		Assert.False(pop.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheReviewRequestShowsOnFloor6Once()
+	{
+		Play.NewGame();
+		UserData.record.currentFloor = 6;
+		Play.Restart();
+		Host.Exec("wait 5");
+		Assert.True(Window(PopupType.Review).gameObject.activeSelf);
+		Host.Exec("key Escape");						// closed unanswered: not again on this floor
+		Host.Exec("wait 1");
+		Host.Exec("call GameMgr GoNextStage");
+		Host.Exec("wait 5");
+		Assert.False(Window(PopupType.Review).gameObject.activeSelf);
+
+		Play.Restart();
+		Host.Exec("wait 5");
+		Assert.Equal("ok", Host.Exec("call ReviewPopup OnClickOk"));
+		Host.Exec("wait 1");
+		Assert.Equal(1, PlayerPrefs.GetInt(StageMgr.REVIEW_CHECK_KEY));
+		Play.Restart();
+		Host.Exec("wait 5");
+		Assert.False(Window(PopupType.Review).gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheBackKeyClosesTheNewestPopupThenAsksToExitAndQuittingSaves()
+	{
+		Play.NewGame();
+		Host.Exec("call GameMgr OnClickMenu");
+		Host.Exec("call PopupMgr Pop Coupon");
+		Host.Exec("wait 1");
+
+		Host.Exec("key Escape");
+		Host.Exec("wait 1");
+		Assert.False(Window(PopupType.Coupon).gameObject.activeSelf);
+		Assert.True(Window(PopupType.Menu).gameObject.activeSelf);
+		Host.Exec("key Escape");
+		Host.Exec("wait 1");
+		Assert.False(Window(PopupType.Menu).gameObject.activeSelf);
+		Assert.False(Window(PopupType.Exit).gameObject.activeSelf);
+		Host.Exec("key Escape");
+		Host.Exec("wait 1");
+		Assert.True(Window(PopupType.Exit).gameObject.activeSelf);
+
+		UserData.money.AddCash(77);
+		Assert.Equal("ok", Host.Exec("call ExitPop OnClickExit"));
+		Assert.Contains("\"cash\":\"77\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt")));
+	}
+
+	[Fact]
+	public void EachBottomMenuOpensOnceUnlockedAndTheMapShowsWhereThePlayerIs()
+	{
+		Play.NewGame();
+		MenuMgr menu = MenuMgr.Instance;
+		Host.Exec("call MenuMgr OnClickBtn 1");		// the map is locked until its lesson
+		Assert.True(menu.IsActive(MenuMgr.MenuType.Home));
+		Assert.True(menu.btns[1].popObj.activeSelf);
+
+		foreach (TutorialKey key in new[] { TutorialKey.MapDesc, TutorialKey.Reborn, TutorialKey.MineDesc,
+			TutorialKey.Training, TutorialKey.Weapon, TutorialKey.Collection })
+			UserData.record.tutorialCondition[(int)key] = true;
+		for (int i = 6; i >= 0; i--)
+		{
+			Assert.Equal("ok", Host.Exec("call MenuMgr OnClickBtn " + i));
+			Assert.True(menu.IsActive((MenuMgr.MenuType)i));
+		}
+		Assert.False(MapMgr.Instance.gameObject.activeSelf);
+
+		RecordData record = UserData.record;
+		record.treasures[0] = new TreasureBox(new MapPoint(2, 3));
+		Host.Exec("call MenuMgr OnClickBtn 1");
+		MapMgr map = MapMgr.Instance;
+		Assert.True(map.gameObject.activeSelf);
+		Assert.Contains("MapMgr/txtFloor: 1 F", Host.Exec("show"));
+		Vector3 origin = map.sampleTile.transform.localPosition;
+		Assert.Equal(origin + new Vector3(map.tileSize.x * record.playerPosition.x, map.tileSize.y * record.playerPosition.y, 0), map.player.localPosition);
+		int treasure = 0, open = 0;
+		foreach (Image tile in map.sampleTile.transform.parent.GetComponentsInChildren<Image>())
+		{
+			if (tile.overrideSprite == map.sprTreasure) treasure++;
+			if (tile.overrideSprite == map.sprOpen) open++;
+		}
+		Assert.Equal(1, treasure);
+		Assert.True(open >= 1);
+	}
+
+	[Fact]
+	public void TheGameSavesItselfEveryFiveMinutesAndOnQuitAndARestartGoesOnFromThere()
+	{
+		Play.NewGame();
+		Host.Exec("wait 280");						// the first lessons end; the heroes wait for the skill lesson
+		UserData.money.AddGold((LargeFloat)1000000);
+		Assert.True(SavedGold() < (LargeFloat)1000000);
+		Host.Exec("wait 30");
+		Assert.True(SavedGold() >= (LargeFloat)1000000);
+
+		UserData.money.AddGold((LargeFloat)1000000);
+		MapPoint where = UserData.record.playerPosition;
+		Play.Restart();
+
+		Assert.True(UserData.money.Gold >= (LargeFloat)2000000);
+		Assert.Equal(where, UserData.record.playerPosition);
+		Assert.Equal(GameState.Play, GameMgr.Instance.state);
+	}
+
+	static LargeFloat SavedGold()
+	{
+		return (LargeFloat)JsonMapper.ToObject<SaveNLoader.SaveData>(PlayerPrefs.GetString("SAVE_DATA")).gold;
+	}
+}

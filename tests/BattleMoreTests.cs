@@ -1,0 +1,177 @@
+using System;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// More of the fight: running away from a boss, warps by a mixture or a gate, the heroes' skills
+/// and the hero info shown by a tap.
+/// </summary>
+public class BattleMoreTests
+{
+	/// <summary>A new game with every lesson passed, arranged further, saved and started again.</summary>
+	static void Ready(Action<RecordData> arrange)
+	{
+		Play.NewGame();
+		for (int i = 0; i < UserData.record.tutorialCondition.Length; i++) UserData.record.tutorialCondition[i] = true;
+		arrange(UserData.record);
+		Play.Restart();
+	}
+
+	static void WaitFor(Func<bool> done)
+	{
+		for (int i = 0; i < 80 && !done(); i++) Host.Exec("wait 0.25");
+		Assert.True(done());
+	}
+
+	/// <summary>"Type#n" of the active component that pick chooses, for the host's call.</summary>
+	static string Spec<T>(Func<T, bool> pick) where T : Component
+	{
+		return typeof(T).Name + "#" + Array.FindIndex(UnityEngine.Object.FindObjectsOfType<T>(), t => pick(t));
+	}
+
+	static string Msg(StrKey key) { return StrMgr.Instance.GetStr(key); }
+
+	static MapPoint SavedPosition()
+	{
+		return JsonMapper.ToObject<SaveNLoader.SaveData>(PlayerPrefs.GetString("SAVE_DATA")).record.playerPosition;
+	}
+
+	[Fact]
+	public void RunningAwayFromTheBossStepsBackToTheLastRoomAndSaves()
+	{
+		Ready(r => {
+			r.lastPlayerPosition = new MapPoint(r.bossPosition.x - 1, r.bossPosition.y);
+			r.playerPosition = r.bossPosition;
+			r.currentStage = 10;
+			r.bossTime = TimeSpan.FromSeconds(40);
+			r.monData = null;
+		});
+		MapPoint back = UserData.record.lastPlayerPosition;
+		Host.Exec("wait 3");
+		Assert.True(StageMgr.Instance.objBackBtn.activeSelf);
+		Host.Exec("call StageMgr OnClickBacButton");
+		Assert.Equal(GameState.Runaway, GameMgr.Instance.state);
+		Assert.False(StageMgr.Instance.objBackBtn.activeSelf);
+
+		WaitFor(() => GameMgr.Instance.state == GameState.Play);
+		Assert.Equal(back, UserData.record.playerPosition);
+		Assert.False(StageMgr.Instance.timer.gameObject.activeSelf);
+		Assert.Equal(back, SavedPosition());
+		Host.Exec("call StageMgr OnClickBacButton");		// no boss here: nothing happens
+		Assert.Equal(GameState.Play, GameMgr.Instance.state);
+		Assert.Equal(back, UserData.record.playerPosition);
+	}
+
+	[Fact]
+	public void MixedWarpsMoveThePlayerAndOneMadeDuringAWarpWaitsItsTurn()
+	{
+		// The parts of the random warp (12, 17, 31) and of the boss warp (9, 10, 20).
+		Ready(r => { foreach (int id in new[] { 12, 17, 31, 9, 10, 20 }) UserData.collection.etc.count[id - 1] = 1; });
+		Host.Exec("call MenuMgr OnClickBtn " + (int)MenuMgr.MenuType.Relic);
+		Host.Exec("call RelicNMixtureMenu OnClickToggle");
+		Func<int, string> mix = id => Host.Exec("call " + Spec<MixItem>(m => m.Index == id - 1) + " OnClickMix");
+		MapPoint start = UserData.record.playerPosition;
+
+		mix(3);						// the event warp lacks part 26: nothing happens
+		Assert.Equal(GameState.Play, GameMgr.Instance.state);
+		Assert.Equal((LargeFloat)1, UserData.collection.etc.GetItemCount(12));
+
+		mix(1);
+		Assert.Equal(GameState.Warp, GameMgr.Instance.state);
+		MapPoint random = UserData.record.playerPosition;
+		Assert.NotEqual(start, random);
+		mix(2);						// queued until the random warp's room starts
+		Assert.Equal(random, UserData.record.playerPosition);
+		foreach (int id in new[] { 12, 17, 31, 9, 10, 20 }) Assert.Equal((LargeFloat)0, UserData.collection.etc.GetItemCount(id));
+
+		WaitFor(() => UserData.record.IsBossStage && GameMgr.Instance.state == GameState.Play);
+		Assert.Equal(UserData.record.bossPosition, SavedPosition());
+	}
+
+	[Fact]
+	public void ADoorOntoAWarpGateLeadsToItsExitAndUsesItUp()
+	{
+		Ready(r => r.warpGates = new[] { new WarpGate { enter = new MapPoint(r.playerPosition.x, r.playerPosition.y + 1), exit = new MapPoint(9, 5) } });
+		WaitFor(() => GameMgr.Instance.stageSelectView.gameObject.activeSelf);
+		Host.Exec("call StageSelectView OnClickDirBtn " + (int)Direction.Up);
+		WaitFor(() => GameMgr.Instance.state == GameState.Play);
+		Assert.Equal(new MapPoint(9, 5), UserData.record.playerPosition);
+		Assert.Null(UserData.record.warpGates[0]);
+		Assert.Equal(UserData.record.map[9, 5].stageNumber, (int)UserData.record.currentStage);
+	}
+
+	[Fact]
+	public void SkillsHitOrBuffAndCoolDownLessByTheRelic()
+	{
+		Ready(r => {
+			var relic = new RelicData.Relic(RelicInfo.GetRelicData(1));	// bash cooldown -10 % at level 6
+			relic.level = 6;
+			UserData.relic.list.Add(relic);
+			r.currentFloor = 10;		// monsters that take many hits
+			r.monData = null;
+		});
+		HeroData[] heroes = UserData.heroses.list;
+		MonsterCtrl target = MonsterMgr.Instance.GetAttackTarget();
+		LargeFloat hp = target.GetData().hp;
+		Host.Exec("call SkillButton#0 OnClick");
+		Assert.Equal(SkillState.CoolDown, heroes[0].skill.state);
+		Assert.InRange((heroes[0].skill.reloadTime - DateTime.Now).TotalSeconds, 17, 18);	// 20 s less 10 %
+		Assert.Contains("SkillButtonMgr/SkillButton0/txtTime: 18", Host.Exec("show"));
+		Host.Exec("wait 1.5");
+		Assert.True(target.GetData().hp < hp);
+
+		Host.Exec("call SkillButton#1 OnClick");
+		Host.Exec("call SkillButton#3 OnClick");
+		Assert.Equal(SkillState.Active, heroes[1].skill.state);
+		Assert.InRange(HeroMgr.Instance.AtkRatio, 1.19f, 1.21f);
+		Assert.InRange(HeroMgr.Instance.CriticalChance, 0.19f, 0.21f);
+	}
+
+	[Fact]
+	public void ASilencedOrSleepingHeroCannotUseItsSkill()
+	{
+		Ready(r => { r.currentFloor = 10; r.monData = null; });
+		HeroMgr.Instance.Slienced(0, TimeSpan.FromMinutes(1));		// as a monster's spell does
+		HeroMgr.Instance.Sleep(1, TimeSpan.FromMinutes(1));
+		Host.Exec("call SkillButton#0 OnClick");
+		Host.Exec("call SkillButton#1 OnClick");
+		string shown = Host.Exec("show");
+		Assert.Contains(Msg(StrKey.SYS_NOT_USE_SKILL_SILENCED), shown);
+		Assert.Contains(Msg(StrKey.SYS_NOT_USE_SKILL_SLEEP), shown);
+		Assert.Equal(SkillState.Ready, UserData.heroses.list[0].skill.state);
+		Assert.Equal(SkillState.Ready, UserData.heroses.list[1].skill.state);
+		Assert.Equal(1f, HeroMgr.Instance.AtkRatio);
+	}
+
+	[Fact]
+	public void WhileTheAutoSkillBuffRunsEverySkillFiresByItself()
+	{
+		Ready(r => { r.buffAutoSkill.Buy(0, TimeSpan.FromHours(1)); r.currentFloor = 10; r.monData = null; });
+		Host.Exec("wait 1");
+		foreach (HeroData hero in UserData.heroses.list) Assert.NotEqual(SkillState.Ready, hero.skill.state);
+		Assert.InRange(HeroMgr.Instance.CriticalChance, 0.19f, 0.21f);
+	}
+
+	[Fact]
+	public void TappingAHeroShowsTheAttackAndTheDebuffsButNotOverTheShop()
+	{
+		Ready(r => UserData.relic.list.Add(new RelicData.Relic(RelicInfo.GetRelicData(8))));	// hero 0's attack +20 %
+		HeroMgr.Instance.Slienced(1, TimeSpan.FromMinutes(1));
+		Assert.Equal("ok: touched HeroMgr/heroses1", Host.Exec("tap HeroCtrl#1"));
+		LargeFloat total = 0;
+		foreach (HeroData hero in UserData.heroses.list) total += hero.GetAtk();
+		string shown = Host.Exec("show");
+		Assert.Contains("PopupMgr/HeroInfo/txtTotalATK: " + total, shown);
+		Assert.Contains("PopupMgr/HeroInfo/heroStatus0/txtReclicBonus: 20", shown);
+		Assert.Contains("PopupMgr/HeroInfo/heroStatus0/txtTotalAtk: " + UserData.heroses.list[0].GetAtk().ToIntString(), shown);
+		Host.Exec("call " + Spec<DebuffIconBtn>(b => b.name.EndsWith("(Clone)")) + " OnClick");
+		Assert.Contains("PopupMgr/HeroInfo/stDescription/txt: " + Msg(StrKey.SYS_DEBUFF_BALLOON_SILENCED), Host.Exec("show"));
+
+		Host.Exec("key Escape");
+		Host.Exec("wait 1");
+		Host.Exec("call MenuMgr OnClickBtn " + (int)MenuMgr.MenuType.Shop);
+		Host.Exec("tap HeroCtrl#1");
+		Assert.False(PopupMgr.Instance.popupWindows[(int)PopupType.HeroInfo].gameObject.activeSelf);
+	}
+}
