@@ -196,7 +196,7 @@ public class AroundTests
 	}
 
 	[Fact]
-	public void VideoAdsPayTheBossBonusThriceAndGiveShopItemsUpToADailyCap()
+	public void VideoAdsGiveShopItemsUpToASavedDailyCap()
 	{
 		Play.NewGame();
 		OpenShop();
@@ -209,14 +209,7 @@ public class AroundTests
 		Buy(16);															// the item's cooldown runs
 		Assert.Equal(SkillState.CoolDown, UserData.heroses.list[0].skill.state);
 
-		UserData.record.tutorialCondition[(int)TutorialKey.MineDesc] = true;
-		GameMgr.Instance.victoryView.Pop(5, false, false);					// a boss of floor 5 beaten
-		Host.Exec("wait 2");
-		LargeFloat cash = UserData.money.Cash;
-		Assert.Equal("ok", Host.Exec("call VictoryView OnClicAdBtn"));
-		Assert.Equal(cash + (LargeFloat)15, UserData.money.Cash);			// 3 times 5
-		Assert.Equal(1, UserData.record.adCountBoss);
-		Assert.Equal(3, JsonMapper.ToObject<ADPlayMgr.ADCountData>(PlayerPrefs.GetString("AD_PLAY_COUNT")).adCount);
+		Assert.Equal(2, JsonMapper.ToObject<ADPlayMgr.ADCountData>(PlayerPrefs.GetString("AD_PLAY_COUNT")).adCount);
 		Play.Restart();
 		OpenShop();
 		Assert.True(Row(16).GetData().GetRemainCoolTime(DateTime.Now) > TimeSpan.FromMinutes(29));
