@@ -23,6 +23,7 @@ public static class Scenes
 		{ "UISpriteAni.clipNames", new[] { "Idle", "LevelUp" } },
 		{ "HeroCollection.flameHero", 4 }, { "HeroCollection.forestHero", 4 }, { "HeroCollection.lightHero", 4 },
 		{ "HeroCollection.waterHero", 4 }, { "BossCollection.frames", RecordData.MAX_FLOOR }, { "WeaponCollection.balloons", 3 },
+		{ "MixItem.parts", 3 }, { "UIParts.objs", 2 },
 	};
 
 	// Parts the code takes from an object with GetComponent, by its type or by "Type.field" that holds it.
