@@ -16,9 +16,6 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
-        public static string loadedLevelName { get { return Player.LoadedLevel; } }
 
         // The folder named by the environment variable GAME_DATA, else save/ beside the program.
         public static string persistentDataPath

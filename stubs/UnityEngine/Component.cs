@@ -5,6 +5,7 @@ namespace UnityEngine
     public class Component : Object
     {
         internal bool awoken, enabledSent, started, held;
+        internal System.Reflection.MethodInfo update, lateUpdate;   // set when Start is sent; null when absent
 
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
@@ -37,16 +38,8 @@ namespace UnityEngine
                 if (enabledFlag == value) return;
                 enabledFlag = value;
                 if (destroyed || (object)gameObject == null) return;
-                if (value && awoken && !enabledSent && gameObject.activeInHierarchy)
-                {
-                    enabledSent = true;
-                    Player.Send(this, "OnEnable");
-                }
-                else if (!value && enabledSent)
-                {
-                    enabledSent = false;
-                    Player.Send(this, "OnDisable");
-                }
+                if (!value) Player.Deactivate(this);
+                else if (awoken) Player.Activate(this);
             }
         }
 

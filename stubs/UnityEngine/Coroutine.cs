@@ -21,7 +21,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -62,7 +61,7 @@ namespace UnityEngine
 
         internal bool Ready(Wait phase)
         {
-            if (done || owner.destroyed || phase != wait) return false;
+            if (done || phase != wait) return false;
             switch (wait)
             {
                 case Wait.EndOfFrame: return true;
@@ -84,7 +83,7 @@ namespace UnityEngine
                 bool more;
                 try { more = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e); done = true; return; }
-                if (done || owner.destroyed) { done = true; return; }
+                if (done) return;
                 if (!more)
                 {
                     stack.Pop();

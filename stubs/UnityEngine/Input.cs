@@ -10,7 +10,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -22,9 +21,6 @@ namespace UnityEngine
 
         public static bool anyKeyDown { get { return down.Count > 0 || touches.Count > 0; } }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && touches.Count > 0; }
-        public static Vector3 mousePosition { get; private set; }
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }
 
@@ -32,7 +28,6 @@ namespace UnityEngine
         {
             down.UnionWith(keys);
             touches.AddRange(newTouches);
-            if (touches.Count > 0) mousePosition = touches[0].position;
         }
 
         internal static void EndFrame()

@@ -27,12 +27,12 @@ namespace UnityEngine
         static readonly List<KeyValuePair<string, AsyncOperation>> additive = new List<KeyValuePair<string, AsyncOperation>>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static string pendingLevel;
-        static bool quitPending;
+        static bool quitPending, anyDestroyed;
 
         /// <summary>Game time of one frame (at timeScale 1).</summary>
         public static float FrameTime = 1f / 30f;
         public static bool IsQuit { get; private set; }
-        public static bool InFrame { get; private set; }
+        static bool InFrame { get; set; }
         /// <summary>True while a scene builder runs: Awake/OnEnable wait and go out in creation order after it.</summary>
         public static bool BuildingScene { get; private set; }
         public static string LoadedLevel { get; private set; } = "";
@@ -40,14 +40,7 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action builder) { scenes[name] = builder; }
 
         /// <summary>Replaces the scene now (objects kept by DontDestroyOnLoad stay).</summary>
-        public static void LoadScene(string name)
-        {
-            if (!scenes.ContainsKey(name)) { Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered"); return; }
-            foreach (GameObject g in objects.ToArray())
-                if (!g.destroyed && (object)g.transform.parent == null && !g.keepOnLoad) DestroyNow(g);
-            LoadedLevel = name;
-            Build(name);
-        }
+        public static void LoadScene(string name) { Build(name, true); }
 
         internal static void RequestLoad(string name) { pendingLevel = name; }
 
@@ -58,10 +51,12 @@ namespace UnityEngine
             return op;
         }
 
-        static void Build(string name)
+        // Builds the scene; replace first destroys the root objects not kept by DontDestroyOnLoad.
+        static void Build(string name, bool replace)
         {
             Action builder;
             if (!scenes.TryGetValue(name, out builder)) { Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered"); return; }
+            if (replace) { DestroyRoots(false); LoadedLevel = name; }
             BuildingScene = true;
             try { builder(); }
             finally { BuildingScene = false; }
@@ -88,7 +83,7 @@ namespace UnityEngine
         /// <summary>One touch that begins in the next frame.</summary>
         public static void Touch(Vector2 screenPos)
         {
-            touches.Add(new Touch { fingerId = touches.Count, position = screenPos, phase = TouchPhase.Began });
+            touches.Add(new Touch { position = screenPos, phase = TouchPhase.Began });
         }
 
         /// <summary>Runs frames until that many seconds have passed (unscaled; Time.timeScale speeds game time up).</summary>
@@ -109,8 +104,17 @@ namespace UnityEngine
                 Input.BeginFrame(keys, touches);
                 keys.Clear();
                 touches.Clear();
-                foreach (Component c in components.ToArray())
-                    if (!c.destroyed && c.enabledSent && !c.started) { c.started = true; Send(c, "Start"); }
+                // During a frame components are only added (removed at its end): those past count came in this pass.
+                int count = components.Count;
+                for (int i = 0; i < count; i++)
+                {
+                    Component c = components[i];
+                    if (c.destroyed || !c.enabledSent || c.started) continue;
+                    c.started = true;
+                    c.update = FindMethod(c.GetType(), "Update", Type.EmptyTypes);
+                    c.lateUpdate = FindMethod(c.GetType(), "LateUpdate", Type.EmptyTypes);
+                    Send(c, "Start");
+                }
                 for (int n = 0; Time.fixedNow + Time.fixedDeltaTime <= Time.now + 1e-6; n++)
                 {
                     if (n == 10) { Time.fixedNow = Time.now; break; }
@@ -120,11 +124,11 @@ namespace UnityEngine
                     try { Resume(Coroutine.Wait.Fixed); }
                     finally { Time.inFixed = false; }
                 }
-                Message("Update");
+                Message(false);
                 RunInvokes();
                 Resume(Coroutine.Wait.Frame);
                 Resume(Coroutine.Wait.Seconds);
-                Message("LateUpdate");
+                Message(true);
                 Resume(Coroutine.Wait.EndOfFrame);
                 FlushDestroy();
                 for (int guard = 0; guard < 8 && (pendingLevel != null || additive.Count > 0); guard++)
@@ -134,12 +138,16 @@ namespace UnityEngine
                     if (level != null) LoadScene(level);
                     var adds = additive.ToArray();
                     additive.Clear();
-                    foreach (var a in adds) { Build(a.Key); a.Value.isDone = true; }
+                    foreach (var a in adds) { Build(a.Key, false); a.Value.isDone = true; }
                     FlushDestroy();
                 }
                 coroutines.RemoveAll(co => co.done);
-                objects.RemoveAll(g => g.destroyed);
-                components.RemoveAll(c => c.destroyed);
+                if (anyDestroyed)
+                {
+                    anyDestroyed = false;
+                    objects.RemoveAll(g => g.destroyed);
+                    components.RemoveAll(c => c.destroyed);
+                }
             }
             finally
             {
@@ -149,10 +157,16 @@ namespace UnityEngine
             if (quitPending) Quit();
         }
 
-        static void Message(string name)
+        // Update or LateUpdate, to the components there at its start that have it.
+        static void Message(bool late)
         {
-            foreach (Component c in components.ToArray())
-                if (!c.destroyed && c.started && c.enabledSent) Send(c, name);
+            int count = components.Count;
+            for (int i = 0; i < count; i++)
+            {
+                Component c = components[i];
+                MethodInfo m = late ? c.lateUpdate : c.update;
+                if (m != null && !c.destroyed && c.started && c.enabledSent) Call(m, c, null);
+            }
         }
 
         static void Resume(Coroutine.Wait phase)
@@ -180,20 +194,9 @@ namespace UnityEngine
             if (InFrame) { quitPending = true; return; }
             quitPending = false;
             foreach (Component c in components.ToArray()) if (!c.destroyed && c.awoken) Send(c, "OnApplicationQuit");
-            foreach (GameObject g in objects.ToArray()) if (!g.destroyed && (object)g.transform.parent == null) DestroyNow(g);
+            DestroyRoots(true);
             PlayerPrefs.Save();
             IsQuit = true;
-        }
-
-        /// <summary>Sends OnApplicationFocus(focus) and OnApplicationPause(!focus) to every active object.</summary>
-        public static void Focus(bool focus)
-        {
-            foreach (Component c in components.ToArray())
-                if (!c.destroyed && c.enabledSent)
-                {
-                    Send(c, "OnApplicationFocus", focus);
-                    Send(c, "OnApplicationPause", !focus);
-                }
         }
 
         /// <summary>Drops every object (each then equals null), scene, coroutine, the PlayerPrefs cache,
@@ -205,7 +208,7 @@ namespace UnityEngine
             objects.Clear(); components.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
             held.Clear(); scenes.Clear(); additive.Clear(); keys.Clear(); touches.Clear();
             pendingLevel = null;
-            quitPending = IsQuit = InFrame = BuildingScene = false;
+            quitPending = anyDestroyed = IsQuit = InFrame = BuildingScene = false;
             LoadedLevel = "";
             Time.Reset();
             Input.EndFrame();
@@ -240,7 +243,7 @@ namespace UnityEngine
         internal static void ActiveChanged(GameObject root, bool active)
         {
             var list = new List<Component>();
-            foreach (GameObject g in root.Tree()) if (g.activeInHierarchy == active || !active) list.AddRange(g.components);
+            foreach (GameObject g in root.Tree()) if (!active || g.activeInHierarchy) list.AddRange(g.components);
             foreach (Component c in list)
             {
                 if (active) Activate(c);
@@ -248,7 +251,7 @@ namespace UnityEngine
             }
         }
 
-        static void Deactivate(Component c)
+        internal static void Deactivate(Component c)
         {
             if (c.enabledSent)
             {
@@ -256,6 +259,12 @@ namespace UnityEngine
                 Send(c, "OnDisable");
             }
             if (c is MonoBehaviour mb && !c.gameObject.activeInHierarchy) Coroutine.StopAll(mb);
+        }
+
+        static void DestroyRoots(bool all)
+        {
+            foreach (GameObject g in objects.ToArray())
+                if (!g.destroyed && (object)g.transform.parent == null && (all || !g.keepOnLoad)) DestroyNow(g);
         }
 
         static void FlushDestroy()
@@ -271,6 +280,7 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
+            anyDestroyed = true;
             if (obj is GameObject go)
             {
                 List<GameObject> tree = go.Tree();
@@ -299,11 +309,7 @@ namespace UnityEngine
         static void Drop(Component c)
         {
             c.destroyed = true;
-            if (c is MonoBehaviour mb)
-            {
-                Coroutine.StopAll(mb);
-                invokes.RemoveAll(i => ReferenceEquals(i.owner, mb));
-            }
+            if (c is MonoBehaviour mb) Coroutine.StopAll(mb);
         }
 
         // ---- messages ----
@@ -319,12 +325,10 @@ namespace UnityEngine
             return methods[key] = m;
         }
 
-        static readonly Type[] boolArg = { typeof(bool) };
-
-        internal static void Send(Component c, string message, object arg = null)
+        static void Send(Component c, string message)
         {
-            MethodInfo m = FindMethod(c.GetType(), message, arg == null ? Type.EmptyTypes : boolArg);
-            if (m != null) Call(m, c, arg == null ? null : new[] { arg });
+            MethodInfo m = FindMethod(c.GetType(), message, Type.EmptyTypes);
+            if (m != null) Call(m, c, null);
         }
 
         // An exception in a message is logged and the frame goes on, as in Unity.

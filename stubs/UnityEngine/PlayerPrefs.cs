@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.PlayerPrefs: int, float and string values kept in one file, PlayerPrefs.txt in
-// Application.persistentDataPath. Save() writes it (so does quitting). One line a key:
-// type letter (i, f, s), tab, key, tab, value; backslash, tab, CR and LF are escaped.
+// Stand-in for UnityEngine.PlayerPrefs: int and string values kept in one file, PlayerPrefs.txt in
+// Application.persistentDataPath (no float is stored: GetFloat answers its default). Save() writes it (so
+// does quitting). One line a key: type letter (i, s), tab, key, tab, value; backslash, tab, CR and LF are escaped.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -27,7 +27,6 @@ namespace UnityEngine
                     if (p.Length != 3) continue;
                     string key = Unescape(p[1]), v = Unescape(p[2]);
                     if (p[0] == "i") cache[key] = int.Parse(v, CultureInfo.InvariantCulture);
-                    else if (p[0] == "f") cache[key] = float.Parse(v, CultureInfo.InvariantCulture);
                     else cache[key] = v;
                 }
                 return cache;
@@ -38,7 +37,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) { object v; return Data.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { object v; return Data.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
         public static void SetInt(string key, int value) { Data[key] = value; }
-        public static void SetFloat(string key, float value) { Data[key] = value; }
         public static void SetString(string key, string value) { Data[key] = value ?? ""; }
 
         public static void Save()
@@ -46,8 +44,8 @@ namespace UnityEngine
             var sb = new StringBuilder();
             foreach (var kv in Data)
             {
-                string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-                string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : System.Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
+                string type = kv.Value is int ? "i" : "s";
+                string v = System.Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
                 sb.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
             }
             Directory.CreateDirectory(Application.persistentDataPath);

@@ -15,8 +15,6 @@ namespace UnityEngine
         public TextAsset() { }
         internal TextAsset(byte[] data) { this.data = data; }
 
-        public byte[] bytes { get { return data; } }
-
         public string text
         {
             get

@@ -10,7 +10,6 @@ namespace UnityEngine
 
         public static float timeScale { get { return scale; } set { scale = value < 0f ? 0f : value; } }
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta * scale; } }
-        public static float unscaledDeltaTime { get { return frameDelta; } }
         public static float time { get { return (float)(inFixed ? fixedNow : now); } }
         public static float unscaledTime { get { return (float)unscaledNow; } }
         public static float realtimeSinceStartup { get { return (float)unscaledNow; } }
