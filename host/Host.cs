@@ -90,9 +90,8 @@ public static class Host
 
 	static Type TypeNamed(string name)
 	{
-		foreach (Assembly a in new[] { typeof(GameMgr).Assembly })
-			foreach (Type t in a.GetTypes())
-				if (t.Name == name && typeof(Component).IsAssignableFrom(t)) return t;
+		foreach (Type t in typeof(GameMgr).Assembly.GetTypes())
+			if (t.Name == name && typeof(Component).IsAssignableFrom(t)) return t;
 		throw new ArgumentException("no component type " + name);
 	}
 

@@ -121,10 +121,13 @@ public static class Scenes
 		}
 		popups.popupWindows = windows;
 		b.Fill();
-		foreach (HeroCtrl hero in b.All<HeroCtrl>()) { hero.tag = GameMgr.TAG_HERO; Collider(hero.gameObject); }
-		// A hero's buff effects sit on its animation, whose drawing order they follow.
 		foreach (HeroCtrl hero in b.All<HeroCtrl>())
+		{
+			hero.tag = GameMgr.TAG_HERO;
+			Collider(hero.gameObject);
+			// A hero's buff effects sit on its animation, whose drawing order they follow.
 			foreach (HeroBuffFX fx in new[] { hero.powerUpObj, hero.criticalUpObj }) fx.transform.SetParent(hero.ani.transform, false);
+		}
 		HeroCtrl[] heroes = b.Get<HeroMgr>().heroses;
 		for (int i = 0; i < heroes.Length; i++) heroes[i].transform.localPosition = new Vector3(-120 - 90 * i, 0, 0);
 		foreach (MonsterCtrl mon in b.All<MonsterCtrl>())

@@ -8,21 +8,16 @@ namespace GooglePlayGames.BasicApi
 {
 	public class PlayGamesClientConfiguration
 	{
-		public bool IsSavedGamesEnabled { get; private set; }
-
 		public class Builder
 		{
-			private bool savedGames;
-
 			public Builder EnableSavedGames()
 			{
-				savedGames = true;
 				return this;
 			}
 
 			public PlayGamesClientConfiguration Build()
 			{
-				return new PlayGamesClientConfiguration { IsSavedGamesEnabled = savedGames };
+				return new PlayGamesClientConfiguration();
 			}
 		}
 	}

@@ -27,12 +27,11 @@ namespace UnityEngine.SocialPlatforms.Impl
 {
 	public class LocalUser : ILocalUser
 	{
-		public bool authenticated { get; private set; }
+		public bool authenticated { get { return false; } }
 
 		// There is no sign-in service, so sign-in fails.
 		public void Authenticate(Action<bool> callback)
 		{
-			authenticated = false;
 			callback?.Invoke(false);
 		}
 	}

@@ -1,15 +1,10 @@
-// Stand-in for Animator: no controller runs here; it holds the bool parameters set on it.
-using System.Collections.Generic;
-
+// Stand-in for Animator: no controller runs here, so parameters set on it drive nothing.
 namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
         public void SetBool(string name, bool value)
         {
-            bools[name] = value;
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-#pragma warning disable CS0660, CS0661
     public struct Color
     {
         public float r, g, b, a;
@@ -15,7 +14,6 @@ namespace UnityEngine
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
         public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
         public static Color Lerp(Color a, Color b, float t)
         {
@@ -28,5 +26,4 @@ namespace UnityEngine
 
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
     }
-#pragma warning restore CS0660, CS0661
 }

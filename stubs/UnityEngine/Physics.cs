@@ -1,5 +1,5 @@
 // Stand-in for Physics.Raycast with Ray, RaycastHit, Collider and BoxCollider. Headless pick in 2D: the ray
-// hits an enabled BoxCollider on an active object whose world box (transform.position + center, size
+// hits an enabled BoxCollider on an active object (FindObjectsOfType gives only those) whose world box (transform.position + center, size
 // times the world scale) holds the ray origin's x,y; of several, the one nearest the camera (lowest z).
 // Distance along z is not tested.
 namespace UnityEngine
@@ -46,7 +46,7 @@ namespace UnityEngine
             float bestZ = float.PositiveInfinity;
             foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
             {
-                if (!box.enabled || !box.gameObject.activeInHierarchy)
+                if (!box.enabled)
                     continue;
                 Vector3 scale = box.transform.lossyScale;
                 Vector3 c = box.transform.position + Vector3.Scale(box.center, scale);

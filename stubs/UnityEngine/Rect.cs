@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Rect and Bounds: plain rectangle and box values.
+// Stand-in for UnityEngine.Rect and Bounds: a plain rectangle value, and a box size.
 namespace UnityEngine
 {
     public struct Rect
@@ -9,20 +9,10 @@ namespace UnityEngine
 
         public float xMin { get { return x; } }
         public float yMin { get { return y; } }
-        public float xMax { get { return x + width; } }
-        public float yMax { get { return y + height; } }
-
-        public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
     }
 
     public struct Bounds
     {
-        public Vector3 center, size;
-
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-
-        public Vector3 extents { get { return size * 0.5f; } }
-        public Vector3 min { get { return center - extents; } }
-        public Vector3 max { get { return center + extents; } }
+        public Vector3 size;
     }
 }

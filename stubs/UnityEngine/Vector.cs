@@ -4,7 +4,6 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-#pragma warning disable CS0660, CS0661
     public struct Vector2
     {
         public float x, y;
@@ -12,7 +11,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-        public static Vector2 one { get { return new Vector2(1f, 1f); } }
         public static Vector2 up { get { return new Vector2(0f, 1f); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
@@ -79,5 +77,4 @@ namespace UnityEngine
 
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
     }
-#pragma warning restore CS0660, CS0661
 }
