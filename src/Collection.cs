@@ -34,7 +34,7 @@ public class Collection
         }
     }
 
-    static int Count(bool[] flags)
+    static int Count(System.Array flags)
     {
         int cnt = 0;
         foreach (bool flag in flags)
@@ -49,10 +49,7 @@ public class Collection
 
         public int GetCompleteCnt()
         {
-            int cnt = 0;
-            foreach (bool flag in isComplete)
-                if (flag) cnt++;
-            return cnt;
+            return Count(isComplete);
         }
 
         /// <summary> 승급: every grade from before to after is met. </summary>
@@ -87,10 +84,7 @@ public class Collection
 
         public int GetCompleteCnt()
         {
-            int cnt = 0;
-            foreach (bool flag in isComplete)
-                if (flag) cnt++;
-            return cnt;
+            return Count(isComplete);
         }
 
         public void Complete(int weaponId)

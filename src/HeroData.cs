@@ -84,7 +84,7 @@ public class HeroData
     public float GetAtkRelicBonusRatio()
     {
         float ratio = UserData.relic.atkRatio * UserData.relic.heroAtkRatio[(int)type];
-        if (UserData.record != null && UserData.record.IsBossStage)
+        if (UserData.record.IsBossStage)
             ratio *= UserData.relic.bossAddDamage;
         return ratio;
     }

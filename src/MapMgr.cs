@@ -10,7 +10,6 @@ public class MapMgr : Manager<MapMgr>
 {
 	const int MAP_COL_CNT = 12;
 	const int MAP_ROW_CNT = 7;
-	const int ETC_ITEM_CNT = 50;
 	/// <summary> 도감의 아이템 최대 보유수 (UICollectionIconFrame "{0}/99") </summary>
 	const int ETC_ITEM_MAX = 99;
 	const int TREASURE_CASH = 10;
@@ -137,15 +136,9 @@ public class MapMgr : Manager<MapMgr>
 		txtFloor.text = string.Format("{0} F", (int)record.currentFloor);
 	}
 
-	/// <summary>
-	/// The record dropped its oldest route point; its mark is hidden and kept for reuse.
-	/// </summary>
 	public void RemoveLastMovingRoute(MapPoint point)
 	{
-		GameObject mark = routes[0];
-		routes.RemoveAt(0);
-		mark.SetActive(false);
-		routes.Add(mark);
+		// Nothing to do: MovePlayer calls Refresh next, which redraws the whole route.
 	}
 
 	/// <summary>
@@ -188,8 +181,8 @@ public class MapMgr : Manager<MapMgr>
 
 	int AddRandomEtcItem()
 	{
-		int id = Random.Range(1, ETC_ITEM_CNT + 1);
 		LargeFloat[] count = UserData.collection.etc.count;
+		int id = Random.Range(1, count.Length + 1);
 		if (count[id - 1] < ETC_ITEM_MAX)
 		{
 			count[id - 1] += 1;

@@ -48,8 +48,7 @@ public class MenuMgr : Manager<MenuMgr>
 		isLock = new bool[menus.Length];
 		for (int i = 0; i < menus.Length; i++)
 		{
-			isLock[i] = i != (int)MenuType.Home && !UserData.record.tutorialCondition[(int)UNLOCK_KEY[i]];
-			btns[i].SetState(isLock[i] ? UIBottomButton.State.Lock : UIBottomButton.State.Normal);
+			isLock[i] = i != (int)MenuType.Home;
 			newIcons[i].gameObject.SetActive(false);
 		}
 

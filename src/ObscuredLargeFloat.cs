@@ -6,17 +6,13 @@ using System;
 /// </summary>
 public struct ObscuredLargeFloat
 {
-    private static readonly Random keyRandom = new Random();
-
     private long key;
     private long hidden;
 
     private ObscuredLargeFloat(double value)
     {
-        long k;
-        lock (keyRandom) k = keyRandom.NextInt64();
-        key = k;
-        hidden = BitConverter.DoubleToInt64Bits(value) ^ k;
+        key = Random.Shared.NextInt64();
+        hidden = BitConverter.DoubleToInt64Bits(value) ^ key;
     }
 
     private double Value

@@ -20,6 +20,8 @@ public class SaveNLoader : Manager<SaveNLoader>
         // LitJson writes DateTime to the second only; the round-trip form keeps every tick.
         JsonMapper.RegisterExporter<DateTime>((d, w) => w.Write(d.ToString("o", CultureInfo.InvariantCulture)));
         JsonMapper.RegisterImporter<string, DateTime>(s => DateTime.Parse(s, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind));
+        JsonMapper.RegisterExporter<LargeFloat>((v, w) => w.Write(Str(v)));
+        JsonMapper.RegisterImporter<string, LargeFloat>(s => (LargeFloat)s);
     }
 
     void Start()
@@ -28,7 +30,7 @@ public class SaveNLoader : Manager<SaveNLoader>
     }
 
     /// <summary>
-    /// Plain copy of UserData for LitJson: big numbers as strings, 2-D arrays flattened, times as
+    /// Plain copy of UserData for LitJson: big numbers written as strings, 2-D arrays flattened, times as
     /// DateTime or TimeSpan ticks.
     /// </summary>
     public class SaveData
@@ -61,7 +63,7 @@ public class SaveNLoader : Manager<SaveNLoader>
         {
             public int heroId;
             public int level;
-            public string curExp;
+            public LargeFloat curExp;
             public Training training;
             public Skill skill;
             public int weaponId;
@@ -86,15 +88,6 @@ public class SaveNLoader : Manager<SaveNLoader>
             public int type;
         }
 
-        public class Monster
-        {
-            public string maxHp;
-            public string hp;
-            public string name;
-            public string goldAmout;
-            public MonsterData.Type type;
-        }
-
         public class Buff
         {
             public int iconIndex;
@@ -108,11 +101,11 @@ public class SaveNLoader : Manager<SaveNLoader>
             public int rebornCount;
             public int maximumFloor;
             public int secomCount;
-            public string monsterKillCount;
-            public string cumulativeBoxCnt;
-            public string totalMonsterKillCount;
-            public string maximumMonsterKillCount;
-            public string totalBossKillCount;
+            public LargeFloat monsterKillCount;
+            public LargeFloat cumulativeBoxCnt;
+            public LargeFloat totalMonsterKillCount;
+            public LargeFloat maximumMonsterKillCount;
+            public LargeFloat totalBossKillCount;
             public MapData[] map;
             public MapPoint playerPosition;
             public MapPoint lastPlayerPosition;
@@ -122,7 +115,7 @@ public class SaveNLoader : Manager<SaveNLoader>
             public List<MapPoint> movingRoute;
             public bool isEventOn;
             public bool isAutoRoute;
-            public Monster[] monData;
+            public MonsterData[] monData;
             public string[] lastKillMonster;
             public DateTime startTime;
             public DateTime lastUpdatePlayTime;
@@ -138,10 +131,10 @@ public class SaveNLoader : Manager<SaveNLoader>
             public Dictionary<string, int> shopItemCount;
         }
 
-        public string gold, star, cash, maxGold, totalGold, totalStar;
+        public LargeFloat gold, star, cash, maxGold, totalGold, totalStar;
         public DateTime goldMultipleEndTime;
         public Hero[] heroes;
-        public string topAtk;
+        public LargeFloat topAtk;
         public Record record;
         public Job[] jobs;
         public Relic[] relics;
@@ -150,7 +143,7 @@ public class SaveNLoader : Manager<SaveNLoader>
         public bool[] bossCollection;
         public bool[] weaponCollection;
         public bool[] relicCollection;
-        public string[] etcCount;
+        public LargeFloat[] etcCount;
         public Dictionary<string, int> items;
         public bool[] coupons;
     }
@@ -160,23 +153,25 @@ public class SaveNLoader : Manager<SaveNLoader>
         return value.value.ToString("R", CultureInfo.InvariantCulture);
     }
 
-    static bool[] Flat(bool[,] flags)
+    static T[] Flat<T>(T[,] flags)
     {
-        bool[] list = new bool[flags.Length];
+        T[] list = new T[flags.Length];
         int n = 0;
-        foreach (bool flag in flags)
+        foreach (T flag in flags)
             list[n++] = flag;
         return list;
     }
 
-    static void Unflat(bool[] list, bool[,] flags)
+    static void Unflat<T>(T[] list, T[,] flags)
     {
+        if (list == null)
+            return;
         int cols = flags.GetLength(1);
         for (int i = 0; i < list.Length && i < flags.Length; i++)
             flags[i / cols, i % cols] = list[i];
     }
 
-    static void Copy(bool[] from, bool[] to)
+    static void Copy<T>(T[] from, T[] to)
     {
         if (from != null)
             Array.Copy(from, to, Math.Min(from.Length, to.Length));
@@ -197,12 +192,12 @@ public class SaveNLoader : Manager<SaveNLoader>
     {
         SaveData s = new SaveData();
         MoneyData money = UserData.money;
-        s.gold = Str(money.Gold);
-        s.star = Str(money.Star);
-        s.cash = Str(money.Cash);
-        s.maxGold = Str(money.MaxGold);
-        s.totalGold = Str(money.TotalGold);
-        s.totalStar = Str(money.TotalStar);
+        s.gold = money.Gold;
+        s.star = money.Star;
+        s.cash = money.Cash;
+        s.maxGold = money.MaxGold;
+        s.totalGold = money.TotalGold;
+        s.totalStar = money.TotalStar;
         s.goldMultipleEndTime = money.GoldMultipleEndTime;
 
         HeroData[] heroList = UserData.heroses.list;
@@ -215,14 +210,14 @@ public class SaveNLoader : Manager<SaveNLoader>
             {
                 heroId = hero.heroId,
                 level = hero.level,
-                curExp = Str(hero.curExp),
+                curExp = hero.curExp,
                 training = new SaveData.Training { level = t.level, isAuto = t.IsAuto, isActive = t.IsActive, getExpTime = t.getExpTime, autoEndTime = t.autoEndTime, lastCheckTime = t.lastCheckTime },
                 skill = new SaveData.Skill { type = hero.skill.type, state = hero.skill.state, level = hero.skill.level, reloadTime = hero.skill.reloadTime },
                 weaponId = hero.weapon.id,
                 weaponLevel = hero.weapon.level,
             };
         }
-        s.topAtk = Str(UserData.heroses.topAtk);
+        s.topAtk = UserData.heroses.topAtk;
 
         RecordData record = UserData.record;
         SaveData.Record r = s.record = new SaveData.Record();
@@ -231,15 +226,12 @@ public class SaveNLoader : Manager<SaveNLoader>
         r.rebornCount = record.rebornCount;
         r.maximumFloor = record.maximumFloor;
         r.secomCount = record.secomCount;
-        r.monsterKillCount = Str(record.monsterKillCount);
-        r.cumulativeBoxCnt = Str(record.cumulativeBoxCnt);
-        r.totalMonsterKillCount = Str(record.totalMonsterKillCount);
-        r.maximumMonsterKillCount = Str(record.maximumMonsterKillCount);
-        r.totalBossKillCount = Str(record.totalBossKillCount);
-        r.map = new MapData[record.map.Length];
-        int cell = 0;
-        foreach (MapData data in record.map)
-            r.map[cell++] = data;
+        r.monsterKillCount = record.monsterKillCount;
+        r.cumulativeBoxCnt = record.cumulativeBoxCnt;
+        r.totalMonsterKillCount = record.totalMonsterKillCount;
+        r.maximumMonsterKillCount = record.maximumMonsterKillCount;
+        r.totalBossKillCount = record.totalBossKillCount;
+        r.map = Flat(record.map);
         r.playerPosition = record.playerPosition;
         r.lastPlayerPosition = record.lastPlayerPosition;
         r.bossPosition = record.bossPosition;
@@ -257,16 +249,7 @@ public class SaveNLoader : Manager<SaveNLoader>
         r.movingRoute = record.movingRoute;
         r.isEventOn = record.isEventOn;
         r.isAutoRoute = record.isAutoRoute;
-        if (record.monData != null)
-        {
-            r.monData = new SaveData.Monster[record.monData.Length];
-            for (int i = 0; i < r.monData.Length; i++)
-            {
-                MonsterData mon = record.monData[i];
-                if (mon != null)
-                    r.monData[i] = new SaveData.Monster { maxHp = Str(mon.maxHp), hp = Str(mon.hp), name = mon.name, goldAmout = Str(mon.goldAmout), type = mon.type };
-            }
-        }
+        r.monData = record.monData;
         r.lastKillMonster = record.lastKillMonster.ToArray();
         r.startTime = record.startTime;
         r.lastUpdatePlayTime = record.lastUpdatePlayTime;
@@ -302,9 +285,7 @@ public class SaveNLoader : Manager<SaveNLoader>
         s.bossCollection = collection.boss.isComplete;
         s.weaponCollection = Flat(collection.weapon.isComplete);
         s.relicCollection = collection.relic.isComplete;
-        s.etcCount = new string[collection.etc.count.Length];
-        for (int i = 0; i < s.etcCount.Length; i++)
-            s.etcCount[i] = Str(collection.etc.count[i]);
+        s.etcCount = collection.etc.count;
 
         s.items = UserData.itemData.items;
         s.coupons = UserData.coupon.isUsed;
@@ -329,8 +310,7 @@ public class SaveNLoader : Manager<SaveNLoader>
 
     void Apply(SaveData s)
     {
-        UserData.money.Load((LargeFloat)s.gold, (LargeFloat)s.star, (LargeFloat)s.cash, (LargeFloat)s.maxGold,
-            (LargeFloat)s.totalGold, (LargeFloat)s.totalStar, s.goldMultipleEndTime);
+        UserData.money.Load(s.gold, s.star, s.cash, s.maxGold, s.totalGold, s.totalStar, s.goldMultipleEndTime);
 
         if (s.heroes != null)
         {
@@ -340,13 +320,13 @@ public class SaveNLoader : Manager<SaveNLoader>
                 SaveData.Hero saved = s.heroes[i];
                 HeroData hero = heroList[i] = new HeroData(saved.heroId);
                 hero.level = saved.level;
-                hero.curExp = (LargeFloat)saved.curExp;
+                hero.curExp = saved.curExp;
                 hero.training.Load(saved.training);
                 hero.skill.Load(saved.skill);
                 hero.weapon.Load(saved.weaponId, saved.weaponLevel);
             }
         }
-        UserData.heroses.topAtk = (LargeFloat)s.topAtk;
+        UserData.heroses.topAtk = s.topAtk;
 
         SaveData.Record r = s.record;
         RecordData record = UserData.record;
@@ -355,14 +335,12 @@ public class SaveNLoader : Manager<SaveNLoader>
         record.rebornCount = r.rebornCount;
         record.maximumFloor = r.maximumFloor;
         record.secomCount = r.secomCount;
-        record.monsterKillCount = (LargeFloat)r.monsterKillCount;
-        record.cumulativeBoxCnt = (LargeFloat)r.cumulativeBoxCnt;
-        record.totalMonsterKillCount = (LargeFloat)r.totalMonsterKillCount;
-        record.maximumMonsterKillCount = (LargeFloat)r.maximumMonsterKillCount;
-        record.totalBossKillCount = (LargeFloat)r.totalBossKillCount;
-        int rows = record.map.GetLength(1);
-        for (int i = 0; i < r.map.Length && i < record.map.Length; i++)
-            record.map[i / rows, i % rows] = r.map[i];
+        record.monsterKillCount = r.monsterKillCount;
+        record.cumulativeBoxCnt = r.cumulativeBoxCnt;
+        record.totalMonsterKillCount = r.totalMonsterKillCount;
+        record.maximumMonsterKillCount = r.maximumMonsterKillCount;
+        record.totalBossKillCount = r.totalBossKillCount;
+        Unflat(r.map, record.map);
         record.playerPosition = r.playerPosition;
         record.lastPlayerPosition = r.lastPlayerPosition;
         record.bossPosition = r.bossPosition;
@@ -380,17 +358,7 @@ public class SaveNLoader : Manager<SaveNLoader>
         record.movingRoute = r.movingRoute ?? new List<MapPoint>();
         record.isEventOn = r.isEventOn;
         record.isAutoRoute = r.isAutoRoute;
-        record.monData = null;
-        if (r.monData != null)
-        {
-            record.monData = new MonsterData[r.monData.Length];
-            for (int i = 0; i < r.monData.Length; i++)
-            {
-                SaveData.Monster mon = r.monData[i];
-                if (mon != null)
-                    record.monData[i] = new MonsterData { maxHp = (LargeFloat)mon.maxHp, hp = (LargeFloat)mon.hp, name = mon.name, goldAmout = (LargeFloat)mon.goldAmout, type = mon.type };
-            }
-        }
+        record.monData = r.monData;
         record.lastKillMonster = new Queue<string>(r.lastKillMonster ?? new string[0]);
         record.startTime = r.startTime;
         record.lastUpdatePlayTime = r.lastUpdatePlayTime;
@@ -405,8 +373,7 @@ public class SaveNLoader : Manager<SaveNLoader>
         {
             Copy(r.achieveData.complete, record.achieveData.complete);
             Copy(r.achieveData.send, record.achieveData.send);
-            if (r.achieveData.progress != null)
-                Array.Copy(r.achieveData.progress, record.achieveData.progress, Math.Min(r.achieveData.progress.Length, record.achieveData.progress.Length));
+            Copy(r.achieveData.progress, record.achieveData.progress);
         }
         if (r.buffs != null && r.buffs.Length == 3)
         {
@@ -446,15 +413,11 @@ public class SaveNLoader : Manager<SaveNLoader>
         UserData.relic.UpdateRelicValue();
 
         Collection.CollectionData collection = UserData.collection;
-        if (s.heroCollection != null)
-            Unflat(s.heroCollection, collection.hero.isComplete);
+        Unflat(s.heroCollection, collection.hero.isComplete);
         Copy(s.bossCollection, collection.boss.isComplete);
-        if (s.weaponCollection != null)
-            Unflat(s.weaponCollection, collection.weapon.isComplete);
+        Unflat(s.weaponCollection, collection.weapon.isComplete);
         Copy(s.relicCollection, collection.relic.isComplete);
-        if (s.etcCount != null)
-            for (int i = 0; i < s.etcCount.Length && i < collection.etc.count.Length; i++)
-                collection.etc.count[i] = (LargeFloat)s.etcCount[i];
+        Copy(s.etcCount, collection.etc.count);
 
         if (s.items != null)
             UserData.itemData.items = s.items;
@@ -495,10 +458,7 @@ public class SaveNLoader : Manager<SaveNLoader>
 
         if (grade == HeroGrade.GrandMaster)
         {
-            foreach (HeroData hero in UserData.heroses.list)
-                if (hero.grade != HeroGrade.GrandMaster)
-                    return;
-            if (UserData.record.eventData.CheckAllHeroPromotionComplete())
+            if (UserData.heroses.GetTotalGrade() == 4 * (int)HeroGrade.GrandMaster && UserData.record.eventData.CheckAllHeroPromotionComplete())
                 googleAnalytics.LogEvent("Promotion", "AllGrandMaster", string.Format("Reborn {0}", rebornCount), 1);
         }
     }
