@@ -1,5 +1,4 @@
 using System.IO;
-using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,18 +9,13 @@ using Xunit;
 /// </summary>
 public class AroundLastTests
 {
-	static PopupWindow Window(PopupType type)
-	{
-		return PopupMgr.Instance.GetPopupWIndow(type);
-	}
-
 	[Fact]
 	public void SharingTheScreenPostsItOnceAndGives30Cash()
 	{
 		Play.NewGame();
 		Assert.Equal("ok", Host.Exec("call PopupMgr Pop FBShare"));
 		Host.Exec("wait 1");
-		var pop = (FBSharePop)Window(PopupType.FBShare);
+		var pop = (FBSharePop)PopupMgr.Instance.GetPopupWIndow(PopupType.FBShare);
 		Assert.Equal(Screen.width, ((Texture2D)pop.img.texture).width);
 		Host.Exec("set FBSharePop inputField my heroes");
 
@@ -41,12 +35,12 @@ public class AroundLastTests
 		UserData.record.currentFloor = 6;
 		Play.Restart();
 		Host.Exec("wait 5");
-		Assert.True(Window(PopupType.Review).gameObject.activeSelf);
+		Assert.True(Play.IsOpen(PopupType.Review));
 		Host.Exec("key Escape");						// closed unanswered: not again on this floor
 		Host.Exec("wait 1");
 		Host.Exec("call GameMgr GoNextStage");
 		Host.Exec("wait 5");
-		Assert.False(Window(PopupType.Review).gameObject.activeSelf);
+		Assert.False(Play.IsOpen(PopupType.Review));
 
 		Play.Restart();
 		Host.Exec("wait 5");
@@ -55,7 +49,7 @@ public class AroundLastTests
 		Assert.Equal(1, PlayerPrefs.GetInt(StageMgr.REVIEW_CHECK_KEY));
 		Play.Restart();
 		Host.Exec("wait 5");
-		Assert.False(Window(PopupType.Review).gameObject.activeSelf);
+		Assert.False(Play.IsOpen(PopupType.Review));
 	}
 
 	[Fact]
@@ -68,15 +62,15 @@ public class AroundLastTests
 
 		Host.Exec("key Escape");
 		Host.Exec("wait 1");
-		Assert.False(Window(PopupType.Coupon).gameObject.activeSelf);
-		Assert.True(Window(PopupType.Menu).gameObject.activeSelf);
+		Assert.False(Play.IsOpen(PopupType.Coupon));
+		Assert.True(Play.IsOpen(PopupType.Menu));
 		Host.Exec("key Escape");
 		Host.Exec("wait 1");
-		Assert.False(Window(PopupType.Menu).gameObject.activeSelf);
-		Assert.False(Window(PopupType.Exit).gameObject.activeSelf);
+		Assert.False(Play.IsOpen(PopupType.Menu));
+		Assert.False(Play.IsOpen(PopupType.Exit));
 		Host.Exec("key Escape");
 		Host.Exec("wait 1");
-		Assert.True(Window(PopupType.Exit).gameObject.activeSelf);
+		Assert.True(Play.IsOpen(PopupType.Exit));
 
 		UserData.money.AddCash(77);
 		Assert.Equal("ok", Host.Exec("call ExitPop OnClickExit"));
@@ -126,9 +120,9 @@ public class AroundLastTests
 		Play.NewGame();
 		Host.Exec("wait 280");						// the first lessons end; the heroes wait for the skill lesson
 		UserData.money.AddGold((LargeFloat)1000000);
-		Assert.True(SavedGold() < (LargeFloat)1000000);
+		Assert.True((LargeFloat)Play.Saved().gold < (LargeFloat)1000000);
 		Host.Exec("wait 30");
-		Assert.True(SavedGold() >= (LargeFloat)1000000);
+		Assert.True((LargeFloat)Play.Saved().gold >= (LargeFloat)1000000);
 
 		UserData.money.AddGold((LargeFloat)1000000);
 		MapPoint where = UserData.record.playerPosition;
@@ -137,10 +131,5 @@ public class AroundLastTests
 		Assert.True(UserData.money.Gold >= (LargeFloat)2000000);
 		Assert.Equal(where, UserData.record.playerPosition);
 		Assert.Equal(GameState.Play, GameMgr.Instance.state);
-	}
-
-	static LargeFloat SavedGold()
-	{
-		return (LargeFloat)JsonMapper.ToObject<SaveNLoader.SaveData>(PlayerPrefs.GetString("SAVE_DATA")).gold;
 	}
 }

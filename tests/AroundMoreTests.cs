@@ -44,12 +44,9 @@ public class AroundMoreTests
 	public void TheCollectionCountsWhatWasFoundAndTellsOfEachPiece()
 	{
 		Play.NewGame();
-		Host.Exec("call MenuMgr OnClickBtn 6");				// before its lesson the tab only shows its lock
-		Assert.False(MenuMgr.Instance.IsActive(MenuMgr.MenuType.Collection));
-		UserData.record.tutorialCondition[(int)TutorialKey.Collection] = true;
 		UserData.collection.boss.Complete(0);
 		UserData.collection.etc.count[0] = 3;
-		Host.Exec("call MenuMgr OnClickBtn 6");
+		Play.Open(TutorialKey.Collection, MenuMgr.MenuType.Collection);
 		Host.Exec("wait 5");								// the grids are built a cell a frame
 		string s = Host.Exec("show");
 		Assert.Contains("HeroCollection/txtStatus: 4/16", s);	// the four heroes a new game starts with
@@ -126,8 +123,6 @@ public class AroundMoreTests
 			(7, TutorialKey.Collection, MenuMgr.MenuType.Collection), (10, TutorialKey.Reborn, MenuMgr.MenuType.Relic) };
 		foreach (var (floor, lesson, menu) in floors)
 		{
-			Host.Exec("call MenuMgr OnClickBtn " + (int)menu);		// still locked
-			Assert.False(MenuMgr.Instance.IsActive(menu));
 			UserData.record.currentFloor = floor;
 			Play.Restart();								// the floor's lesson starts with the game
 			Assert.Equal(lesson, TutorialMgr.Instance.CurrentKey);

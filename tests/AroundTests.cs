@@ -97,16 +97,13 @@ public class AroundTests
 		Assert.DoesNotContain("PopupMgr/StartEvent/", Host.Exec("show"));
 	}
 
-	static string Msg(StrKey key) { return StrMgr.Instance.GetStr(key); }
-
 	[Fact]
 	public void RebornTradesTheProgressForStarsAndBuildsMainAgain()
 	{
 		Play.NewGame();
-		UserData.record.tutorialCondition[(int)TutorialKey.Training] = true;
-		Host.Exec("call MenuMgr OnClickBtn 4");
+		Play.Open(TutorialKey.Training, MenuMgr.MenuType.Traning);
 		Host.Exec("call TrainingListCtrl OnClickReborn");					// floor 1: too early
-		Assert.Contains(Msg(StrKey.SYS_NOT_ENOUGH_REBORN_CONDITION), Host.Exec("show"));
+		Assert.Contains(Play.Msg(StrKey.SYS_NOT_ENOUGH_REBORN_CONDITION), Host.Exec("show"));
 		UserData.record.currentFloor = 12;
 		UserData.money.AddGold((LargeFloat)1000);
 		string points = UserData.relic.GetTotalRebornPoint().ToIntString();
@@ -149,8 +146,7 @@ public class AroundTests
 
 	static void OpenShop()
 	{
-		UserData.record.tutorialCondition[(int)TutorialKey.MineDesc] = true;
-		Host.Exec("call MenuMgr OnClickBtn 3");
+		Play.Open(TutorialKey.MineDesc, MenuMgr.MenuType.Shop);
 		Host.Exec("wait 1");
 	}
 
@@ -217,7 +213,7 @@ public class AroundTests
 		AdsSeenToday(70, DateTime.Now);
 		Buy(10);
 		Assert.False(UserData.record.buffDoubleSpeed.IsRun());
-		Assert.Contains(Msg(StrKey.SYS_AD_ORING_01), Host.Exec("show"));
+		Assert.Contains(Play.Msg(StrKey.SYS_AD_ORING_01), Host.Exec("show"));
 		AdsSeenToday(70, DateTime.Now.AddDays(-1));							// a new day
 		Buy(10);
 		Assert.True(UserData.record.buffDoubleSpeed.IsRun());

@@ -1,5 +1,4 @@
 using System;
-using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -9,44 +8,16 @@ using Xunit;
 /// </summary>
 public class BattleMoreTests
 {
-	/// <summary>A new game with every lesson passed, arranged further, saved and started again.</summary>
-	static void Ready(Action<RecordData> arrange)
-	{
-		Play.NewGame();
-		for (int i = 0; i < UserData.record.tutorialCondition.Length; i++) UserData.record.tutorialCondition[i] = true;
-		arrange(UserData.record);
-		Play.Restart();
-	}
-
-	static void WaitFor(Func<bool> done)
-	{
-		for (int i = 0; i < 80 && !done(); i++) Host.Exec("wait 0.25");
-		Assert.True(done());
-	}
-
 	/// <summary>"Type#n" of the active component that pick chooses, for the host's call.</summary>
 	static string Spec<T>(Func<T, bool> pick) where T : Component
 	{
 		return typeof(T).Name + "#" + Array.FindIndex(UnityEngine.Object.FindObjectsOfType<T>(), t => pick(t));
 	}
 
-	static string Msg(StrKey key) { return StrMgr.Instance.GetStr(key); }
-
-	static MapPoint SavedPosition()
-	{
-		return JsonMapper.ToObject<SaveNLoader.SaveData>(PlayerPrefs.GetString("SAVE_DATA")).record.playerPosition;
-	}
-
 	[Fact]
 	public void RunningAwayFromTheBossStepsBackToTheLastRoomAndSaves()
 	{
-		Ready(r => {
-			r.lastPlayerPosition = new MapPoint(r.bossPosition.x - 1, r.bossPosition.y);
-			r.playerPosition = r.bossPosition;
-			r.currentStage = 10;
-			r.bossTime = TimeSpan.FromSeconds(40);
-			r.monData = null;
-		});
+		Play.Boss(1, r => r.lastPlayerPosition = new MapPoint(r.bossPosition.x - 1, r.bossPosition.y));
 		MapPoint back = UserData.record.lastPlayerPosition;
 		Host.Exec("wait 3");
 		Assert.True(StageMgr.Instance.objBackBtn.activeSelf);
@@ -54,10 +25,10 @@ public class BattleMoreTests
 		Assert.Equal(GameState.Runaway, GameMgr.Instance.state);
 		Assert.False(StageMgr.Instance.objBackBtn.activeSelf);
 
-		WaitFor(() => GameMgr.Instance.state == GameState.Play);
+		Play.WaitFor(() => GameMgr.Instance.state == GameState.Play);
 		Assert.Equal(back, UserData.record.playerPosition);
 		Assert.False(StageMgr.Instance.timer.gameObject.activeSelf);
-		Assert.Equal(back, SavedPosition());
+		Assert.Equal(back, Play.Saved().record.playerPosition);
 		Host.Exec("call StageMgr OnClickBacButton");		// no boss here: nothing happens
 		Assert.Equal(GameState.Play, GameMgr.Instance.state);
 		Assert.Equal(back, UserData.record.playerPosition);
@@ -67,7 +38,7 @@ public class BattleMoreTests
 	public void MixedWarpsMoveThePlayerAndOneMadeDuringAWarpWaitsItsTurn()
 	{
 		// The parts of the random warp (12, 17, 31) and of the boss warp (9, 10, 20).
-		Ready(r => { foreach (int id in new[] { 12, 17, 31, 9, 10, 20 }) UserData.collection.etc.count[id - 1] = 1; });
+		Play.Ready(r => { foreach (int id in new[] { 12, 17, 31, 9, 10, 20 }) UserData.collection.etc.count[id - 1] = 1; });
 		Host.Exec("call MenuMgr OnClickBtn " + (int)MenuMgr.MenuType.Relic);
 		Host.Exec("call RelicNMixtureMenu OnClickToggle");
 		Func<int, string> mix = id => Host.Exec("call " + Spec<MixItem>(m => m.Index == id - 1) + " OnClickMix");
@@ -85,17 +56,17 @@ public class BattleMoreTests
 		Assert.Equal(random, UserData.record.playerPosition);
 		foreach (int id in new[] { 12, 17, 31, 9, 10, 20 }) Assert.Equal((LargeFloat)0, UserData.collection.etc.GetItemCount(id));
 
-		WaitFor(() => UserData.record.IsBossStage && GameMgr.Instance.state == GameState.Play);
-		Assert.Equal(UserData.record.bossPosition, SavedPosition());
+		Play.WaitFor(() => UserData.record.IsBossStage && GameMgr.Instance.state == GameState.Play);
+		Assert.Equal(UserData.record.bossPosition, Play.Saved().record.playerPosition);
 	}
 
 	[Fact]
 	public void ADoorOntoAWarpGateLeadsToItsExitAndUsesItUp()
 	{
-		Ready(r => r.warpGates = new[] { new WarpGate { enter = new MapPoint(r.playerPosition.x, r.playerPosition.y + 1), exit = new MapPoint(9, 5) } });
-		WaitFor(() => GameMgr.Instance.stageSelectView.gameObject.activeSelf);
+		Play.Ready(r => r.warpGates = new[] { new WarpGate { enter = new MapPoint(r.playerPosition.x, r.playerPosition.y + 1), exit = new MapPoint(9, 5) } });
+		Play.WaitFor(() => GameMgr.Instance.stageSelectView.gameObject.activeSelf);
 		Host.Exec("call StageSelectView OnClickDirBtn " + (int)Direction.Up);
-		WaitFor(() => GameMgr.Instance.state == GameState.Play);
+		Play.WaitFor(() => GameMgr.Instance.state == GameState.Play);
 		Assert.Equal(new MapPoint(9, 5), UserData.record.playerPosition);
 		Assert.Null(UserData.record.warpGates[0]);
 		Assert.Equal(UserData.record.map[9, 5].stageNumber, (int)UserData.record.currentStage);
@@ -104,7 +75,7 @@ public class BattleMoreTests
 	[Fact]
 	public void SkillsHitOrBuffAndCoolDownLessByTheRelic()
 	{
-		Ready(r => {
+		Play.Ready(r => {
 			var relic = new RelicData.Relic(RelicInfo.GetRelicData(1));	// bash cooldown -10 % at level 6
 			relic.level = 6;
 			UserData.relic.list.Add(relic);
@@ -131,14 +102,14 @@ public class BattleMoreTests
 	[Fact]
 	public void ASilencedOrSleepingHeroCannotUseItsSkill()
 	{
-		Ready(r => { r.currentFloor = 10; r.monData = null; });
+		Play.Ready(r => { r.currentFloor = 10; r.monData = null; });
 		HeroMgr.Instance.Slienced(0, TimeSpan.FromMinutes(1));		// as a monster's spell does
 		HeroMgr.Instance.Sleep(1, TimeSpan.FromMinutes(1));
 		Host.Exec("call SkillButton#0 OnClick");
 		Host.Exec("call SkillButton#1 OnClick");
 		string shown = Host.Exec("show");
-		Assert.Contains(Msg(StrKey.SYS_NOT_USE_SKILL_SILENCED), shown);
-		Assert.Contains(Msg(StrKey.SYS_NOT_USE_SKILL_SLEEP), shown);
+		Assert.Contains(Play.Msg(StrKey.SYS_NOT_USE_SKILL_SILENCED), shown);
+		Assert.Contains(Play.Msg(StrKey.SYS_NOT_USE_SKILL_SLEEP), shown);
 		Assert.Equal(SkillState.Ready, UserData.heroses.list[0].skill.state);
 		Assert.Equal(SkillState.Ready, UserData.heroses.list[1].skill.state);
 		Assert.Equal(1f, HeroMgr.Instance.AtkRatio);
@@ -147,7 +118,7 @@ public class BattleMoreTests
 	[Fact]
 	public void WhileTheAutoSkillBuffRunsEverySkillFiresByItself()
 	{
-		Ready(r => { r.buffAutoSkill.Buy(0, TimeSpan.FromHours(1)); r.currentFloor = 10; r.monData = null; });
+		Play.Ready(r => { r.buffAutoSkill.Buy(0, TimeSpan.FromHours(1)); r.currentFloor = 10; r.monData = null; });
 		Host.Exec("wait 1");
 		foreach (HeroData hero in UserData.heroses.list) Assert.NotEqual(SkillState.Ready, hero.skill.state);
 		Assert.InRange(HeroMgr.Instance.CriticalChance, 0.19f, 0.21f);
@@ -156,7 +127,7 @@ public class BattleMoreTests
 	[Fact]
 	public void TappingAHeroShowsTheAttackAndTheDebuffsButNotOverTheShop()
 	{
-		Ready(r => UserData.relic.list.Add(new RelicData.Relic(RelicInfo.GetRelicData(8))));	// hero 0's attack +20 %
+		Play.Ready(r => UserData.relic.list.Add(new RelicData.Relic(RelicInfo.GetRelicData(8))));	// hero 0's attack +20 %
 		HeroMgr.Instance.Slienced(1, TimeSpan.FromMinutes(1));
 		Assert.Equal("ok: touched HeroMgr/heroses1", Host.Exec("tap HeroCtrl#1"));
 		LargeFloat total = 0;
@@ -166,12 +137,12 @@ public class BattleMoreTests
 		Assert.Contains("PopupMgr/HeroInfo/heroStatus0/txtReclicBonus: 20", shown);
 		Assert.Contains("PopupMgr/HeroInfo/heroStatus0/txtTotalAtk: " + UserData.heroses.list[0].GetAtk().ToIntString(), shown);
 		Host.Exec("call " + Spec<DebuffIconBtn>(b => b.name.EndsWith("(Clone)")) + " OnClick");
-		Assert.Contains("PopupMgr/HeroInfo/stDescription/txt: " + Msg(StrKey.SYS_DEBUFF_BALLOON_SILENCED), Host.Exec("show"));
+		Assert.Contains("PopupMgr/HeroInfo/stDescription/txt: " + Play.Msg(StrKey.SYS_DEBUFF_BALLOON_SILENCED), Host.Exec("show"));
 
 		Host.Exec("key Escape");
 		Host.Exec("wait 1");
 		Host.Exec("call MenuMgr OnClickBtn " + (int)MenuMgr.MenuType.Shop);
 		Host.Exec("tap HeroCtrl#1");
-		Assert.False(PopupMgr.Instance.popupWindows[(int)PopupType.HeroInfo].gameObject.activeSelf);
+		Assert.False(Play.IsOpen(PopupType.HeroInfo));
 	}
 }

@@ -9,39 +9,7 @@ using Xunit;
 /// </summary>
 public class BattleTests
 {
-	static void WaitFor(Func<bool> done)
-	{
-		for (int i = 0; i < 160 && !done(); i++) Host.Exec("wait 0.25");
-		Assert.True(done());
-	}
-
-	/// <summary>A new game with every lesson passed, arranged further, saved and started again.</summary>
-	static RecordData Ready(Action<RecordData> arrange)
-	{
-		Play.NewGame();
-		RecordData r = UserData.record;
-		for (int i = 0; i < r.tutorialCondition.Length; i++) r.tutorialCondition[i] = true;
-		arrange(r);
-		Play.Restart();
-		return UserData.record;
-	}
-
-	/// <summary>Saved on the boss tile of a floor, with the boss's whole time left.</summary>
-	static RecordData Boss(int floor, Action<RecordData> more = null)
-	{
-		return Ready(r => {
-			r.currentFloor = floor;
-			r.playerPosition = r.bossPosition;
-			r.currentStage = 10;
-			r.bossTime = TimeSpan.FromSeconds(40);
-			r.monData = null;
-			more?.Invoke(r);
-		});
-	}
-
 	static bool Victory() { return GameMgr.Instance.victoryView.gameObject.activeSelf; }
-
-	static bool IsOpen(PopupType type) { return PopupMgr.Instance.popupWindows[(int)type].gameObject.activeSelf; }
 
 	[Fact]
 	public void HeroesKillTheRoomAndItsCoinsRaiseTheGold()
@@ -51,7 +19,7 @@ public class BattleTests
 		LargeFloat drop = 0;
 		foreach (MonsterData m in mons) { Assert.True(m.hp == m.maxHp); drop += m.goldAmout; }
 
-		WaitFor(() => UserData.record.monData == null);		// the last one died
+		Play.WaitFor(() => UserData.record.monData == null);		// the last one died
 		foreach (MonsterData m in mons) Assert.True(m.hp <= 0f);
 		Assert.Equal((LargeFloat)3, (LargeFloat)UserData.record.totalMonsterKillCount);
 		Host.Exec("wait 3");								// the coins fly to the counter
@@ -62,7 +30,7 @@ public class BattleTests
 	[Fact]
 	public void TappedMonsterBecomesTheHeroesTarget()
 	{
-		Ready(r => { r.currentFloor = 10; r.monData = null; });	// monsters that take many hits
+		Play.Ready(r => { r.currentFloor = 10; r.monData = null; });	// monsters that take many hits
 		MonsterCtrl[] mons = UnityEngine.Object.FindObjectsOfType<MonsterCtrl>();
 		Assert.Equal("ok: touched MonsterMgr/monsterSet/" + mons[2].name + "/collider", Host.Exec("tap MonsterCtrl#2"));
 		Assert.Equal(mons[2].transform.localPosition, MonsterMgr.Instance.selectImg.transform.localPosition);
@@ -79,13 +47,13 @@ public class BattleTests
 	[Fact]
 	public void ClearedRoomLeadsThroughTheChosenDoorAndSaves()
 	{
-		RecordData r = Ready(rec => {						// the first floor: boss three rooms right
+		RecordData r = Play.Ready(rec => {						// the first floor: boss three rooms right
 			rec.treasures[0] = new TreasureBox(new MapPoint(4, 3)) { type = 3 };
 			rec.warpGates = new[] { new WarpGate { enter = new MapPoint(5, 3), exit = new MapPoint(10, 0) } };
 		});
 		StageSelectView view = GameMgr.Instance.stageSelectView;
 		Assert.False(view.gameObject.activeSelf);
-		WaitFor(() => view.gameObject.activeSelf);
+		Play.WaitFor(() => view.gameObject.activeSelf);
 
 		Host.Exec("call StageSelectView OnClickDirBtn " + (int)Direction.Right);
 		Host.Exec("call StageSelectView OnClickDirBtn " + (int)Direction.Up);	// one move a room
@@ -93,25 +61,25 @@ public class BattleTests
 		Assert.Equal(MapState.Open, r.map[4, 3].state);
 		Assert.Equal(r.map[4, 3].stageNumber, (int)r.currentStage);
 		Assert.Equal((LargeFloat)10, UserData.money.Cash);	// the box on that tile
-		Assert.True(IsOpen(PopupType.Treasure));
-		WaitFor(() => GameMgr.Instance.state == GameState.Play);
+		Assert.True(Play.IsOpen(PopupType.Treasure));
+		Play.WaitFor(() => GameMgr.Instance.state == GameState.Play);
 		Assert.Contains("\"playerPosition\":{\"x\":4,\"y\":3}", PlayerPrefs.GetString("SAVE_DATA"));
 
-		WaitFor(() => view.gameObject.activeSelf);
+		Play.WaitFor(() => view.gameObject.activeSelf);
 		Host.Exec("call StageSelectView OnClickAutoRoute");	// on: goes toward the boss, into the gate
 		Assert.True(r.isAutoRoute);
 		Assert.Equal(new MapPoint(10, 0), r.playerPosition);
-		WaitFor(() => view.gameObject.activeSelf);
-		WaitFor(() => r.playerPosition != new MapPoint(10, 0));	// and on by itself
+		Play.WaitFor(() => view.gameObject.activeSelf);
+		Play.WaitFor(() => r.playerPosition != new MapPoint(10, 0));	// and on by itself
 	}
 
 	[Fact]
 	public void BossClearPaysTheBonusRaisesTheFloorAndOpensAMine()
 	{
-		RecordData r = Boss(1);
+		RecordData r = Play.Boss(1);
 		Assert.True(StageMgr.Instance.timer.gameObject.activeSelf);
 		Assert.Equal("KingSlime", r.monData[0].name);
-		WaitFor(Victory);
+		Play.WaitFor(Victory);
 		Assert.Equal(2, (int)r.currentFloor);
 		Assert.True(UserData.collection.boss.isComplete[0]);
 		Assert.Equal(1, UserData.job.Count);
@@ -127,7 +95,7 @@ public class BattleTests
 		Assert.False(((StageClearResultPop)PopupMgr.Instance.popupWindows[(int)PopupType.StageClearResult]).IsADBonus);
 
 		Host.Exec("call StageClearResultPop Close");
-		WaitFor(() => GameMgr.Instance.state == GameState.Play);
+		Play.WaitFor(() => GameMgr.Instance.state == GameState.Play);
 		Assert.Contains("StageMgr/txtStageNumber: 2 F", Host.Exec("show"));
 		Assert.True(MenuMgr.Instance.IsActive(MenuMgr.MenuType.Home));	// the new mine
 	}
@@ -135,15 +103,15 @@ public class BattleTests
 	[Fact]
 	public void VideoTriplesTheBonusUntilTheDailyCap()
 	{
-		Boss(1);
-		WaitFor(Victory);
+		Play.Boss(1);
+		Play.WaitFor(Victory);
 		Host.Exec("call VictoryView OnClicAdBtn");
 		Assert.Equal((LargeFloat)15, UserData.money.Cash);
 		Assert.Equal(1L, UserData.record.adCountBoss);
 		Assert.Contains("PopupMgr/StageClearResult/txtCashBonus: (+10)", Host.Exec("show"));
 
-		Boss(1, r => PlayerPrefs.SetString("AD_PLAY_COUNT", JsonMapper.ToJson(new ADPlayMgr.ADCountData { adCount = 70 })));
-		WaitFor(Victory);
+		Play.Boss(1, r => PlayerPrefs.SetString("AD_PLAY_COUNT", JsonMapper.ToJson(new ADPlayMgr.ADCountData { adCount = 70 })));
+		Play.WaitFor(Victory);
 		Host.Exec("call VictoryView OnClicAdBtn");
 		Assert.Equal((LargeFloat)5, UserData.money.Cash);
 		Assert.Equal(0L, UserData.record.adCountBoss);
@@ -155,7 +123,7 @@ public class BattleTests
 	public void DeepBossCursesAHeroUnlessARuneBlocksIt()
 	{
 		string rune = MixInfo.GetInformation(5).GetItemKey();	// against sleep
-		Boss(21, r => UserData.itemData.AddItem(rune, 1));
+		Play.Boss(21, r => UserData.itemData.AddItem(rune, 1));
 		Host.Exec("wait 4");
 		Assert.Equal(0, UserData.itemData.GetItemCount(rune));
 		Assert.False(HeroMgr.Instance.heroses[1].IsSleep);
@@ -170,31 +138,31 @@ public class BattleTests
 	[Fact]
 	public void TopFloorBossOffersAMineSwap()
 	{
-		Boss(31, r => {
+		Play.Boss(31, r => {
 			r.monData = MonsterInfo.GetStageMonsterData(31, 10);
 			r.monData[0].hp = 1;							// worn down before the save
 			UserData.job.BuyJob(1);
 		});
-		WaitFor(Victory);
+		Play.WaitFor(Victory);
 		Assert.Equal(1, UserData.job.Count);				// no mine beyond floor 30
 		Host.Exec("call VictoryView OnTouch");
 		Host.Exec("call StageClearResultPop Close");
 		Host.Exec("wait 1");
-		Assert.True(IsOpen(PopupType.ChangeCage));
+		Assert.True(Play.IsOpen(PopupType.ChangeCage));
 		Host.Exec("call CageChangePop OnClickOK");
 		Host.Exec("wait 1");
 		Assert.Equal(31, UserData.job.allList[0].id);
-		Assert.False(IsOpen(PopupType.ChangeCage));
+		Assert.False(Play.IsOpen(PopupType.ChangeCage));
 		Assert.True(MenuMgr.Instance.IsActive(MenuMgr.MenuType.Home));
 	}
 
 	[Fact]
 	public void BossFailsWhenTheTimerRunsOutAndTheRoomStartsAgain()
 	{
-		RecordData r = Boss(3);
+		RecordData r = Play.Boss(3);
 		Host.Exec("wait 3");
 		r.bossTime = TimeSpan.Zero;							// the boss's time has passed
-		WaitFor(() => StageMgr.Instance.fxBossFail.btnConfirm.activeSelf);
+		Play.WaitFor(() => StageMgr.Instance.fxBossFail.btnConfirm.activeSelf);
 		Assert.Equal(GameState.StageFail, GameMgr.Instance.state);
 		Assert.False(r.IsBossStage);
 		Assert.Equal(1, (int)r.currentStage);
@@ -202,7 +170,7 @@ public class BattleTests
 
 		Host.Exec("call BossStageFail OnClickOK");
 		Assert.True(MenuMgr.Instance.IsActive(MenuMgr.MenuType.DungeonMap));
-		WaitFor(() => GameMgr.Instance.state == GameState.Play);
+		Play.WaitFor(() => GameMgr.Instance.state == GameState.Play);
 		Assert.False(StageMgr.Instance.fxBossFail.objBg.activeInHierarchy);
 		Assert.Equal(3, (int)r.currentFloor);
 		Assert.Equal(3, r.monData.Length);

@@ -9,23 +9,16 @@ using Xunit;
 /// </summary>
 public class GrowthMoreTests
 {
-	// The lesson that unlocks the menu is done, and its bottom button is pressed.
-	static void Open(TutorialKey lesson, MenuMgr.MenuType menu)
-	{
-		UserData.record.tutorialCondition[(int)lesson] = true;
-		Assert.Equal("ok", Host.Exec("call MenuMgr OnClickBtn " + (int)menu));
-	}
-
 	static void Said(StrKey key)
 	{
-		Assert.Contains("SystemMsgMgr/sampleText(Clone): " + StrMgr.Instance.GetStr(key), Host.Exec("show"));
+		Assert.Contains("SystemMsgMgr/sampleText(Clone): " + Play.Msg(key), Host.Exec("show"));
 	}
 
 	[Fact]
 	public void TenWeaponUpgradesPromoteTheWeaponAndShowTheWeaponPopup()
 	{
 		Play.NewGame();
-		Open(TutorialKey.Weapon, MenuMgr.MenuType.WeaponNSkill);
+		Play.Open(TutorialKey.Weapon, MenuMgr.MenuType.WeaponNSkill);
 		UserData.money.AddGold(6000);
 		LargeFloat gold = UserData.money.Gold;
 		for (int i = 0; i < 10; i++) Assert.Equal("ok", Host.Exec("call WeaponItem OnClickUpgrade"));	// levels 2..10, then the promotion
@@ -53,7 +46,7 @@ public class GrowthMoreTests
 	public void ASkillUpgradeSpendsGoldAndRaisesTheLevel()
 	{
 		Play.NewGame();
-		Open(TutorialKey.Weapon, MenuMgr.MenuType.WeaponNSkill);
+		Play.Open(TutorialKey.Weapon, MenuMgr.MenuType.WeaponNSkill);
 		UserData.money.AddGold(1000);
 		LargeFloat gold = UserData.money.Gold;
 		Assert.Equal("ok", Host.Exec("call SkillItem OnClickUpgrade"));
@@ -66,7 +59,7 @@ public class GrowthMoreTests
 	public void WeaponAndSkillUpgradesAreRefusedWithoutGoldOrAtTheLastLevel()
 	{
 		Play.NewGame();
-		Open(TutorialKey.Weapon, MenuMgr.MenuType.WeaponNSkill);
+		Play.Open(TutorialKey.Weapon, MenuMgr.MenuType.WeaponNSkill);
 		UserData.money.AddGold(-UserData.money.Gold);
 		Host.Exec("call WeaponItem OnClickUpgrade");
 		Host.Exec("call SkillItem OnClickUpgrade");
@@ -89,7 +82,7 @@ public class GrowthMoreTests
 	public void RelicsAreBoughtWithStarsSwappedForCashAndUpgraded()
 	{
 		Play.NewGame();
-		Open(TutorialKey.Reborn, MenuMgr.MenuType.Relic);
+		Play.Open(TutorialKey.Reborn, MenuMgr.MenuType.Relic);
 		UserData.money.AddStar(100);
 		UserData.money.AddCash(300);
 		int first = UserData.relic.NextRelicID;
@@ -117,7 +110,7 @@ public class GrowthMoreTests
 	public void RelicsAreRefusedWithoutStarsOrCash()
 	{
 		Play.NewGame();
-		Open(TutorialKey.Reborn, MenuMgr.MenuType.Relic);
+		Play.Open(TutorialKey.Reborn, MenuMgr.MenuType.Relic);
 		UserData.record.tutorialCondition[(int)TutorialKey.StarPoint] = true;
 		Host.Exec("call RelicMenu OnClickBuyRelic");
 		Said(StrKey.SYS_NOT_ENOUGH_SOUL);
@@ -150,7 +143,7 @@ public class GrowthMoreTests
 	public void EachKindOfMixtureUsesItsItemsAndGivesItsEffect()
 	{
 		Play.NewGame();
-		Open(TutorialKey.Reborn, MenuMgr.MenuType.Relic);
+		Play.Open(TutorialKey.Reborn, MenuMgr.MenuType.Relic);
 		Assert.Equal("ok", Host.Exec("call RelicNMixtureMenu OnClickToggle"));
 		UserData.heroses.list[1].skill.state = SkillState.CoolDown;
 		for (int id = 4; id <= 12; id++) Assert.Equal("ok", Mix(id));
@@ -173,7 +166,7 @@ public class GrowthMoreTests
 	public void AMixtureIsRefusedWithoutItsItemsAtTheItemLimitOrWhileItsBuffRuns()
 	{
 		Play.NewGame();
-		Open(TutorialKey.Reborn, MenuMgr.MenuType.Relic);
+		Play.Open(TutorialKey.Reborn, MenuMgr.MenuType.Relic);
 		Host.Exec("call RelicNMixtureMenu OnClickToggle");
 		Mix(8, 0);
 		Assert.False(UserData.record.buffDoubleSpeed.IsRun());

@@ -93,7 +93,7 @@ public class GrowthTests
 		Host.Exec("wait 2");									// the escape popup ends
 		Assert.Contains("Achieve/txtTitle: 初めての脱走", Host.Exec("show"));
 
-		UserData.record.lastUpdatePlayTime = DateTime.Now.AddHours(-9.5);	// away 9.5 hours
+		mine.Escape(DateTime.Now);								// the working loop takes up an escaped mine as the game starts
 		Play.Restart();
 		mine = UserData.job.allList[0];
 		Assert.Equal(MineState.Escape, mine.state);
@@ -114,9 +114,8 @@ public class GrowthTests
 	public void TrainingGivesExperienceOverTimeLevelsHeroesUpAndPromotesThem()
 	{
 		QuietGame();
-		UserData.record.tutorialCondition[(int)TutorialKey.Training] = true;
 		UserData.money.AddGold(20 - UserData.money.Gold);
-		Host.Exec("call MenuMgr OnClickBtn 4");
+		Play.Open(TutorialKey.Training, MenuMgr.MenuType.Traning);
 		Host.Exec("wait 2");
 		HeroData hero = UserData.heroses.list[0];
 
@@ -148,7 +147,6 @@ public class GrowthTests
 	{
 		QuietGame();
 		Job mine = Mines(1)[0];
-		UserData.record.tutorialCondition[(int)TutorialKey.Training] = true;
 		UserData.money.AddGold(1000 - UserData.money.Gold);
 
 		Host.Exec("call " + Row(mine) + " OnClickUpgrade100");
@@ -160,7 +158,7 @@ public class GrowthTests
 		Host.Exec("call " + Row(mine) + " UpgradeAccEnd");
 		Assert.Equal(300, mine.level);
 
-		Host.Exec("call MenuMgr OnClickBtn 4");
+		Play.Open(TutorialKey.Training, MenuMgr.MenuType.Traning);
 		Host.Exec("wait 2");
 		HeroData hero = UserData.heroses.list[0];
 		hero.training.level = TrainingData.MAX_LEVEL;

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using LitJson;
+using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// Starts the program as a player does, through the host: each game in its own GAME_DATA folder.
@@ -26,6 +29,50 @@ public static class Play
 		Host.Exec("quit");
 		Begin();
 	}
+
+	/// <summary>A new game with every lesson passed, arranged further, saved and started again.</summary>
+	public static RecordData Ready(Action<RecordData> arrange)
+	{
+		NewGame();
+		RecordData r = UserData.record;
+		for (int i = 0; i < r.tutorialCondition.Length; i++) r.tutorialCondition[i] = true;
+		arrange(r);
+		Restart();
+		return UserData.record;
+	}
+
+	/// <summary>Saved on the boss tile of a floor, with the boss's whole time left.</summary>
+	public static RecordData Boss(int floor, Action<RecordData> more = null)
+	{
+		return Ready(r => {
+			r.currentFloor = floor;
+			r.playerPosition = r.bossPosition;
+			r.currentStage = 10;
+			r.bossTime = TimeSpan.FromSeconds(40);
+			r.monData = null;
+			more?.Invoke(r);
+		});
+	}
+
+	public static void WaitFor(Func<bool> done)
+	{
+		for (int i = 0; i < 160 && !done(); i++) Host.Exec("wait 0.25");
+		Assert.True(done());
+	}
+
+	/// <summary>The lesson that unlocks the menu is done, and its bottom button is pressed.</summary>
+	public static void Open(TutorialKey lesson, MenuMgr.MenuType menu)
+	{
+		UserData.record.tutorialCondition[(int)lesson] = true;
+		Assert.Equal("ok", Host.Exec("call MenuMgr OnClickBtn " + (int)menu));
+	}
+
+	public static bool IsOpen(PopupType type) { return PopupMgr.Instance.GetPopupWIndow(type).gameObject.activeSelf; }
+
+	public static string Msg(StrKey key) { return StrMgr.Instance.GetStr(key); }
+
+	/// <summary>The game as last saved.</summary>
+	public static SaveNLoader.SaveData Saved() { return JsonMapper.ToObject<SaveNLoader.SaveData>(PlayerPrefs.GetString("SAVE_DATA")); }
 
 	static readonly bool[] firstCondition = (bool[])TutorialMgr.default_condition.Clone();
 
