@@ -33,6 +33,24 @@ public static class Host
 					return "ok t=" + Time.time.ToString("0.0", CultureInfo.InvariantCulture);
 				case "call":
 					return Call(Find(Arg(w, 1)), Arg(w, 2), w.Length > 3 ? w[3..] : new string[0]);
+				case "press":
+				{
+					Button button = Find(Arg(w, 1)).GetComponent<Button>();
+					if (button == null) return "error: no Button on " + w[1];
+					button.onClick.Invoke();
+					return "ok";
+				}
+				case "scroll":
+				{
+					// Drags the list's content to that height, as a finger does, and the list hears it move.
+					ScrollRect list = Find(Arg(w, 1)).GetComponentInChildren<ScrollRect>();
+					if (list == null) return "error: no ScrollRect in " + w[1];
+					float y = float.Parse(Arg(w, 2), CultureInfo.InvariantCulture);
+					list.content.localPosition = new Vector3(0, y, 0);
+					float range = list.content.sizeDelta.y - list.GetComponent<RectTransform>().sizeDelta.y;
+					list.onValueChanged.Invoke(new Vector2(0, range > 0 ? Mathf.Clamp01(1 - y / range) : 1));
+					return "ok";
+				}
 				case "set":
 				{
 					Component c = Find(Arg(w, 1));
@@ -120,7 +138,7 @@ public static class Host
 	static string Call(Component target, string name, string[] args)
 	{
 		for (Type t = target.GetType(); t != null; t = t.BaseType)
-			foreach (MethodInfo m in t.GetMethods(Members | BindingFlags.DeclaredOnly))
+			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 			{
 				ParameterInfo[] ps = m.GetParameters();
 				if (m.Name != name || ps.Length < args.Length) continue;
@@ -130,7 +148,8 @@ public static class Host
 				{
 					if (i >= args.Length) { fits = ps[i].IsOptional; values[i] = ps[i].DefaultValue; continue; }
 					Type pt = ps[i].ParameterType;
-					try { values[i] = pt.IsEnum ? Enum.Parse(pt, args[i], true) : Convert.ChangeType(args[i], pt, CultureInfo.InvariantCulture); }
+					try { values[i] = pt == typeof(GameObject) ? Find(args[i]).gameObject : typeof(Component).IsAssignableFrom(pt) ? Find(args[i]).GetComponent(pt)
+						: pt.IsEnum ? Enum.Parse(pt, args[i], true) : Convert.ChangeType(args[i], pt, CultureInfo.InvariantCulture); }
 					catch (Exception) { fits = false; }
 				}
 				if (!fits) continue;

@@ -15,7 +15,7 @@ public static class Scenes
 		{ "HeroMgr.heroses", 4 }, { "StageMgr.stage", 2 }, { "MonsterMgr.transPos", 4 }, { "MenuMgr.btns", 7 },
 		{ "MenuMgr.newIcons", 7 }, { "EventMgr.layer", 3 }, { "CollectionMenu.subContent", 5 }, { "CollectionMenu.btns", 6 },
 		{ "HeroInfoPopup.heroStatus", 4 }, { "VictoryView.heroAni", 4 }, { "VictoryView.objText", 2 }, { "SleepEventPop.objs", 3 },
-		{ "RelicNMixtureMenu.content", 2 }, { "RelicNMixtureMenu.tabBtns", 2 }, { "Stage.spriteDoor", 4 },
+		{ "RelicNMixtureMenu.tabBtns", 2 }, { "CatchEventPopup.objs", 2 }, { "LocalUIImage.imgs", 3 }, { "Stage.spriteDoor", 4 },
 		{ "UIHeroStatus.icons", 4 }, { "TrainingListItem.typeIcons", 4 }, { "HomeListItem.upgradeBtns", 3 },
 		{ "HeroAniCtrl.aniFXBg", 1 }, { "ScrollBg.bgs", 2 }, { "ScrollStar.bgs", 2 }, { "ScrollBg.sprites", 2 },
 		{ "MineHitFX.spriteParticle", 4 }, { "StageSelectView.normalBtnSprite", 2 }, { "StageSelectView.bossBtnSprite", 2 },
@@ -30,6 +30,7 @@ public static class Scenes
 	static readonly Dictionary<string, Type> Companions = new Dictionary<string, Type> {
 		{ "tk2dSpriteAnimator", typeof(tk2dSprite) }, { "SkillButton", typeof(Button) }, { "DamageTxtFX", typeof(Text) },
 		{ "DebuffIconBase", typeof(tk2dSprite) }, { "SystemMsgText", typeof(Text) }, { "UIOnOffImage", typeof(Image) }, { "EventMgr.layer", typeof(Canvas) },
+		{ "CatchEventPopup.objs", typeof(Image) },
 		{ "StageSelectView.btnDirUp", typeof(ImageTwinkle) }, { "StageSelectView.btnDirDown", typeof(ImageTwinkle) },
 		{ "StageSelectView.btnDirLeft", typeof(ImageTwinkle) }, { "StageSelectView.btnDirRight", typeof(ImageTwinkle) },
 	};
@@ -52,6 +53,26 @@ public static class Scenes
 		{ "DebuffIconBtnMgr.prefab", typeof(DebuffIconBtn) }, { "HomeMenu.sampleItem", typeof(HomeListItem) },
 		{ "RelicMenu.sampleItem", typeof(RelicItem) }, { "MixtureMenu.sampleItem", typeof(MixItem) }, { "ShopMenu.sampleItem", typeof(ShopItem) },
 		{ "UIHeroStatus.heroPrefab", typeof(HeroAniCtrl) }, { "RebornEvent.heroSample", typeof(HeroAniCtrl) },
+	};
+
+	// Prefabs: templates the code only copies, kept off screen as the editor's assets were, by "Type.field".
+	static readonly HashSet<string> Prefabs = new HashSet<string> {
+		"DamageTxtMgr.txtPrefab", "DebuffIconBtnMgr.prefab", "UISkillRemainTimerMgr.prefab", "TrainingListCtrl.sampleItem",
+		"UIHeroStatus.heroPrefab", "RebornEvent.heroSample",
+	};
+
+	// Fields the code fills itself when it makes the object they point at: left empty.
+	static readonly HashSet<string> Handed = new HashSet<string> { "TutorialMgr.trainingItem" };
+
+	// The fixed labels of the windows, title first.
+	static readonly Dictionary<PopupType, StrKey[]> Labels = new Dictionary<PopupType, StrKey[]> {
+		{ PopupType.Menu, new[] { StrKey.GUI_MENU, StrKey.GUI_ACHIEVEMENTS, StrKey.GUI_SETTING, StrKey.GUI_RECORD } },
+		{ PopupType.Setting, new[] { StrKey.GUI_SETTING, StrKey.GUI_CLOUD_SAVE, StrKey.GUI_CLOUD_LOAD, StrKey.GUI_BGM, StrKey.GUI_EFX } },
+		{ PopupType.Record, new[] { StrKey.GUI_RECORD, StrKey.GUI_STATISTICS, StrKey.GUI_CRI_MULTIPLIER, StrKey.GUI_CRI_CHANCE,
+			StrKey.GUI_GOLD_GAINED, StrKey.GUI_TOTAL_CUMULATIVE_GOLD, StrKey.GUI_TOTAL_MONSTER_KILLS, StrKey.GUI_TOTAL_BOSS_KILLS,
+			StrKey.GUI_TOP_LEVEL, StrKey.GUI_TOTAL_CUMULATIVE_LEVEL, StrKey.GUI_TOP_ATK, StrKey.GUI_CUMULATIVE_REINCARNATION,
+			StrKey.GUI_HERO_SOULS, StrKey.GUI_NUMBER_OF_RELIC, StrKey.GUI_TOTAL_PLAY_TIME, StrKey.GUI_BOXES_FOUND,
+			StrKey.GUI_RECENT_ENCOUNTER_MONSTER } },
 	};
 
 	// PopupType order, with the class that serves each popup.
@@ -106,8 +127,8 @@ public static class Scenes
 		// Panels that sit inside another panel.
 		b.Add(typeof(WeaponMgr), b.Get<WeapoNSkillMgr>().transform);
 		b.Add(typeof(SkillMgr), b.Get<WeapoNSkillMgr>().transform);
-		b.Add(typeof(RelicMenu), b.Get<RelicNMixtureMenu>().transform);
-		b.Add(typeof(MixtureMenu), b.Get<RelicNMixtureMenu>().transform);
+		var relics = b.Get<RelicNMixtureMenu>();
+		relics.content = new[] { b.Add(typeof(RelicMenu), relics.transform).gameObject, b.Add(typeof(MixtureMenu), relics.transform).gameObject };
 		// The collection's sections, in the order of its tabs (heights in CollectionMenu.c_start_y).
 		var codex = b.Get<CollectionMenu>();
 		codex.subContent = Array.ConvertAll(new[] { typeof(HeroCollection), typeof(BossCollection), typeof(WeaponCollection),
@@ -120,7 +141,22 @@ public static class Scenes
 			windows[i].myType = (PopupType)i;
 		}
 		popups.popupWindows = windows;
+		foreach (var window in Labels)
+			for (int i = 0; i < window.Value.Length; i++)
+			{
+				// The record window's title is formatted (with no values); the others are plain.
+				Type kind = i == 0 && window.Key == PopupType.Record ? typeof(LocalUITextEx) : typeof(LocalUIText);
+				var label = (LocalUIText)b.Add(kind, windows[(int)window.Key].transform, window.Value[i].ToString());
+				label.gameObject.AddComponent<Text>();
+				label.strKey = window.Value[i].ToString();
+			}
+		var art = (LocalUIImage)b.Add(typeof(LocalUIImage), windows[(int)PopupType.Menu].transform, "titleArt");
+		art.img = art.gameObject.AddComponent<Image>();
 		b.Fill();
+		// The weapon popup reveals its texts together.
+		var weaponPop = (WeaponPop)windows[(int)PopupType.Weapon];
+		foreach (WeaponPop.UIWeapon side in new[] { weaponPop.leftWeapon, weaponPop.rightWeapon })
+			foreach (Text t in new[] { side.txtAtk, side.txtLevel, side.txtMaxLevel }) t.transform.SetParent(side.textObjs.transform, false);
 		foreach (HeroCtrl hero in b.All<HeroCtrl>())
 		{
 			hero.tag = GameMgr.TAG_HERO;
@@ -167,6 +203,7 @@ public static class Scenes
 		readonly List<Component> views = new List<Component>();
 		readonly List<Component> made = new List<Component>();
 		readonly List<Component> found = new List<Component>();
+		GameObject shelf;
 
 		public T Add<T>() where T : Component { return (T)Add(typeof(T)); }
 
@@ -226,6 +263,7 @@ public static class Scenes
 					Type ft = f.FieldType;
 					if (engine && !typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject)) continue;
 					string key = type.Name + "." + f.Name;
+					if (Handed.Contains(key)) continue;
 					object value = f.GetValue(target);
 					if (ft.IsArray)
 					{
@@ -274,7 +312,8 @@ public static class Scenes
 				if (n == 1) return shared;
 			}
 			if (depth >= MaxDepth) return null;
-			GameObject g = Child(owner, name);
+			if (Prefabs.Contains(key) && shelf == null) { shelf = new GameObject("prefabs"); shelf.SetActive(false); }
+			GameObject g = Child(Prefabs.Contains(key) ? shelf : owner, name);
 			Type comp = kind ?? (!ft.IsAbstract ? ft : ft.IsAssignableFrom(typeof(Image)) ? typeof(Image) : null);
 			if (comp != null && typeof(Component).IsAssignableFrom(comp) && !typeof(Transform).IsAssignableFrom(comp))
 				Put(g, comp, depth + 1, key);

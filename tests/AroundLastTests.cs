@@ -57,6 +57,7 @@ public class AroundLastTests
 	{
 		Play.NewGame();
 		Host.Exec("call GameMgr OnClickMenu");
+		Assert.Contains("PopupMgr/Menu/GUI_RECORD: " + Play.Msg(StrKey.GUI_RECORD), Host.Exec("show"));	// labels set from their keys
 		Host.Exec("call PopupMgr Pop Coupon");
 		Host.Exec("wait 1");
 

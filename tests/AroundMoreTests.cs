@@ -94,8 +94,8 @@ public class AroundMoreTests
 		Play.NewGame();
 		Assert.False(UserData.record.isAutoRoute);
 		Assert.True(AudioManager.Instance.GetComponent<AudioSource>().isPlaying);
-		Host.Exec("call UIToggleBtn#0 OnClick");				// the auto route switch
-		Host.Exec("call UIToggleBtn#1 OnClick");				// the events switch
+		Assert.Equal("ok", Host.Exec("press UIToggleBtn#0"));	// the auto route switch
+		Host.Exec("press UIToggleBtn#1");						// the events switch
 		Host.Exec("call AudioManager SetBGMOn false");
 		Host.Exec("call AudioManager SetETCOn false");
 		Assert.True(UserData.record.isAutoRoute);

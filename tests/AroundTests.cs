@@ -130,11 +130,9 @@ public class AroundTests
 	/// <summary>The row of that product in the shop's list, scrolled into view.</summary>
 	static ShopItem Row(int id)
 	{
-		ShopMenu shop = Find<ShopMenu>();
 		for (int y = 0; y < 2000; y += 360)
 		{
-			shop.scrollRect.content.localPosition = new Vector3(0, y, 0);
-			shop.OnScroll(Vector2.zero);
+			Host.Exec("scroll ShopMenu " + y);
 			ShopItem row = UnityEngine.Object.FindObjectsOfType<ShopItem>().FirstOrDefault(r => r.GetData().productID == id);
 			if (row != null) return row;
 		}
@@ -142,7 +140,11 @@ public class AroundTests
 	}
 
 	/// <summary>The row's buy button: it hands its row to the shop.</summary>
-	static void Buy(int id) { Find<ShopMenu>().OnClickBuyBtn(Row(id).gameObject); }
+	static void Buy(int id)
+	{
+		ShopItem row = Row(id);
+		Assert.Equal("ok", Host.Exec("call ShopMenu OnClickBuyBtn ShopItem#" + Array.IndexOf(UnityEngine.Object.FindObjectsOfType<ShopItem>(), row)));
+	}
 
 	static void OpenShop()
 	{
@@ -177,6 +179,7 @@ public class AroundTests
 
 		LargeFloat cash = UserData.money.Cash;
 		Buy(7);															// the store answers unpaid
+		Assert.StartsWith("error: no method", Host.Exec("call ShopMenu PuchaseResult True"));	// the store's answer is no button
 		Assert.Equal(cash, UserData.money.Cash);
 		DRARIRAInapp.PayNextPurchaseForTest();
 		Buy(7);

@@ -136,7 +136,7 @@ public class BattleMoreTests
 		Assert.Contains("PopupMgr/HeroInfo/txtTotalATK: " + total, shown);
 		Assert.Contains("PopupMgr/HeroInfo/heroStatus0/txtReclicBonus: 20", shown);
 		Assert.Contains("PopupMgr/HeroInfo/heroStatus0/txtTotalAtk: " + UserData.heroses.list[0].GetAtk().ToIntString(), shown);
-		Host.Exec("call " + Spec<DebuffIconBtn>(b => b.name.EndsWith("(Clone)")) + " OnClick");
+		Assert.Equal("ok", Host.Exec("call DebuffIconBtn#0 OnClick"));		// the one icon on screen
 		Assert.Contains("PopupMgr/HeroInfo/stDescription/txt: " + Play.Msg(StrKey.SYS_DEBUFF_BALLOON_SILENCED), Host.Exec("show"));
 
 		Host.Exec("key Escape");

@@ -28,8 +28,8 @@ public class GrowthMoreTests
 		Assert.True(UserData.collection.weapon.isComplete[0, 1]);
 		Host.Exec("wait 3");
 		string shown = Host.Exec("show");
-		Assert.Contains("PopupMgr/Weapon/txtAtk: 95", shown);		// level 10 of the first weapon beside level 1 of the next
-		Assert.Contains("PopupMgr/Weapon/txtAtk: 100", shown);
+		Assert.Contains("PopupMgr/Weapon/textObjs/txtAtk: 95", shown);		// level 10 of the first weapon beside level 1 of the next
+		Assert.Contains("PopupMgr/Weapon/textObjs/txtAtk: 100", shown);
 		Assert.Contains("weaponItemPrefab/txtName: " + StrMgr.Instance.GetWeaponName(5), shown);
 
 		Host.Exec("call PopupMgr Close");
@@ -39,7 +39,7 @@ public class GrowthMoreTests
 		Host.Exec("call WeaponItem UpgradeButtonUp");
 		Assert.Equal(9, weapon.id);
 		Host.Exec("wait 3");
-		Assert.Contains("PopupMgr/Weapon/txtAtk: 190", Host.Exec("show"));
+		Assert.Contains("PopupMgr/Weapon/textObjs/txtAtk: 190", Host.Exec("show"));
 	}
 
 	[Fact]
@@ -130,9 +130,7 @@ public class GrowthMoreTests
 	// Drags the mixture list to the recipe's row, gives one set of its materials, and mixes it.
 	static string Mix(int id, int sets = 1)
 	{
-		ScrollRect list = UnityEngine.Object.FindObjectOfType<MixtureMenu>().scrollRect;
-		list.content.localPosition = new Vector3(0, 120 * (id - 1), 0);
-		list.onValueChanged.Invoke(Vector2.zero);
+		Host.Exec("scroll MixtureMenu " + 120 * (id - 1));
 		foreach (int part in MixInfo.manual[id - 1].parts.Keys) UserData.collection.etc.count[part - 1] += sets;
 		string name = StrMgr.Instance.GetMixtureName(id);
 		int row = Array.FindIndex(UnityEngine.Object.FindObjectsOfType<MixItem>(), r => r.txtName.text == name);
@@ -145,6 +143,7 @@ public class GrowthMoreTests
 		Play.NewGame();
 		Play.Open(TutorialKey.Reborn, MenuMgr.MenuType.Relic);
 		Assert.Equal("ok", Host.Exec("call RelicNMixtureMenu OnClickToggle"));
+		Assert.DoesNotContain("RelicNMixtureMenu/RelicMenu/", Host.Exec("show"));	// the mixture tab in place of the relics
 		UserData.heroses.list[1].skill.state = SkillState.CoolDown;
 		for (int id = 4; id <= 12; id++) Assert.Equal("ok", Mix(id));
 		Assert.Equal(1, UserData.itemData.GetItemCount("Mixture_4"));			// a rune
