@@ -77,7 +77,7 @@ public static class Scenes
 
 	// PopupType order, with the class that serves each popup.
 	static readonly Type[] Popups = {
-		typeof(GetRelicPopup), typeof(RebornPopup), typeof(PopupWindow), typeof(PopupWindow), typeof(PopupWindow),
+		typeof(GetRelicPopup), typeof(RebornPopup), typeof(PopupWindow), typeof(RecordPop), typeof(PopupWindow),
 		typeof(TreasurePop), typeof(WeaponPop), typeof(HeroInfoPopup), typeof(AchievePop), typeof(RebornResultPop),
 		typeof(StageClearResultPop), typeof(ReviewPopup), typeof(FBSharePop), typeof(SleepEventPop), typeof(ExitPop),
 		typeof(LoadPop), typeof(CageChangePop), typeof(PopupWindow), typeof(CouponPop), typeof(PopupWindow), typeof(PopupWindow),

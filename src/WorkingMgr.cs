@@ -90,6 +90,7 @@ public class WorkingMgr : Manager<WorkingMgr> {
 
         while (isWorking) {
             DateTime now = DateTime.Now;
+            UserData.record.playTime += now - UserData.record.lastUpdatePlayTime;
             UserData.record.lastUpdatePlayTime = now;
             int goldMultiplier = UserData.money.GetGoldOutputMultiplier(now);
             // The home menu refreshes only when the multiplier changes.

@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>
 /// The jobs around the fight: the Facebook share, the review request, the back key and quitting,
-/// the bottom menus with the dungeon map, and saving and loading.
+/// the bottom menus with the dungeon map, the record window, and saving and loading.
 /// </summary>
 public class AroundLastTests
 {
@@ -113,6 +113,31 @@ public class AroundLastTests
 		}
 		Assert.Equal(1, treasure);
 		Assert.True(open >= 1);
+	}
+
+	[Fact]
+	public void TheRecordWindowShowsTheStatisticsWithThePlayTimeKept()
+	{
+		Play.Ready(r => { r.rebornCount = 2; r.cumulativeBoxCnt = 7; });
+		UserData.relic.list.Add(new RelicData.Relic(RelicInfo.GetRelicData(UserData.relic.NextRelicID)));
+		UserData.record.lastUpdatePlayTime -= System.TimeSpan.FromHours(2);		// two hours of play on the clock
+		Host.Exec("wait 5");
+		Play.Restart();
+		Host.Exec("call GameMgr OnClickMenu");
+		Assert.Equal("ok", Host.Exec("call PopupMgr Pop Record"));
+		Host.Exec("wait 1");
+
+		string shown = Host.Exec("show");
+		Assert.Contains("PopupMgr/Record/GUI_TOTAL_PLAY_TIME: " + Play.Msg(StrKey.GUI_TOTAL_PLAY_TIME), shown);
+		Assert.Contains("PopupMgr/Record/txtPlayTime: 2:00:", shown);
+		Assert.Contains("PopupMgr/Record/txtMonsterKills: " + ((LargeFloat)UserData.record.totalMonsterKillCount).ToIntString(), shown);
+		Assert.Contains("PopupMgr/Record/txtTotalGold: " + UserData.money.TotalGold.ToIntString(), shown);
+		Assert.Contains("PopupMgr/Record/txtTotalLevel: 4", shown);
+		Assert.Contains("PopupMgr/Record/txtRebornCount: 2", shown);
+		Assert.Contains("PopupMgr/Record/txtRelicCount: 1", shown);
+		Assert.Contains("PopupMgr/Record/txtBoxes: 7", shown);
+		Assert.Contains("PopupMgr/Record/txtCriChance: 5%", shown);
+		Assert.Contains("PopupMgr/Record/txtRecentMonsters: " + string.Join(", ", UserData.record.lastKillMonster.ToArray()), shown);
 	}
 
 	[Fact]
