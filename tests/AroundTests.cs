@@ -143,7 +143,7 @@ public class AroundTests
 	static void Buy(int id)
 	{
 		ShopItem row = Row(id);
-		Assert.Equal("ok", Host.Exec("call ShopMenu OnClickBuyBtn ShopItem#" + Array.IndexOf(UnityEngine.Object.FindObjectsOfType<ShopItem>(), row)));
+		Assert.Equal("ok", Host.Exec("call ShopMenu OnClickBuyBtn " + Play.Spec<ShopItem>(r => r == row)));
 	}
 
 	static void OpenShop()

@@ -8,12 +8,6 @@ using Xunit;
 /// </summary>
 public class BattleMoreTests
 {
-	/// <summary>"Type#n" of the active component that pick chooses, for the host's call.</summary>
-	static string Spec<T>(Func<T, bool> pick) where T : Component
-	{
-		return typeof(T).Name + "#" + Array.FindIndex(UnityEngine.Object.FindObjectsOfType<T>(), t => pick(t));
-	}
-
 	[Fact]
 	public void RunningAwayFromTheBossStepsBackToTheLastRoomAndSaves()
 	{
@@ -41,7 +35,7 @@ public class BattleMoreTests
 		Play.Ready(r => { foreach (int id in new[] { 12, 17, 31, 9, 10, 20 }) UserData.collection.etc.count[id - 1] = 1; });
 		Host.Exec("call MenuMgr OnClickBtn " + (int)MenuMgr.MenuType.Relic);
 		Host.Exec("call RelicNMixtureMenu OnClickToggle");
-		Func<int, string> mix = id => Host.Exec("call " + Spec<MixItem>(m => m.Index == id - 1) + " OnClickMix");
+		Func<int, string> mix = id => Host.Exec("call " + Play.Spec<MixItem>(m => m.Index == id - 1) + " OnClickMix");
 		MapPoint start = UserData.record.playerPosition;
 
 		mix(3);						// the event warp lacks part 26: nothing happens

@@ -133,8 +133,7 @@ public class GrowthMoreTests
 		Host.Exec("scroll MixtureMenu " + 120 * (id - 1));
 		foreach (int part in MixInfo.manual[id - 1].parts.Keys) UserData.collection.etc.count[part - 1] += sets;
 		string name = StrMgr.Instance.GetMixtureName(id);
-		int row = Array.FindIndex(UnityEngine.Object.FindObjectsOfType<MixItem>(), r => r.txtName.text == name);
-		return Host.Exec("call MixItem#" + row + " OnClickMix");
+		return Host.Exec("call " + Play.Spec<MixItem>(r => r.txtName.text == name) + " OnClickMix");
 	}
 
 	[Fact]

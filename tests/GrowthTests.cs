@@ -24,9 +24,9 @@ public class GrowthTests
 	}
 
 	/// <summary>The host's name for the Home row that shows this mine, or for hero's training row.</summary>
-	static string Row(Job job) { return "HomeListItem#" + Array.FindIndex(UnityEngine.Object.FindObjectsOfType<HomeListItem>(), h => h.Data == job); }
+	static string Row(Job job) { return Play.Spec<HomeListItem>(h => h.Data == job); }
 
-	static string Trainee(int hero) { return "TrainingListItem#" + (Array.FindIndex(UnityEngine.Object.FindObjectsOfType<TrainingListItem>(), t => t.name.EndsWith("(Clone)")) + hero); }
+	static string Trainee(int hero) { return "TrainingListItem#" + hero; }
 
 	[Fact]
 	public void AMinePaysEachCycleTripledByTheBuffAndUpgradesByOneTenAndHundred()

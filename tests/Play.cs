@@ -67,6 +67,12 @@ public static class Play
 		Assert.Equal("ok", Host.Exec("call MenuMgr OnClickBtn " + (int)menu));
 	}
 
+	/// <summary>"Type#n" of the active component that pick chooses, for the host's call.</summary>
+	public static string Spec<T>(Func<T, bool> pick) where T : Component
+	{
+		return typeof(T).Name + "#" + Array.FindIndex(UnityEngine.Object.FindObjectsOfType<T>(), t => pick(t));
+	}
+
 	public static bool IsOpen(PopupType type) { return PopupMgr.Instance.GetPopupWIndow(type).gameObject.activeSelf; }
 
 	public static string Msg(StrKey key) { return StrMgr.Instance.GetStr(key); }
