@@ -157,6 +157,11 @@ public static class Scenes
 		var weaponPop = (WeaponPop)windows[(int)PopupType.Weapon];
 		foreach (WeaponPop.UIWeapon side in new[] { weaponPop.leftWeapon, weaponPop.rightWeapon })
 			foreach (Text t in new[] { side.txtAtk, side.txtLevel, side.txtMaxLevel }) t.transform.SetParent(side.textObjs.transform, false);
+		// A price sits in the object that hides it at the last level.
+		foreach (RelicItem item in b.All<RelicItem>()) item.cost.transform.SetParent(item.costObj.transform, false);
+		foreach (SkillItem item in b.All<SkillItem>()) item.txtCost.transform.SetParent(item.costObj.transform, false);
+		foreach (WeaponItem item in b.All<WeaponItem>()) item.txtCost.transform.SetParent(item.costObj.transform, false);
+		foreach (TrainingListItem item in b.All<TrainingListItem>()) item.texs.traningLevelUpCost.transform.SetParent(item.texs.levelUpCostObj.transform, false);
 		foreach (HeroCtrl hero in b.All<HeroCtrl>())
 		{
 			hero.tag = GameMgr.TAG_HERO;

@@ -76,8 +76,7 @@ public class HeroData
     /// <summary> 유물 보너스 x 파워업 스킬 보너스 (HeroMgr.AtkRatio) </summary>
     public float GetAtkTotalBonusRatio()
     {
-        HeroMgr heroMgr = Manager<HeroMgr>.Instance;
-        return GetAtkRelicBonusRatio() * (heroMgr != null ? heroMgr.AtkRatio : 1f);
+        return GetAtkRelicBonusRatio() * Manager<HeroMgr>.Instance.AtkRatio;
     }
 
     /// <summary> 전체 공격 유물 x 이 용사의 공격 유물, and the boss damage relic on a boss stage. </summary>

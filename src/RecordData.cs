@@ -284,7 +284,9 @@ public class RecordData
     public void WarpPlayer(MapPoint movePoint)
     {
         playerPosition = movePoint;
-        var mapData = map[movePoint.x, movePoint.y];
+        CheckTreasureBox();
+        CheckWarpGate();
+        var mapData = map[playerPosition.x, playerPosition.y];
         if (mapData.state == MapState.Close)
         {
             mapData.state = MapState.Open;
@@ -293,10 +295,7 @@ public class RecordData
         UserData.record.currentStage = mapData.stageNumber;
 
         movingRoute.Clear();
-        movingRoute.Add(movePoint);
-
-        CheckTreasureBox();
-        CheckWarpGate();
+        movingRoute.Add(new MapPoint(playerPosition));
     }
 
     /// <summary>

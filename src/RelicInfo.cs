@@ -83,9 +83,11 @@ public static class RelicInfo
 			return baseValue + levelValue * (level - 1);
 		}
 
-		/// <summary> level에서 다음 레벨로 올리는 비용 (별): 5 * level^2, so level 0 costs nothing. </summary>
+		/// <summary> level에서 다음 레벨로 올리는 비용 (별): 5 * level^2, so level 0 costs nothing; -1 at maxLevel. </summary>
 		public LargeFloat GetLevelUpCost(int level)
 		{
+			if (maxLevel != -1 && level >= maxLevel)
+				return -1;
 			return 5 * level * level;
 		}
 	}

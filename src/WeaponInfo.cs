@@ -56,7 +56,7 @@ public static class WeaponInfo
 	public static LargeFloat GetAtk(int id, int level)
 	{
 		LargeFloat atk = GetData(id).atk;
-		return atk * (1f + (level - 1) * 0.1f);
+		return atk * (9 + level) / 10;
 	}
 
 	/// <summary> 다음 강화로 오르는 공격력 (at the last level: the promoted weapon's level 1); -1 when there is none. </summary>

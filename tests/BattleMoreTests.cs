@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -55,15 +56,28 @@ public class BattleMoreTests
 	}
 
 	[Fact]
-	public void ADoorOntoAWarpGateLeadsToItsExitAndUsesItUp()
+	public void ADoorOrTheEventWarpOntoAWarpGateLeadsToItsExitAndUsesItUp()
 	{
-		Play.Ready(r => r.warpGates = new[] { new WarpGate { enter = new MapPoint(r.playerPosition.x, r.playerPosition.y + 1), exit = new MapPoint(9, 5) } });
+		RecordData r = Play.Ready(rec => {
+			rec.warpGates = new[] { new WarpGate { enter = new MapPoint(rec.playerPosition.x, rec.playerPosition.y + 1), exit = new MapPoint(9, 5) },
+				new WarpGate { enter = new MapPoint(11, 5), exit = new MapPoint(0, 0) } };
+			foreach (int part in MixInfo.manual[2].parts.Keys) UserData.collection.etc.count[part - 1] = 1;	// the event warp's
+		});
 		Play.WaitFor(() => GameMgr.Instance.stageSelectView.gameObject.activeSelf);
 		Host.Exec("call StageSelectView OnClickDirBtn " + (int)Direction.Up);
 		Play.WaitFor(() => GameMgr.Instance.state == GameState.Play);
-		Assert.Equal(new MapPoint(9, 5), UserData.record.playerPosition);
-		Assert.Null(UserData.record.warpGates[0]);
-		Assert.Equal(UserData.record.map[9, 5].stageNumber, (int)UserData.record.currentStage);
+		Assert.Equal(new MapPoint(9, 5), r.playerPosition);
+		Assert.Null(r.warpGates[0]);
+		Assert.Equal(r.map[9, 5].stageNumber, (int)r.currentStage);
+
+		Host.Exec("call MenuMgr OnClickBtn " + (int)MenuMgr.MenuType.Relic);
+		Host.Exec("call RelicNMixtureMenu OnClickToggle");
+		Host.Exec("call " + Play.Spec<MixItem>(m => m.Index == 2) + " OnClickMix");	// to the nearest gate, then through it
+		Assert.Equal(new MapPoint(0, 0), r.playerPosition);
+		Assert.Null(r.warpGates[1]);
+		Assert.Equal(MapState.Open, r.map[0, 0].state);
+		Assert.Equal(r.map[0, 0].stageNumber, (int)r.currentStage);
+		Assert.Equal(new[] { new MapPoint(0, 0) }, r.movingRoute);
 	}
 
 	[Fact]
@@ -121,15 +135,22 @@ public class BattleMoreTests
 	[Fact]
 	public void TappingAHeroShowsTheAttackAndTheDebuffsButNotOverTheShop()
 	{
-		Play.Ready(r => UserData.relic.list.Add(new RelicData.Relic(RelicInfo.GetRelicData(8))));	// hero 0's attack +20 %
+		Play.Ready(r => {
+			UserData.relic.list.Add(new RelicData.Relic(RelicInfo.GetRelicData(8)));	// hero 0's attack +20 %
+			UserData.heroses.list[3].weapon.Load(80, WeaponInfo.MAX_LEVEL);
+		});
 		HeroMgr.Instance.Slienced(1, TimeSpan.FromMinutes(1));
+		HeroMgr.Instance.AtkDown(2, TimeSpan.FromMinutes(1), 0.5f);		// as a monster's curse does
 		Assert.Equal("ok: touched HeroMgr/heroses1", Host.Exec("tap HeroCtrl#1"));
-		LargeFloat total = 0;
-		foreach (HeroData hero in UserData.heroses.list) total += hero.GetAtk();
 		string shown = Host.Exec("show");
-		Assert.Contains("PopupMgr/HeroInfo/txtTotalATK: " + total, shown);
+		LargeFloat parts = 0;
+		for (int i = 0; i < 4; i++)
+			parts += (LargeFloat)shown.Split('\n').First(l => l.StartsWith("PopupMgr/HeroInfo/heroStatus" + i + "/txtTotalAtk: ")).Split(": ")[1];
+		Assert.Contains("PopupMgr/HeroInfo/txtTotalATK: " + parts, shown);		// the sum of the parts shown
 		Assert.Contains("PopupMgr/HeroInfo/heroStatus0/txtReclicBonus: 20", shown);
-		Assert.Contains("PopupMgr/HeroInfo/heroStatus0/txtTotalAtk: " + UserData.heroses.list[0].GetAtk().ToIntString(), shown);
+		Assert.Contains("PopupMgr/HeroInfo/heroStatus0/txtTotalAtk: " + ((UserData.heroses.list[0].atk + 50) * 1.2f).ToIntString(), shown);
+		Assert.Contains("PopupMgr/HeroInfo/heroStatus3/txtWeaponATK: 49,807,360", shown);		// 19 tenths of the last grade's 26,214,400
+		Assert.Contains("PopupMgr/HeroInfo/heroStatus2/txtTotalAtk: " + ((UserData.heroses.list[2].atk + 50) * 0.5f).ToIntString(), shown);
 		Assert.Equal("ok", Host.Exec("call DebuffIconBtn#0 OnClick"));		// the one icon on screen
 		Assert.Contains("PopupMgr/HeroInfo/stDescription/txt: " + Play.Msg(StrKey.SYS_DEBUFF_BALLOON_SILENCED), Host.Exec("show"));
 

@@ -52,7 +52,9 @@ public class GrowthMoreTests
 		Assert.Equal("ok", Host.Exec("call SkillItem OnClickUpgrade"));
 		Assert.Equal(2, UserData.heroses.list[0].skill.level);
 		Assert.Equal(gold - 100, UserData.money.Gold);
-		Assert.Contains("skillItemPrefab/txtCost: 130", Host.Exec("show"));
+		string shown = Host.Exec("show");
+		Assert.Contains("skillItemPrefab/costObj/txtCost: 130", shown);
+		Assert.Matches("skillItemPrefab/txtDescription: .*320.00%", shown);		// val1 is a percent of the attack
 	}
 
 	[Fact]
@@ -125,6 +127,17 @@ public class GrowthMoreTests
 		Host.Exec("call RelicItem OnClickUpgrade");
 		Assert.Equal((id, 1), ((int)UserData.relic.list[0].relicID, (int)UserData.relic.list[0].level));
 		Assert.True(UserData.collection.relic.isComplete[id - 1]);
+	}
+
+	[Fact]
+	public void ARelicAtItsLastLevelShowsNoPriceAndSaysMaxLevel()
+	{
+		Play.Ready(r => { var top = new RelicData.Relic(RelicInfo.GetRelicData(1)); top.level = 30; UserData.relic.list.Add(top); });
+		Host.Exec("call MenuMgr OnClickBtn " + (int)MenuMgr.MenuType.Relic);
+		Assert.DoesNotContain("RelicMenu/sampleItem(Clone)/costObj/", Host.Exec("show"));
+		Host.Exec("call RelicItem OnClickUpgrade");
+		Said(StrKey.SYS_MAX_LEVEL);
+		Assert.Equal(30, (int)UserData.relic.list[0].level);
 	}
 
 	// Drags the mixture list to the recipe's row, gives one set of its materials, and mixes it.
