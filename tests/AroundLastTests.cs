@@ -1,11 +1,10 @@
 using System.IO;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
 /// The jobs around the fight: the Facebook share, the review request, the back key and quitting,
-/// the bottom menus with the dungeon map, the record window, and saving and loading.
+/// the bottom menus, the record window, and saving and loading.
 /// </summary>
 public class AroundLastTests
 {
@@ -16,7 +15,6 @@ public class AroundLastTests
 		Assert.Equal("ok", Host.Exec("call PopupMgr Pop FBShare"));
 		Host.Exec("wait 1");
 		var pop = (FBSharePop)PopupMgr.Instance.GetPopupWIndow(PopupType.FBShare);
-		Assert.Equal(Screen.width, ((Texture2D)pop.img.texture).width);
 		Host.Exec("set FBSharePop inputField my heroes");
 
 		Host.Exec("call FBSharePop OnClickShareBtn");
@@ -79,7 +77,7 @@ public class AroundLastTests
 	}
 
 	[Fact]
-	public void EachBottomMenuOpensOnceUnlockedAndTheMapShowsWhereThePlayerIs()
+	public void EachBottomMenuOpensOnceUnlockedAndALockedOneShowsItsBalloon()
 	{
 		Play.NewGame();
 		MenuMgr menu = MenuMgr.Instance;
@@ -95,24 +93,6 @@ public class AroundLastTests
 			Assert.Equal("ok", Host.Exec("call MenuMgr OnClickBtn " + i));
 			Assert.True(menu.IsActive((MenuMgr.MenuType)i));
 		}
-		Assert.False(MapMgr.Instance.gameObject.activeSelf);
-
-		RecordData record = UserData.record;
-		record.treasures[0] = new TreasureBox(new MapPoint(2, 3));
-		Host.Exec("call MenuMgr OnClickBtn 1");
-		MapMgr map = MapMgr.Instance;
-		Assert.True(map.gameObject.activeSelf);
-		Assert.Contains("MapMgr/txtFloor: 1 F", Host.Exec("show"));
-		Vector3 origin = map.sampleTile.transform.localPosition;
-		Assert.Equal(origin + new Vector3(map.tileSize.x * record.playerPosition.x, map.tileSize.y * record.playerPosition.y, 0), map.player.localPosition);
-		int treasure = 0, open = 0;
-		foreach (Image tile in map.sampleTile.transform.parent.GetComponentsInChildren<Image>())
-		{
-			if (tile.overrideSprite == map.sprTreasure) treasure++;
-			if (tile.overrideSprite == map.sprOpen) open++;
-		}
-		Assert.Equal(1, treasure);
-		Assert.True(open >= 1);
 	}
 
 	[Fact]

@@ -153,20 +153,29 @@ public class AroundTests
 	}
 
 	[Fact]
-	public void TheShopSellsBuffsAndItemsForCashAndInAppPurchasesStayUnpaid()
+	public void TheShopSellsABuffForCash()
 	{
 		Play.NewGame();
 		OpenShop();
-		Buy(12);															// no cash yet
-		Assert.False(UserData.record.buffDoubleSpeed.IsRun());
+		UserData.money.AddCash(100);
+		Buy(12);															// attack speed x2 (the game runs 1.5 times faster)
+		Assert.Equal(1.5f, Time.timeScale);
+		Assert.Equal((LargeFloat)50, UserData.money.Cash);
+		Assert.Contains("GameMgr/cashText: 50", Host.Exec("show"));
+	}
+
+	[Fact]
+	public void EachProductForCashGivesItsEffect()
+	{
+		Play.NewGame();
+		OpenShop();
 		UserData.money.AddCash(1000);
 		UserData.money.AddStar((LargeFloat)50);
 		UserData.money.SetStar((LargeFloat)10);							// 40 stars spent on a relic
 		UserData.relic.list.Add(new RelicData.Relic(RelicInfo.GetRelicData(UserData.relic.NextRelicID)));
 		UserData.heroses.list[0].skill.state = SkillState.CoolDown;
-		foreach (int id in new[] { 12, 12, 14, 6, 6, 2, 3, 15, 1, 18 }) Buy(id);
+		foreach (int id in new[] { 14, 6, 2, 3, 15, 1, 18 }) Buy(id);
 
-		Assert.Equal(1.5f, Time.timeScale);
 		Assert.True(UserData.record.buffSmartPath.IsRun());
 		Assert.Equal(3, UserData.money.GetGoldOutputMultiplier(DateTime.Now));
 		Assert.True(UserData.heroses.list[3].training.GetAutoRemainTime() > TimeSpan.FromHours(5.9));	// 3 h, doubled
@@ -174,17 +183,27 @@ public class AroundTests
 		Assert.Equal((LargeFloat)50, UserData.money.Star);
 		Assert.Empty(UserData.relic.list);
 		Assert.Equal(1, (int)UserData.record.GetShopItemCount(18));
-		Assert.Equal((LargeFloat)(1000 - 50 - 50 - 150 - 100 - 100 - 30 - 300 - 100), UserData.money.Cash);	// a running buff is not sold twice
+		Assert.Equal((LargeFloat)(1000 - 50 - 150 - 100 - 100 - 30 - 300 - 100), UserData.money.Cash);
 		Assert.Contains("\"18\":1", PlayerPrefs.GetString("SAVE_DATA"));
+	}
 
-		LargeFloat cash = UserData.money.Cash;
+	[Fact]
+	public void ABuyIsRefusedWithoutCashOrWhileItsBuffRunsAndInAppPurchasesStayUnpaid()
+	{
+		Play.NewGame();
+		OpenShop();
+		Buy(12);															// no cash yet
+		Assert.False(UserData.record.buffDoubleSpeed.IsRun());
+		UserData.money.AddCash(100);
+		Buy(12);
+		Buy(12);															// a running buff is not sold twice
+		Assert.Equal((LargeFloat)50, UserData.money.Cash);
+
 		Buy(7);															// the store answers unpaid
-		Assert.StartsWith("error: no method", Host.Exec("call ShopMenu PuchaseResult True"));	// the store's answer is no button
-		Assert.Equal(cash, UserData.money.Cash);
+		Assert.Equal((LargeFloat)50, UserData.money.Cash);
 		DRARIRAInapp.PayNextPurchaseForTest();
 		Buy(7);
-		Assert.Equal(cash + (LargeFloat)300, UserData.money.Cash);
-		Assert.Contains("GameMgr/cashText: " + (cash + (LargeFloat)300).ToIntString(), Host.Exec("show"));
+		Assert.Equal((LargeFloat)350, UserData.money.Cash);
 	}
 
 	static void AdsSeenToday(int count, DateTime day)

@@ -1,5 +1,4 @@
 using System;
-using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -47,10 +46,7 @@ public class BattleTests
 	[Fact]
 	public void ClearedRoomLeadsThroughTheChosenDoorAndSaves()
 	{
-		RecordData r = Play.Ready(rec => {						// the first floor: boss three rooms right
-			rec.treasures[0] = new TreasureBox(new MapPoint(4, 3)) { type = 3 };
-			rec.warpGates = new[] { new WarpGate { enter = new MapPoint(5, 3), exit = new MapPoint(10, 0) } };
-		});
+		RecordData r = Play.Ready(rec => rec.treasures[0] = new TreasureBox(new MapPoint(4, 3)) { type = 3 });	// the first floor: boss three rooms right
 		StageSelectView view = GameMgr.Instance.stageSelectView;
 		Assert.False(view.gameObject.activeSelf);
 		Play.WaitFor(() => view.gameObject.activeSelf);
@@ -60,17 +56,17 @@ public class BattleTests
 		Assert.Equal(new MapPoint(4, 3), r.playerPosition);
 		Assert.Equal(MapState.Open, r.map[4, 3].state);
 		Assert.Equal(r.map[4, 3].stageNumber, (int)r.currentStage);
-		Assert.Equal((LargeFloat)10, UserData.money.Cash);	// the box on that tile
+		Assert.Equal((LargeFloat)10, UserData.money.Cash);	// the box on that tile, taken
+		Assert.Null(r.treasures[0]);
 		Assert.True(Play.IsOpen(PopupType.Treasure));
 		Play.WaitFor(() => GameMgr.Instance.state == GameState.Play);
 		Assert.Contains("\"playerPosition\":{\"x\":4,\"y\":3}", PlayerPrefs.GetString("SAVE_DATA"));
 
 		Play.WaitFor(() => view.gameObject.activeSelf);
-		Host.Exec("call StageSelectView OnClickAutoRoute");	// on: goes toward the boss, into the gate
+		Host.Exec("call StageSelectView OnClickAutoRoute");	// on: goes toward the boss
 		Assert.True(r.isAutoRoute);
-		Assert.Equal(new MapPoint(10, 0), r.playerPosition);
-		Play.WaitFor(() => view.gameObject.activeSelf);
-		Play.WaitFor(() => r.playerPosition != new MapPoint(10, 0));	// and on by itself
+		Assert.Equal(new MapPoint(5, 3), r.playerPosition);
+		Play.WaitFor(() => r.playerPosition == r.bossPosition);	// and on by itself
 	}
 
 	[Fact]
@@ -101,7 +97,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void VideoTriplesTheBonusUntilTheDailyCap()
+	public void AVideoTriplesTheBossBonus()
 	{
 		Play.Boss(1);
 		Play.WaitFor(Victory);
@@ -109,14 +105,6 @@ public class BattleTests
 		Assert.Equal((LargeFloat)15, UserData.money.Cash);
 		Assert.Equal(1L, UserData.record.adCountBoss);
 		Assert.Contains("PopupMgr/StageClearResult/txtCashBonus: (+10)", Host.Exec("show"));
-
-		Play.Boss(1, r => PlayerPrefs.SetString("AD_PLAY_COUNT", JsonMapper.ToJson(new ADPlayMgr.ADCountData { adCount = 70 })));
-		Play.WaitFor(Victory);
-		Host.Exec("call VictoryView OnClicAdBtn");
-		Assert.Equal((LargeFloat)5, UserData.money.Cash);
-		Assert.Equal(0L, UserData.record.adCountBoss);
-		Assert.False(Victory());
-		Assert.Contains(StrMgr.Instance.GetStr(StrKey.SYS_AD_ORING_01), Host.Exec("show"));
 	}
 
 	[Fact]

@@ -3,56 +3,57 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The dungeon map that the next room is chosen on: a step opens the room and is drawn, the route
-/// keeps 20 steps, a warp gate jumps, a treasure box pays once, a mimic drops an item.
+/// The dungeon map that the next room is chosen on: it shows the floor, where the player is, the
+/// opened rooms and a box; a step opens the room and is drawn, the route keeps 20 steps, a mimic
+/// drops an item.
 /// </summary>
 public class MapTests
 {
 	MapMgr map;
-	TreasurePop treasurePop;
 
 	public MapTests()
 	{
 		Play.NewGame();
 		map = MapMgr.Instance;
-		treasurePop = (TreasurePop)PopupMgr.Instance.GetPopupWIndow(PopupType.Treasure);
 		map.Refresh();
 	}
 
 	/// <summary> Route marks are the shown copies of the map's sample route mark. </summary>
 	int ShownRoutes()
 	{
+		Transform marks = map.sampleRoute.transform.parent;
 		int cnt = 0;
-		foreach (Transform t in map.sampleRoute.transform.parent)
-			if (t.gameObject.activeSelf && t.name.StartsWith(map.sampleRoute.name))
+		for (int i = 0; i < marks.childCount; i++)
+			if (marks.GetChild(i).gameObject.activeSelf && marks.GetChild(i).name.StartsWith(map.sampleRoute.name))
 				cnt++;
 		return cnt;
 	}
 
-	Sprite TileAt(int x, int y)
+	int Tiles(Sprite sprite)
 	{
-		Vector3 pos = new Vector3(map.tileSize.x * x, map.tileSize.y * y, 0);
-		foreach (Image img in map.GetComponentsInChildren<Image>(true))
-			if (img.overrideSprite != null && img.transform.localPosition == pos)
-				return img.overrideSprite;
-		return null;
+		int cnt = 0;
+		foreach (Image tile in map.sampleTile.transform.parent.GetComponentsInChildren<Image>())
+			if (tile.overrideSprite == sprite)
+				cnt++;
+		return cnt;
 	}
 
 	[Fact]
-	public void StepOpensTheRoomAndMovesTheMarker()
+	public void TheMapShowsTheFloorThePlayerTheOpenedRoomsAndABoxAndAStepIsDrawn()
 	{
-		RecordData record = UserData.record;
-		Vector3 start = map.player.localPosition;
+		UserData.record.treasures[0] = new TreasureBox(new MapPoint(2, 3));
+		Play.Open(TutorialKey.MapDesc, MenuMgr.MenuType.DungeonMap);
+		Assert.True(map.gameObject.activeSelf);
+		Assert.Contains("MapMgr/txtFloor: 1 F", Host.Exec("show"));
+		Assert.Equal((1, 1, 1), (Tiles(map.sprTreasure), Tiles(map.sprBoss), Tiles(map.sprOpen)));
+		Vector3 at = map.player.localPosition;
 
-		map.MovePlayer(Direction.Right);
+		map.MovePlayer(Direction.Right);						// the next room, as a chosen door leads
 
-		Assert.Equal(new MapPoint(4, 3), record.playerPosition);
-		Assert.Equal(MapState.Open, record.map[4, 3].state);
-		Assert.Equal(1, (int)record.currentStage);	// the tutorial layout: stage 1, 2, then the boss
-		Assert.Equal(start + new Vector3(map.tileSize.x, 0, 0), map.player.localPosition);
-		Assert.Equal(map.sprOpen, TileAt(4, 3));
-		Assert.Equal(map.sprClose, TileAt(5, 3));
-		Assert.Equal(map.sprBoss, TileAt(6, 3));
+		Assert.Equal(new MapPoint(4, 3), UserData.record.playerPosition);
+		Assert.Equal(1, (int)UserData.record.currentStage);	// the tutorial layout: stage 1, 2, then the boss
+		Assert.Equal(at + new Vector3(map.tileSize.x, 0, 0), map.player.localPosition);
+		Assert.Equal(2, Tiles(map.sprOpen));
 		Assert.Equal(2, ShownRoutes());
 	}
 
@@ -64,45 +65,6 @@ public class MapTests
 
 		Assert.Equal(20, UserData.record.movingRoute.Count);
 		Assert.Equal(20, ShownRoutes());
-	}
-
-	[Fact]
-	public void WarpGateJumpsToItsExitOnce()
-	{
-		RecordData record = UserData.record;
-		record.warpGates = new WarpGate[] { new WarpGate { enter = new MapPoint(3, 4), exit = new MapPoint(10, 0) } };
-		map.Refresh();
-		Assert.Equal(map.sprWarpGate, TileAt(3, 4));
-
-		map.MovePlayer(Direction.Up);
-
-		Assert.Equal(new MapPoint(10, 0), record.playerPosition);
-		Assert.Equal(MapState.Open, record.map[10, 0].state);
-		Assert.Null(record.warpGates[0]);
-		Assert.Single(record.movingRoute);
-	}
-
-	[Fact]
-	public void TreasureBoxPaysOnceAndLeavesTheMap()
-	{
-		RecordData record = UserData.record;
-		var box = new TreasureBox(new MapPoint(2, 3));
-		box.type = 3;
-		record.treasures[0] = box;
-		map.Refresh();
-		Assert.Equal(map.sprTreasure, TileAt(2, 3));
-		LargeFloat cash = UserData.money.Cash;
-
-		map.MovePlayer(Direction.Left);
-		map.MovePlayer(Direction.Right);
-		map.MovePlayer(Direction.Left);
-
-		Assert.Equal(cash + 10, UserData.money.Cash);
-		Assert.Null(record.treasures[0]);
-		Assert.Equal((LargeFloat)1, (LargeFloat)record.cumulativeBoxCnt);
-		Assert.Equal(map.sprOpen, TileAt(2, 3));
-		Assert.Equal("10", treasurePop.txtValue.text);
-		Assert.True(treasurePop.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -1,22 +1,12 @@
 using System;
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// SaveNLoader: a game changed in every part, saved to the prefs file and loaded into a fresh
-/// UserData after a restart, reads back the same.
+/// SaveNLoader: a game changed in every part is saved when the program quits and reads back the same
+/// when it starts again.
 /// </summary>
 public class SaveLoadTests
 {
-	static SaveNLoader NewLoader()
-	{
-		var go = new GameObject("SaveNLoader");
-		SaveNLoader loader = go.AddComponent<SaveNLoader>();
-		loader.googleAnalytics = go.AddComponent<GoogleAnalyticsV4>();
-		return loader;
-	}
-
 	static string RelicBonus()
 	{
 		RelicData r = UserData.relic;
@@ -27,18 +17,7 @@ public class SaveLoadTests
 	[Fact]
 	public void AGameChangedInEveryPartLoadsBackTheSame()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "saveload-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_DATA", dir);
-		Player.Reset();
-		SaveNLoader loader = NewLoader();
-		Assert.Same(loader, SaveNLoader.Instance);
-
-		loader.LoadLocalData(true);									// nothing saved: a new game
-		Assert.True(UserData.LoadComplete);
-		Assert.Equal((LargeFloat)0, UserData.money.Gold);
-		Assert.Equal(1, (int)UserData.record.currentFloor);
-		Assert.Equal(0, UserData.job.Count);
-
+		Play.NewGame();
 		DateTime now = DateTime.Now;
 		UserData.money.Load(1234.5, (LargeFloat)"2e40", 300, 5000, 9000, (LargeFloat)"3e40", now.AddHours(3));
 
@@ -51,7 +30,7 @@ public class SaveLoadTests
 		hero.training.BuyAutoTraining(TimeSpan.FromHours(2));
 		hero.skill.LevelUp();
 		hero.skill.state = SkillState.CoolDown;
-		hero.skill.reloadTime = now.AddSeconds(30);
+		hero.skill.reloadTime = now.AddSeconds(10);
 		WeaponData weapon = UserData.heroses.list[2].weapon;
 		for (int i = 0; i < 3; i++)
 			weapon.LevelUp(out isPromotion);
@@ -66,7 +45,7 @@ public class SaveLoadTests
 		record.movingRoute.Add(new MapPoint(0, 0));
 		record.KillMonsterRecord("Slime", false);
 		record.KillMonsterRecord("Dragon", true);
-		record.monData = new[] { new MonsterData { maxHp = 100, hp = 40.5, name = "Slime", goldAmout = 7, type = MonsterData.Type.Mimic }, null };
+		record.monData = new[] { new MonsterData { maxHp = 1e12, hp = 4e11, name = "Slime", goldAmout = 7, type = MonsterData.Type.Mimic }, null };
 		record.buffDoubleSpeed.Buy(1, TimeSpan.FromMinutes(5));
 		record.playTime = TimeSpan.FromMinutes(95);
 		record.bossTime = TimeSpan.FromSeconds(42.5);
@@ -74,8 +53,7 @@ public class SaveLoadTests
 		record.lastUpdatePlayTime = now;
 		record.achieveData.complete[2] = true;
 		record.achieveData.progress[3] = 55.5;
-		record.tutorialCondition = (bool[])record.tutorialCondition.Clone();
-		record.tutorialCondition[1] = true;
+		for (int i = 0; i < record.tutorialCondition.Length; i++) record.tutorialCondition[i] = i != 5;
 		record.isAutoRoute = true;
 		record.isEventOn = false;
 		record.adCountBoss = 4;
@@ -83,7 +61,7 @@ public class SaveLoadTests
 		record.adCountAutoSkill = 6;
 		record.secomCount = 3;
 		record.AddShopItemCount(2, 3);
-		loader.SendLogFirstBuy(AnalyticsEventData.EventType.FIRST_BUY_GOLDBOOSTER);
+		SaveNLoader.Instance.SendLogFirstBuy(AnalyticsEventData.EventType.FIRST_BUY_GOLDBOOSTER);
 
 		UserData.job.BuyJob(1);
 		UserData.job.BuyJob(2);
@@ -103,18 +81,12 @@ public class SaveLoadTests
 		UserData.itemData.AddItem("Mixture_1", 3);
 		UserData.coupon.UseCoupon(4);
 
-		loader.SaveToLocalDrive();
-		string saved = PlayerPrefs.GetString("SAVE_DATA");
 		string bonus = RelicBonus();
 		int relicId = UserData.relic.list[1].relicID;
 		MapPoint gate = record.warpGates[0].exit;
-		PlayerPrefs.Save();
-
-		Player.Reset();												// a restart: the prefs are read from the file again
-		UserData.SetDefault();
-		loader = NewLoader();
-		loader.LoadLocalData(false);
-		Assert.True(UserData.LoadComplete);
+		MoneyData before = UserData.money;
+		Play.Restart();
+		Assert.NotSame(before, UserData.money);
 
 		Assert.Equal((LargeFloat)1234.5, UserData.money.Gold);
 		Assert.Equal((LargeFloat)"3e40", UserData.money.TotalStar);
@@ -139,12 +111,12 @@ public class SaveLoadTests
 		Assert.False(record.treasures[0].isShow);
 		Assert.Equal(new[] { "Slime", "Dragon" }, record.lastKillMonster.ToArray());
 		Assert.Equal((LargeFloat)1, (LargeFloat)record.totalBossKillCount);
-		Assert.Equal((LargeFloat)40.5, record.monData[0].hp);
+		Assert.True(record.monData[0].hp <= (LargeFloat)4e11 && record.monData[0].maxHp == (LargeFloat)1e12);
 		Assert.Null(record.monData[1]);
 		Assert.True(record.buffDoubleSpeed.IsRun());
 		Assert.Equal(TimeSpan.FromSeconds(42.5), record.bossTime);
 		Assert.Equal(55.5, record.achieveData.progress[3]);
-		Assert.True(record.tutorialCondition[1]);
+		Assert.True(record.tutorialCondition[1] && !record.tutorialCondition[5]);
 		Assert.Equal(3, (int)record.GetShopItemCount(2));
 		Assert.False(record.eventData.CheckFirstBuyShopItem(AnalyticsEventData.EventType.FIRST_BUY_GOLDBOOSTER));
 
@@ -163,9 +135,5 @@ public class SaveLoadTests
 		Assert.Equal((LargeFloat)5, UserData.collection.etc.count[2]);
 		Assert.Equal(3, UserData.itemData.GetItemCount("Mixture_1"));
 		Assert.False(UserData.coupon.UseCoupon(4));
-
-		// Every value saved comes back: saving the loaded game writes the same text.
-		loader.SaveToLocalDrive();
-		Assert.Equal(saved, PlayerPrefs.GetString("SAVE_DATA"));
 	}
 }

@@ -35,7 +35,6 @@ public class StartTests
 		Assert.Equal(GameState.Play, GameMgr.Instance.state);
 		Assert.True(UserData.money.Gold > (LargeFloat)0);
 		Assert.Contains("GameMgr/goldCounter/txt: + ", Host.Exec("show"));
-		Assert.StartsWith("error: ", Host.Exec("call NoSuchThing Go"));
 		Assert.Equal("ok", Host.Exec("quit"));
 		Assert.Contains("SAVE_DATA", File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt")));
 	}

@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         protected static Exception NotHere()
         {
@@ -14,7 +14,6 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args) { throw NotHere(); }
         public T CallStatic<T>(string methodName, params object[] args) { throw NotHere(); }
         public T GetStatic<T>(string fieldName) { throw NotHere(); }
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
