@@ -15,7 +15,6 @@ public class MapTests
 	{
 		Play.NewGame();
 		map = MapMgr.Instance;
-		map.Refresh();
 	}
 
 	/// <summary> Route marks are the shown copies of the map's sample route mark. </summary>
