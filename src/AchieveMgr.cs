@@ -97,10 +97,12 @@ public class AchieveMgr : Manager<AchieveMgr>
     {
         Data.send[curKey] = isSuccess;
         // The chain stops at the first failure. The remaining keys stay unsent until the list is
-        // rebuilt by the next call.
+        // rebuilt by the next call. Keys queued while the chain held the lock are unlocked then.
         if (isSuccess == false || unSendingList.Count == 0)
         {
             isLock = false;
+            while (waitList.Count > 0 && !isLock)
+                UnlockAchievement(waitList.Dequeue());
             return;
         }
 
@@ -151,10 +153,10 @@ public class AchieveMgr : Manager<AchieveMgr>
         isLock = false;
         Save();
 
-        if (waitList.Count > 0)
+        while (waitList.Count > 0 && !isLock)
         {
-            // Only one queued key is handled per callback, because UnlockAchievement sets isLock
-            // again.
+            // Queued keys are taken until one sets isLock again; a key already complete takes no
+            // lock, so the next one is tried.
             UnlockAchievement(waitList.Dequeue());
         }
         

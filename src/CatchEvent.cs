@@ -91,6 +91,8 @@ public class CatchEvent : EventPopup
 
     private void EscapePlayEnd()
     {
+        // 도망 업적
+        Manager<AchieveMgr>.Instance.UnlockAchievement(AchievementKey.FIRST_RUNAWAY);
         Manager<EventMgr>.Instance.PlayEnd(this);
     }
 

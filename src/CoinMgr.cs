@@ -29,11 +29,12 @@ public class CoinMgr : Manager<CoinMgr> {
         amount /= (LargeFloat)dropCnt;
         for (int i = 0; i < dropCnt; i++) {
             Coin coin = objectPool.Pop();
-            // With the pool empty, this coin's share is credited directly and spawning stops.
+            // With the pool empty, the shares of the coins not spawned are credited directly and
+            // spawning stops.
             if (coin == null) {
                 UnityEngine.Debug.Log("동전 " + activeList.Count + "개 사용중.");
                 UnityEngine.Debug.LogError("동전이 모잘라~!");
-                Manager<GameMgr>.Instance.GetCoin(amount);
+                Manager<GameMgr>.Instance.GetCoin(amount * (LargeFloat)(dropCnt - i));
                 return;
             }
 

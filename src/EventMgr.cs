@@ -301,9 +301,6 @@ public class EventMgr : Manager<EventMgr>
     {
         playCount--;
 
-        // 도망 업적
-        Manager<AchieveMgr>.Instance.UnlockAchievement(AchievementKey.FIRST_RUNAWAY);
-
         evt.ChangeLayer(myTrans, false);
 
         if (eventQueue.Count > 0 && playCount < layer.Length)

@@ -52,6 +52,8 @@ public class GameMgr : Manager<GameMgr> {
 	}
 
 	private void Start() {
+		if (!UserData.LoadComplete)
+			return;
 		Resources.UnloadUnusedAssets();
 		LoadGame();
 		AchieveMgr.Instance.UpdateUnSendAchievement();

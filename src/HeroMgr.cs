@@ -118,8 +118,9 @@ public class HeroMgr : Manager<HeroMgr>
 
 	public void EndCurrentLifeTime()
 	{
-		// Ends BattleAction and any skill coroutine still running.
+		// Ends BattleAction and any skill coroutine still running, so no skill is counted as active.
 		base.StopAllCoroutines();
+		activeSkillCnt = 0;
 		for (int i = 0; i < heroses.Length; i++) 
 		{
 			heroses[i].MoveIdlePosition();

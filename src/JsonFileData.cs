@@ -9,14 +9,14 @@ public class JsonFileData
 		try
 		{
 			TextAsset text = Resources.Load<TextAsset>(path);
-			// A missing resource makes text null and throws NullReferenceException, which leads to
-			// the default-instance fallback.
+			// A missing resource makes text null and throws NullReferenceException, and text that
+			// is not JSON for T throws from the parser; both lead to the default-instance fallback.
 			data = JsonMapper.ToObject<T>(text.text);
 			Resources.UnloadAsset(text);
 
 			return true;
 		}
-		catch (System.NullReferenceException)
+		catch (System.Exception)
 		{
 			string msg = string.Format("{0} 파일이 존재하지 않거나 JSON파일이 아닙니다. 기본 복구 데이터로 대체됩니다.", path);
 			Debug.LogError(msg);

@@ -309,6 +309,7 @@ public class MonsterMgr : Manager<MonsterMgr>
         // Returns monsters to the pool without death handling, so no coins, kill record or
         // allMonsterDie.
         targetLock = true;
+        targetMonster = null;
         selectImg.gameObject.SetActive(false);
         for (int i = 0; i < currentMons.Count; i++)
         {

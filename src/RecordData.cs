@@ -458,6 +458,9 @@ public class RecordData
         }
         #region 기존 플레이어와 보스 닫힘 처리
 
+        // The old boss tile is a plain room again before the player's tile is chosen, which may be it.
+        map[bossPosition.x, bossPosition.y].stageNumber = 9;
+
         // 플레이어 체크
         var playerData = pointList[UnityEngine.Random.Range(0, pointList.Count)];
         // The player is put on a random tile of the whole map rather than kept in place.
@@ -471,7 +474,6 @@ public class RecordData
         movingRoute.Add(new MapPoint(playerPosition));
 
         // 보스 체크
-        map[bossPosition.x, bossPosition.y].stageNumber = 9;
         // The boss is always exactly 8 steps away in Manhattan distance.
         bossPosition = GetBossPoint(playerPosition, BOSS_DISTANCE);
         var bossData = map[bossPosition.x, bossPosition.y];

@@ -169,10 +169,10 @@ public class RelicData
 
         for (int i = 0; i < duplicatedRelic.Count; i++)
         {
-            // The list index is passed as the count, so the base price refunded is the buy cost at
-            // index minus one. ReturnRelic also removes the relic, shifting later indexes, but the
-            // relic is removed by reference so the right one goes.
-            ReturnRelic(duplicatedIndex[i], duplicatedRelic[i], 1.0f);
+            // The count of relics up to this one is passed, so the base price refunded is the buy
+            // cost at its index, the price paid. ReturnRelic also removes the relic, shifting later
+            // indexes, but the relic is removed by reference so the right one goes.
+            ReturnRelic(duplicatedIndex[i] + 1, duplicatedRelic[i], 1.0f);
         }
 
         // A free slot appeared after refunds, so a fresh pending ID is drawn.
@@ -477,6 +477,7 @@ public class RelicData
             name = StrMgr.Instance.GetRelicName(info.id);
             iconName = info.iconName;
             description = StrMgr.Instance.GetRelicDesc(info.id);
+            nlDescription = description;
         }
 
         public Relic(SaveNLoader.SaveData.Relic data) : this(RelicInfo.GetRelicData(data.ID))

@@ -111,10 +111,9 @@ public class TutorialMgr : Manager<TutorialMgr>
         pointObj.SetActive(false);
         totalObj.SetActive(false);
 
-        // This is integer division before rounding up. For example, a height of 1920 gives 33,
-        // which is clamped to 110; only screens shorter than about 582 pixels go above the
-        // minimum.
-        adHeight = Mathf.CeilToInt(64000 / Screen.height);
+        // Rounds up. For example, a height of 1920 gives 34, which is clamped to 110; only
+        // screens shorter than about 582 pixels go above the minimum.
+        adHeight = Mathf.CeilToInt(64000f / Screen.height);
         if (adHeight < 110)
             adHeight = 110;
 

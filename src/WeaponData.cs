@@ -44,8 +44,8 @@ public class WeaponData
 
     public void Reset()
     {
-        // Maps the id back into 1..4 while keeping its slot, so 7 becomes 3 and 8 becomes 4. Name,
-        // icon and maxLevel are not reloaded here.
+        // Maps the id back into 1..4 while keeping its slot, so 7 becomes 3 and 8 becomes 4, with
+        // that weapon's name, icon and maxLevel.
         id = id % 4;
 
         if(id == 0)
@@ -54,6 +54,9 @@ public class WeaponData
         }
 
         WeaponInfo.Data data = WeaponInfo.GetData(id);
+        name = StrMgr.Instance.GetWeaponName(id);
+        iconName = data.iconName;
+        maxLevel = data.maxLevel;
         level = 1;
         atk = data.atk;
     }

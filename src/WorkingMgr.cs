@@ -41,9 +41,9 @@ public class WorkingMgr : Manager<WorkingMgr> {
             if (span < EMPTY_TIME || haveInsurance) {
                 LargeFloat plusGold = UserData.job.CheckTimeWhenFirstLoading(now);
                 if (span.TotalHours >= 1) {
-                    // span.Hours is the 0-23 hours part of the span, capped at 9 and times 5: 3 h
-                    // 40 m away adds 15 times the total auto output.
-                    int offHour = Mathf.Clamp(span.Hours, 0, 9) * 5;
+                    // The whole hours of the span, capped at 9 and times 5: 3 h 40 m away adds 15
+                    // times the total auto output, a day or more 45 times.
+                    int offHour = Mathf.Clamp((int)span.TotalHours, 0, 9) * 5;
                     plusGold += UserData.job.GetTotalAutoGoldOutput() * offHour;
                 }
                 UserData.money.AddGold(plusGold);

@@ -83,10 +83,12 @@ public class AroundTests
 		Assert.Equal(MineState.Empty, UserData.job.allList[0].state);
 		Assert.True(Find<WorkingMgr>().sEvtPop.objs[1].activeSelf);			// the loss panel
 
-		job = Arrange(11);
+		job = Arrange(25);
 		UserData.record.AddShopItemCount((int)ShopType.NoEmpty, 1);
+		LargeFloat gold = UserData.money.Gold + job.GoldOutput * (LargeFloat)(1 + 9 * 5);	// a day away pays the most hours
 		Play.Restart();
 		Assert.Equal(MineState.Normal, UserData.job.allList[0].state);
+		Assert.Equal(gold, UserData.money.Gold);
 		Assert.Equal(0, (int)UserData.record.GetShopItemCount((int)ShopType.NoEmpty));
 		Assert.True(Find<WorkingMgr>().sEvtPop.objs[2].activeSelf);			// the insurance panel
 
@@ -106,12 +108,15 @@ public class AroundTests
 		Assert.Contains(Play.Msg(StrKey.SYS_NOT_ENOUGH_REBORN_CONDITION), Host.Exec("show"));
 		UserData.record.currentFloor = 12;
 		UserData.money.AddGold((LargeFloat)1000);
+		UserData.heroses.list[0].weapon.Load(5, 1);						// promoted once
 		string points = UserData.relic.GetTotalRebornPoint().ToIntString();
 		Host.Exec("call TrainingListCtrl OnClickReborn");
 		Host.Exec("wait 1");
 		Assert.Contains("PopupMgr/Reborn/txtTotalBonus: " + points, Host.Exec("show"));
 
 		Assert.Equal("ok", Host.Exec("call GameMgr Reborn"));				// the popup's confirm button
+		WeaponData weapon = UserData.heroses.list[0].weapon;				// the first weapon again, with its name and cap
+		Assert.Equal((1, StrMgr.Instance.GetWeaponName(1), WeaponInfo.GetData(1).maxLevel), (weapon.id, weapon.name, weapon.maxLevel));
 		Assert.Contains("\"star\":\"" + points + "\"", PlayerPrefs.GetString("SAVE_DATA"));
 		Host.Exec("wait 8");
 		Assert.Contains("PopupMgr/RebornResult/txtPoint: " + points, Host.Exec("show"));

@@ -24,6 +24,10 @@ public class BattleTests
 		Host.Exec("wait 3");								// the coins fly to the counter
 		Assert.Equal(drop, UserData.money.Gold);
 		Assert.Contains("GameMgr/goldCounter/txt: + " + drop.ToIntString(), Host.Exec("show"));
+
+		for (int i = 0; i < 11; i++) CoinMgr.Instance.Spwan(Vector3.zero, 30);	// more drops at once than the 30 coins hold
+		Host.Exec("wait 3");
+		Assert.Equal(drop + 330, UserData.money.Gold);
 	}
 
 	[Fact]
@@ -149,6 +153,7 @@ public class BattleTests
 	{
 		RecordData r = Play.Boss(3);
 		Host.Exec("wait 3");
+		Host.Exec("tap MonsterCtrl#0");						// the boss is the target when the time runs out
 		r.bossTime = TimeSpan.Zero;							// the boss's time has passed
 		Play.WaitFor(() => StageMgr.Instance.fxBossFail.btnConfirm.activeSelf);
 		Assert.Equal(GameState.StageFail, GameMgr.Instance.state);
@@ -162,6 +167,8 @@ public class BattleTests
 		Assert.False(StageMgr.Instance.fxBossFail.objBg.activeInHierarchy);
 		Assert.Equal(3, (int)r.currentFloor);
 		Assert.Equal(3, r.monData.Length);
+		Host.Exec("tap MonsterCtrl#1");
+		Assert.True(MonsterMgr.Instance.selectImg.gameObject.activeSelf);
 		Host.Exec("call GameMgr TimerOver");				// no boss here: nothing happens
 		Assert.Equal(GameState.Play, GameMgr.Instance.state);
 	}

@@ -94,6 +94,7 @@ public class GrowthTests
 		Assert.Contains("Achieve/txtTitle: 初めての脱走", Host.Exec("show"));
 
 		mine.Escape(DateTime.Now);								// the working loop takes up an escaped mine as the game starts
+		UserData.record.achieveData.complete[(int)AchievementKey.FIRST_RUNAWAY] = false;	// a catch is no escape
 		Play.Restart();
 		mine = UserData.job.allList[0];
 		Assert.Equal(MineState.Escape, mine.state);
@@ -108,6 +109,7 @@ public class GrowthTests
 		Assert.Equal(MineState.Normal, mine.state);
 		Assert.False(EventMgr.Instance.evtCatch.gameObject.activeSelf);
 		Assert.False(EventMgr.Instance.imgBlank.gameObject.activeSelf);	// every event is over
+		Assert.False(UserData.record.achieveData.complete[(int)AchievementKey.FIRST_RUNAWAY]);
 	}
 
 	[Fact]
