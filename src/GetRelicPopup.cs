@@ -84,7 +84,10 @@ public class GetRelicPopup : PopupWindow
     /// </summary>
     public void OnClickChangeRelic()
     {
-        // Cash is checked before it is deducted, so a failed swap costs nothing.
+        // With every relic owned there is none to change to. Cash is checked before it is
+        // deducted, so a failed swap costs nothing.
+        if (UserData.relic.NextRelicID == -1)
+            return;
         if (UserData.money.Cash < CHANGE_COST)
         {
             Manager<SystemMsgMgr>.Instance.Print(StrKey.SYS_NOT_ENOUGH_CASH);

@@ -307,9 +307,10 @@ public class MonsterMgr : Manager<MonsterMgr>
     public void GiveUpMonster()
     {
         // Returns monsters to the pool without death handling, so no coins, kill record or
-        // allMonsterDie.
+        // allMonsterDie; the record drops them, so the stage loaded next spawns its own.
         targetLock = true;
         targetMonster = null;
+        UserData.record.monData = null;
         selectImg.gameObject.SetActive(false);
         for (int i = 0; i < currentMons.Count; i++)
         {

@@ -239,7 +239,8 @@ public class RelicData
     public LargeFloat GetNewRelicCost()
     {
         // Price depends only on how many relics are owned, so the nth purchase always costs the
-        // same.
+        // same; -1 once all twenty are owned.
+        if (list.Count >= 20) return -1;
         return RelicInfo.GetBuyCost(list.Count);
     }
 

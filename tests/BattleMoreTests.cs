@@ -24,6 +24,7 @@ public class BattleMoreTests
 		Assert.Equal(back, UserData.record.playerPosition);
 		Assert.False(StageMgr.Instance.timer.gameObject.activeSelf);
 		Assert.Equal(back, Play.Saved().record.playerPosition);
+		Assert.Null(Play.Saved().record.monData);			// the boss stays behind
 		Host.Exec("call StageMgr OnClickBacButton");		// no boss here: nothing happens
 		Assert.Equal(GameState.Play, GameMgr.Instance.state);
 		Assert.Equal(back, UserData.record.playerPosition);

@@ -127,6 +127,14 @@ public class GrowthMoreTests
 		Host.Exec("call RelicItem OnClickUpgrade");
 		Assert.Equal((id, 1), ((int)UserData.relic.list[0].relicID, (int)UserData.relic.list[0].level));
 		Assert.True(UserData.collection.relic.isComplete[id - 1]);
+
+		UserData.money.AddStar(100000);
+		UserData.money.AddCash(300);
+		for (int i = 1; i < 20; i++) Host.Exec("call RelicMenu OnClickBuyRelic");	// all twenty owned
+		LargeFloat stars = UserData.money.Star;
+		Assert.Equal("ok", Host.Exec("call GetRelicPopup OnClickChangeRelic"));		// none left to change to
+		Assert.Equal("ok", Host.Exec("call RelicMenu OnClickBuyRelic"));
+		Assert.Equal((20, stars, (LargeFloat)300), (UserData.relic.Count, UserData.money.Star, UserData.money.Cash));
 	}
 
 	[Fact]
