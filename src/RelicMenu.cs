@@ -169,9 +169,9 @@ public class RelicMenu : DynamicCanvasCtrl<RelicData.Relic>
 
         if (dataUpdate)
         {
-            for (int i = 0; i < visiableItemList.Count; ++i)
+            foreach (var item in visiableItemList.Values)
             {
-                visiableItemList[i].Refresh();
+                item.Refresh();
             }
         }
     }

@@ -10,7 +10,7 @@ public class SkillDescPop : MonoBehaviour {
     public Text             txtDesc;
     public Text             txtLv;
 
-    private Color           hideColor = Color.white;
+    private Color           hideColor = new Color(1f, 1f, 1f, 0f);
     private SkillData       data;
     private GameObject      myObj;
     private MaskableGraphic[] mgObjs;

@@ -105,6 +105,10 @@ public class BattleMoreTests
 		Assert.Equal(SkillState.Active, heroes[1].skill.state);
 		Assert.InRange(HeroMgr.Instance.AtkRatio, 1.19f, 1.21f);
 		Assert.InRange(HeroMgr.Instance.CriticalChance, 0.19f, 0.21f);
+
+		Host.Exec("call SkillButton#2 OnPointerDown");			// held: the description fades in from clear
+		Host.Exec("wait 1.1");
+		Assert.InRange(UnityEngine.Object.FindObjectOfType<SkillDescPop>().txtName.color.a, 0f, 0.9f);
 	}
 
 	[Fact]

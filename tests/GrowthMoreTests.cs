@@ -109,6 +109,19 @@ public class GrowthMoreTests
 	}
 
 	[Fact]
+	public void ASwapWithTheListScrolledRefreshesTheRowsInView()
+	{
+		Play.Ready(r => { for (int id = 1; id <= 8; id++) UserData.relic.list.Add(new RelicData.Relic(RelicInfo.GetRelicData(id))); UserData.relic.SetNextRelicID(9); });
+		Host.Exec("call MenuMgr OnClickBtn " + (int)MenuMgr.MenuType.Relic);
+		Host.Exec("scroll RelicMenu 1000");										// rows 6 to 11 in view
+		UserData.money.AddStar(1000);
+		UserData.money.AddCash(300);
+		Host.Exec("call RelicMenu OnClickBuyRelic");
+		Assert.Equal("ok", Host.Exec("call GetRelicPopup OnClickChangeRelic"));
+		Assert.Contains("RelicMenu/sampleItem(Clone)/titleText: " + StrMgr.Instance.GetRelicName(UserData.relic.list[8].relicID), Host.Exec("show"));
+	}
+
+	[Fact]
 	public void RelicsAreRefusedWithoutStarsOrCash()
 	{
 		Play.NewGame();
