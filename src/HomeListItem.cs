@@ -42,6 +42,7 @@ public class HomeListItem : UIDynamicListItem
     public UIPriateCtrl priate;
 
     Job data;
+    Job catchJob;
     bool isPriateActive = false;
     bool isUpgardeAcc = false;
     DateTime pushDownTime = DateTime.Now;
@@ -425,24 +426,27 @@ public class HomeListItem : UIDynamicListItem
 
     public void OnClicCatch() 
     {
-        if (data.state == MineState.Empty)
+        if (data.state == MineState.Empty && catchJob == null)
         {
             Manager<EventMgr>.Instance.PlayCatch(data.attacker);
-            // The catch is applied after 5 seconds so the catch animation can finish first.
+            // The catch is applied after 5 seconds so the catch animation can finish first, to the
+            // mine tapped, though the row may show another by then.
+            catchJob = data;
             Invoke("Catch", 5f);
         }
     }
 
 	void Catch() // 포획 연출 이후
 	{
-        data.Catch();
-        Refresh();
+        catchJob.Catch();
+        HomeMenu.Instance.Refresh(catchJob);
+        catchJob = null;
     }
 
     void WorkEnd()
     {
-        // Coroutines are restarted for auto mines, so work loops on its own without a tap.
-        StopAllCoroutines();
+        // The display loop is restarted for auto mines, so work loops on its own without a tap.
+        StopCoroutine("DisplayAction");
         if ( data.IsAuto )
         {            
             StartCoroutine("DisplayAction");
@@ -525,15 +529,14 @@ public class HomeListItem : UIDynamicListItem
 
     void ShowMultipleLevelUpBtn()
     {
-        // Set to 0 first so an auto-hide coroutine that is still running exits before the new one
-        // starts.
-        btnLifeTime = 0;
+        // An auto-hide coroutine that is still running is stopped before the new one starts.
+        StopCoroutine("AutoHideMultipleLevelUpBtn");
         int levelUpCnt = data.GetMaxLevelUpCnt();
         upgradeBtns[1].SetActive(levelUpCnt >= 10);
         upgradeBtns[2].SetActive(levelUpCnt >= 100);
         CheckUpgradeBtn();
         UpdateHideTime();        
-        StartCoroutine(AutoHideMultipleLevelUpBtn());
+        StartCoroutine("AutoHideMultipleLevelUpBtn");
     }
 
     IEnumerator AutoHideMultipleLevelUpBtn()

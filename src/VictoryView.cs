@@ -81,8 +81,8 @@ public class VictoryView : MonoBehaviour {
 
     public void OnClicAdBtn () {
         if (isActive) {
-            // Cleared first so touches during the ad cannot also pay out; if the ad cannot show,
-            // the popup closes with no payout.
+            // Cleared first so touches and the auto-collect during the ad cannot also pay out; if the
+            // ad cannot show, ADPlayMgr has already answered OnVideoFinished(false), which paid once.
             isActive = false;
             if (!Manager<ADPlayMgr>.Instance.ShowVideoAD(true)) {
                 Manager<SystemMsgMgr>.Instance.Print(StrKey.SYS_AD_ORING_01);
@@ -157,8 +157,8 @@ public class VictoryView : MonoBehaviour {
         MonsterAttack();
         if (Manager<TutorialMgr>.Instance.Condition[4]) {
             yield return new WaitForSeconds(10f);
-            // Auto-collects after 10 s only if the player has not already closed the view.
-            if (myObj.activeSelf) {
+            // Auto-collects after 10 s only if the view is still open and no video was started.
+            if (isActive) {
                 GetBonus();
                 Close();
             }

@@ -142,6 +142,8 @@ public class WeaponItem : MonoBehaviour
         Atk = data.atk;
         AddValue = WeaponInfo.GetAddAtk(data.id, data.level);
         Cost = data.GetUpgradeCost();
+        // The gold change above rechecked the button with the old price.
+        CheckUpgradeBtn();
         upArrowFx.Play();
     }
 
@@ -248,15 +250,15 @@ public class WeaponItem : MonoBehaviour
         lastGrade = WeaponInfo.GetGrade(data.id);
 
         isUpgradeMode = true;
+        // A coroutine of an earlier hold that still waits is stopped by the name it was started with.
+        StopCoroutine("UpgradeAcc");
         StartCoroutine("UpgradeAcc");
     }
 
     public void UpgradeButtonUp()
     {
+        // The hold's loop ends by itself at its next step, and then shows the promotion popup.
         isUpgradeMode = false;
-        // Stopped by the same name it was started with. Only string-started coroutines can be
-        // stopped this way.
-        StopCoroutine("UpgradeAcc");
 
         int nextGrade = WeaponInfo.GetGrade(data.id);
         if(nextGrade != lastGrade)

@@ -33,11 +33,11 @@ public class GrowthMoreTests
 		Assert.Contains("weaponItemPrefab/txtName: " + StrMgr.Instance.GetWeaponName(5), shown);
 
 		Host.Exec("call PopupMgr Close");
-		UserData.money.AddGold(12100 - UserData.money.Gold);					// the rest of weapon 5 and its promotion
+		UserData.money.AddGold(100000);
 		Assert.Equal("ok", Host.Exec("call WeaponItem UpgradeButtonDown"));		// held down: levels go on by themselves
-		Host.Exec("wait 3");
-		Host.Exec("call WeaponItem UpgradeButtonUp");
-		Assert.Equal(9, weapon.id);
+		Host.Exec("wait 0.7");
+		Host.Exec("call WeaponItem UpgradeButtonUp");							// let go with gold left
+		Assert.Equal((9, 9), (weapon.id, weapon.level));
 		Host.Exec("wait 3");
 		Assert.Contains("PopupMgr/Weapon/textObjs/txtAtk: 190", Host.Exec("show"));
 	}

@@ -111,6 +111,20 @@ public class GrowthTests
 	}
 
 	[Fact]
+	public void ACatchGoesToTheMineTappedThoughItsRowIsScrolledAway()
+	{
+		Play.NewGame();
+		for (int i = 1; i <= 8; i++) UserData.job.BuyJob(i);				// eight mines to be caught
+		Host.Exec("call MenuMgr RefreshHomeMenu");
+		Job first = UserData.job.allList[0];
+		Host.Exec("call " + Row(first) + " OnClicCatch");
+		Host.Exec("scroll HomeMenu 600");									// its row now shows another mine
+		Host.Exec("wait 6");
+		Assert.Equal(MineState.Normal, first.state);
+		Assert.Single(UserData.job.allList.FindAll(j => j.state == MineState.Normal));
+	}
+
+	[Fact]
 	public void TrainingGivesExperienceOverTimeLevelsHeroesUpAndPromotesThem()
 	{
 		QuietGame();
