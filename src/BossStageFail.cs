@@ -21,6 +21,8 @@ public class BossStageFail : MonoBehaviour
 
 	System.Action onFinished;
 
+	bool isConfirmed;
+
 	System.Action<bool> _setActiveAll;
 
 	/// <summary>
@@ -65,6 +67,7 @@ public class BossStageFail : MonoBehaviour
 		_setActiveAll (false);
 
 		myObj.SetActive (true);
+		isConfirmed = false;
 
 		SetColor (showColor);
 
@@ -73,9 +76,10 @@ public class BossStageFail : MonoBehaviour
 
 	public void OnClickOK ()
 	{
-		// Guard so the 10 second auto confirm after a manual click doesn't switch menus a second
-		// time.
-		if (myObj.activeSelf) {
+		// Guard so a second click or the 10 second auto confirm during the fade-out doesn't switch
+		// menus a second time.
+		if (myObj.activeSelf && !isConfirmed) {
+			isConfirmed = true;
 			Manager<MenuMgr>.Instance.ActiveMenu (MenuMgr.MenuType.DungeonMap);
 			Manager<MapMgr>.Instance.Refresh();
 			FadeOut ();

@@ -92,6 +92,8 @@ public class HomeMenu : DynamicCanvasCtrl<Job>
         }
 		if (Manager<MenuMgr>.Instance.IsActive(MenuMgr.MenuType.Home))
         {
+            // A talk loop still running is stopped, so one runs at a time.
+            StopAllCoroutines();
             StartCoroutine(TalkCtrl());
         }
     }

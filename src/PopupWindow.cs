@@ -122,6 +122,9 @@ public class PopupWindow : MonoBehaviour
 		while (timeRatio < 1)
 		{
 			yield return new WaitForEndOfFrame();
+			// Closed during the slide: the close takes the window over.
+			if (state == State.Close)
+				yield break;
 			// timeRatio can overshoot 1 on the last frame; SetPop afterwards snaps to the exact
 			// end values.
 			timeRatio += Time.deltaTime / popSec;
@@ -141,6 +144,9 @@ public class PopupWindow : MonoBehaviour
 		while (timeRatio < 1)
 		{
 			yield return new WaitForEndOfFrame();
+			// Popped again during the slide: the pop takes the window over.
+			if (state == State.Pop)
+				yield break;
 			timeRatio += Time.deltaTime / popSec;
 			if (isScaleAction)
 				myRect.localScale = Vector3.one * (1 - timeRatio);

@@ -52,9 +52,8 @@ public class RelicCollection : MonoBehaviour {
         GameObject prefab = sampleFrame.gameObject;
         bool[] isComplete = UserData.collection.relic.isComplete;
 
-        // The array is rebuilt on each build, so frames made by an interrupted earlier run are
-        // lost, not reused.
-        relic = new UICollectionIconFrame[isComplete.Length];
+        // The array is kept from an interrupted earlier run, so the frames it made are reused.
+        if (relic == null) relic = new UICollectionIconFrame[isComplete.Length];
         // The sample frame is the first relic; it is not reparented because it already sits under
         // the grid.
         relic[0] = sampleFrame;

@@ -35,17 +35,17 @@ public class SystemMsgMgr : Manager<SystemMsgMgr>
 		}
 		int lineCount = GetLineCount (msg);
 
-		// Pushes older messages up by the new message's line count to make room.
-		for (int i = activeList.Count - 1; i >= 0; i--) {
-			activeList[i].Index += lineCount;
-		}
-
 		SystemMsgText txt = textPool.Pop ();
 
-		// All texts in use: the message is dropped, but the older ones have already moved.
+		// All texts in use: the message is dropped and the older ones stay where they are.
 		if (txt == null) {
 			Debug.Log ("msg갯수 적음 늘려줘~!");
 			return;
+		}
+
+		// Pushes older messages up by the new message's line count to make room.
+		for (int i = activeList.Count - 1; i >= 0; i--) {
+			activeList[i].Index += lineCount;
 		}
 		// Index counts from 0, so a one-line message sits at 0 and a two-line one at 1.
 		txt.Pop (msg, lineCount - 1);//multiply 1씩 넣어줄떄는 -1

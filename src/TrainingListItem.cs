@@ -197,11 +197,11 @@ public class TrainingListItem : MonoBehaviour
         texs.TrainingLevel = data.training.level;
 
         timeGage.MaxTime = data.training.OneCycleTime;
-        // Calling Refresh while training is active starts another Display coroutine without
-        // stopping any running one.
         timeGage.CurrentTime = data.training.GetRemainTime();
 
         SetActiveActionBtn(!data.training.IsActive && data.training.level > 0 && !data.IsLastMaxLevel());
+        // A Display loop still running is stopped, so only the one started here runs.
+        StopAllCoroutines();
         if (data.training.IsActive && data.training.level > 0)
         {
             StartCoroutine(Display());
@@ -292,7 +292,7 @@ public class TrainingListItem : MonoBehaviour
 
     /// <summary>
     /// Buys up to cnt levels one at a time, stopping early at MAX_LEVEL or when gold runs out;
-    /// labels are refreshed on every exit so they match the levels already bought.
+    /// labels, gauge and status are refreshed on every exit so they match the levels already bought.
     /// </summary>
     bool UpgradeTraining(int cnt)
     {
@@ -300,12 +300,16 @@ public class TrainingListItem : MonoBehaviour
 
         for (int i = 0; i < cnt; i++)
         {
-            if (data.training.level >= TrainingData.MAX_LEVEL)
+            // A Grand Master at the last level gains nothing from training, as OnClickUpgradeTraning
+            // refuses.
+            if (data.training.level >= TrainingData.MAX_LEVEL || data.IsLastMaxLevel())
             {
                 texs.TraningLevelUpCost = data.training.LevelUpCost;
                 texs.TraningNextLevelAddExp = data.training.GetAddExp();
                 texs.TrainingLevel = data.training.level;
                 Manager<GameMgr>.Instance.display.UpdateAll();
+                timeGage.ChangeMaxTime(data.training.OneCycleTime);
+                UpdateStatus();
                 return false;
             }
 
@@ -315,6 +319,8 @@ public class TrainingListItem : MonoBehaviour
                 texs.TraningNextLevelAddExp = data.training.GetAddExp();
                 texs.TrainingLevel = data.training.level;
                 Manager<GameMgr>.Instance.display.UpdateAll();
+                timeGage.ChangeMaxTime(data.training.OneCycleTime);
+                UpdateStatus();
                 return false;
             }
 
