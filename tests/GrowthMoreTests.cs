@@ -33,11 +33,11 @@ public class GrowthMoreTests
 		Assert.Contains("weaponItemPrefab/txtName: " + StrMgr.Instance.GetWeaponName(5), shown);
 
 		Host.Exec("call PopupMgr Close");
-		UserData.money.AddGold(12100 - UserData.money.Gold);					// the rest of weapon 5 and its promotion
+		UserData.money.AddGold(100000);
 		Assert.Equal("ok", Host.Exec("call WeaponItem UpgradeButtonDown"));		// held down: levels go on by themselves
-		Host.Exec("wait 3");
-		Host.Exec("call WeaponItem UpgradeButtonUp");
-		Assert.Equal(9, weapon.id);
+		Host.Exec("wait 0.7");
+		Host.Exec("call WeaponItem UpgradeButtonUp");							// let go with gold left
+		Assert.Equal((9, 9), (weapon.id, weapon.level));
 		Host.Exec("wait 3");
 		Assert.Contains("PopupMgr/Weapon/textObjs/txtAtk: 190", Host.Exec("show"));
 	}
@@ -106,6 +106,19 @@ public class GrowthMoreTests
 		Assert.Equal(2, (int)UserData.relic.list[0].level);
 		Assert.Equal((LargeFloat)85, UserData.money.Star);
 		Assert.Contains("RelicMenu/sampleItem(Clone)/levelText: 2", Host.Exec("show"));
+	}
+
+	[Fact]
+	public void ASwapWithTheListScrolledRefreshesTheRowsInView()
+	{
+		Play.Ready(r => { for (int id = 1; id <= 8; id++) UserData.relic.list.Add(new RelicData.Relic(RelicInfo.GetRelicData(id))); UserData.relic.SetNextRelicID(9); });
+		Host.Exec("call MenuMgr OnClickBtn " + (int)MenuMgr.MenuType.Relic);
+		Host.Exec("scroll RelicMenu 1000");										// rows 6 to 11 in view
+		UserData.money.AddStar(1000);
+		UserData.money.AddCash(300);
+		Host.Exec("call RelicMenu OnClickBuyRelic");
+		Assert.Equal("ok", Host.Exec("call GetRelicPopup OnClickChangeRelic"));
+		Assert.Contains("RelicMenu/sampleItem(Clone)/titleText: " + StrMgr.Instance.GetRelicName(UserData.relic.list[8].relicID), Host.Exec("show"));
 	}
 
 	[Fact]
