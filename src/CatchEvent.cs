@@ -108,7 +108,7 @@ public class CatchEvent : EventPopup
         // Keeps the monster facing left at the start whatever its previous facing.
         if (monStartScale.x > 0)
         {
-            monStartScale *= -1;
+            monStartScale.x *= -1;
             transMon.localScale = monStartScale;
         }
 

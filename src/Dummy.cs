@@ -118,7 +118,7 @@ public class Dummy : MonoBehaviour
     {
         imgMain.overrideSprite = dummyLibrary.GetItem(HIT_SPRITE);
         yield return new WaitForSeconds(0.25f);
-        imgMain.overrideSprite = dummyLibrary.GetItem(NORMAL_SPRITE);
+        imgMain.overrideSprite = dummyLibrary.GetItem(IsBroken ? BROKEN_SPIRTE : NORMAL_SPRITE);
     }
 
     /// <summary>

@@ -86,6 +86,8 @@ public class HeroAniCtrl : MonoBehaviour {
 		if (objFx == null) {
 			InitObj();
 		}
+		// Reborn clears the completion callback, so each Init sets it again.
+		aniMain.AnimationCompleted = AnimationCompleted;
 
 		InitAniClip();
 		Idle();
@@ -157,7 +159,9 @@ public class HeroAniCtrl : MonoBehaviour {
 	public void Stop() {
 		aniMain.Stop();
 		aniFX.Stop();
-		aniText.Stop();
+		if (aniText != null) {
+			aniText.Stop();
+		}
 
 		for (int i = 0; i < aniFXBg.Length; i++) {
 			aniFXBg[i].Stop();

@@ -47,7 +47,7 @@ public class InGameCamera : MonoBehaviour {
 			yield return new WaitForEndOfFrame();
 			
 			height -= Time.deltaTime * heightAcc;
-			width -= Time.deltaTime * widthAcc;
+			width = Mathf.Clamp(width - Time.deltaTime * widthAcc, 0f, width);
 		}
 		
 		myTrans.localPosition = idlePosition;

@@ -57,6 +57,7 @@ public class MineHitFX : MonoBehaviour
         if (!isInitialized)
             Init();
 
+        StopAllCoroutines();
 		SetActiveParticleObj(false);
         aniHit.gameObject.SetActive(true);
         aniHit.Play();

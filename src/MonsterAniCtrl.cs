@@ -160,7 +160,8 @@ public class MonsterAniCtrl : MonoBehaviour {
 
     private float Play(State state)
     {
-        // Returns -1 before Init, so a caller that waits on the result gets a negative time.
+        // Returns -1 before Init and after Die, so a caller that waits on the result gets a negative
+        // time.
         if(!isInitialized)
         {
             return -1f;
@@ -190,7 +191,7 @@ public class MonsterAniCtrl : MonoBehaviour {
         }
 
         // 전체 프레임 / 초당 프레임 = 초
-        return ((float)clip.frames.Length / clip.fps);
+        return clip == null ? 0f : ((float)clip.frames.Length / clip.fps);
     }
 
     public void Idle()
@@ -282,6 +283,8 @@ public class MonsterAniCtrl : MonoBehaviour {
     // 죽는 애니메이션 
     public float Die()
     {        
+        // No clip plays again until the next Init, so a hit's clip ending now cannot bring back Idle.
+        isInitialized = false;
         fxAnimator.gameObject.SetActive(false);
         fxBgAnimator.gameObject.SetActive(false);
         // 몬스터 투명도 이용해서 천천히 투명 -> 몬스터 크기 변하며 사라짐

@@ -78,10 +78,11 @@ public class ScrollBg : MonoBehaviour
                 }
 
                 // A tile past one width left of the start moves behind the current last tile and
-                // becomes the new last.
+                // becomes the new last; a last tile of lower index has not moved yet this frame, so
+                // this one takes the move too.
                 if (bgs[i].localPosition.x < leftLimitPosition.x)
                 {
-                    bgs[i].localPosition = lastBg.localPosition + Vector3.right * xSize;
+                    bgs[i].localPosition = lastBg.localPosition + Vector3.right * xSize + (System.Array.IndexOf(bgs, lastBg) < i ? realMoveVec : Vector3.zero);
                     lastBg = bgs[i];
                 }
             }

@@ -45,6 +45,7 @@ public class ScrollStar : MonoBehaviour
         // Scroll runs while enabled is true, so setting it false ends the loop after the next
         // frame.
         enabled = true;
+        StopAllCoroutines();
         StartCoroutine(Scroll());
     }
     #endregion
@@ -80,7 +81,8 @@ public class ScrollStar : MonoBehaviour
 
                 if (bgs[i].localPosition.x < leftLimitPosition.x)
                 {
-                    bgs[i].localPosition = lastBg.localPosition + Vector3.right * xSize;
+                    // A last tile of lower index has not moved yet this frame, so this one takes the move too.
+                    bgs[i].localPosition = lastBg.localPosition + Vector3.right * xSize + (System.Array.IndexOf(bgs, lastBg) < i ? realMoveVec : Vector3.zero);
                     lastBg = bgs[i];
                 }
             }

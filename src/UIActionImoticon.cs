@@ -53,6 +53,7 @@ public class UIActionImoticon : MonoBehaviour
     private void Active()
     {
         myObj.SetActive(true);
+        StopAllCoroutines();
 
         // A non-positive cycle shows the object with no animation, which also avoids dividing by
         // zero in the lerp below.

@@ -21,7 +21,7 @@ public class UIAlphaAction : MonoBehaviour
 
     void Init()
     {
-        // Runs only once; Awake and SetActive both call it, whichever comes first.
+        // Runs only once; Awake, SetActive and the fades call it, whichever comes first.
         if (myObj != null)
             return;
 
@@ -69,6 +69,7 @@ public class UIAlphaAction : MonoBehaviour
 
 	public void FadeIn(Action onFinished)
     {
+        Init();
         myObj.SetActive(true);
         StopAllCoroutines();
         StartCoroutine(ChangeColorAction(hideColor, showColor, onFinished));
@@ -76,6 +77,7 @@ public class UIAlphaAction : MonoBehaviour
 
 	public void FadeOut(Action onFinished)
 	{
+        Init();
         myObj.SetActive(true);
         // Hides the object after a fade out, after any callback from the caller.
         onFinished += FadeOutFinished;
@@ -125,8 +127,7 @@ public class UIAlphaAction : MonoBehaviour
             yield return new WaitForEndOfFrame();
             time += Time.deltaTime;
         }
-        // The last frame ends just before ratio 1, so the final color is reached only up to one
-        // frame's step.
+        SetColor(endColor);
         if (onFinished != null)
             onFinished();   
     }

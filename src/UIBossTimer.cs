@@ -66,8 +66,7 @@ public class UIBossTimer : MonoBehaviour
         StopAllCoroutines();
         if (myObj.activeSelf)
         {
-            // This uses the fade-in duration, not fade_out_sec.
-            StartCoroutine(ColorChange(graphics, showColor, hideColor, fade_in_sec));
+            StartCoroutine(ColorChange(graphics, showColor, hideColor, fade_out_sec));
         }
     }
 

@@ -28,6 +28,7 @@ public class UICounter : MonoBehaviour
             val = value;
             if (start != val)
             {
+                StopAllCoroutines();
                 StartCoroutine(CounterAni(start, value));
             }
         }

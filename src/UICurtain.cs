@@ -144,6 +144,8 @@ public class UICurtain : MonoBehaviour
 	{
 		myObj.SetActive (true);
 		mainTexture.SetPixels (closeColor);
+		mainTexture.Apply ();
+		img.color = COLOR_BLANK;
 		deepFxOnFinish = onFinished;
 		Manager<AudioManager>.Instance.PlayBGM ("bgm_ingame_deep");
 		fxDeep.Play (OnFinishedDeepFX);
@@ -220,6 +222,8 @@ public class UICurtain : MonoBehaviour
 
         Color[] textureColor = isOpen ? closeColor : openColor;
         mainTexture.SetPixels(textureColor);
+        // A normal open leaves the image colour clear, so the blocks are drawn in black again.
+        img.color = COLOR_BLANK;
 
         yield return new WaitForEndOfFrame();
 

@@ -157,16 +157,16 @@ public class UISpeechBubble : MonoBehaviour {
         }
         Alpha = 1f;
 	    for (int i = 0; i < line.Length; i++) {
-	        if (string.IsNullOrEmpty(line[i])) {
-	            yield return new WaitForSeconds(lineSec);
-	        }
-	        else {
 	            // Only maxLine lines stay visible: the oldest line and its newline are dropped
 	            // from the front.
 	            if (i >= maxLine) {
 	                string removeStr = line[i - maxLine];
 	                sb.Remove(0, removeStr.Length + 1);
 	            }
+	        if (string.IsNullOrEmpty(line[i])) {
+	            yield return new WaitForSeconds(lineSec);
+	        }
+	        else {
                 time = 0f;
                 while (time < lineSec) {
                     // Reveals characters over lineSec; e.g. a 10-character line at 1.25 s shows 6

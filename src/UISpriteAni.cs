@@ -23,6 +23,7 @@ public class UISpriteAni : MonoBehaviour {
 		if (img == null) {
 			img = gameObject.GetComponent<Image>();
 		}
+		this.idleAniIndex = idleAniIndex;
 		dicClipIndex = new Dictionary<string, int>();
 		for (int i = 0; i < clipNames.Length; i++) {
 			dicClipIndex.Add (clipNames[i], i);

@@ -104,6 +104,7 @@ public class GrowthTests
 		Host.Exec("call " + Row(mine) + " OnClicCatch");
 		Host.Exec("wait 1");
 		Assert.True(EventMgr.Instance.evtCatch.gameObject.activeSelf);
+		Assert.Equal(new Vector3(-1, 1, 1), EventMgr.Instance.evtCatch.aniMon.transform.localScale);	// facing left, upright
 		Host.Exec("wait 10");
 		Assert.Equal(MineState.Normal, mine.state);
 		Assert.False(EventMgr.Instance.evtCatch.gameObject.activeSelf);
@@ -140,6 +141,25 @@ public class GrowthTests
 		Host.Exec("wait 8");
 		Assert.Null(UnityEngine.Object.FindObjectOfType<PromotionEvent>());
 		Assert.Contains("/heroTypeName: 炎の エキスパート", Host.Exec("show"));
+	}
+
+	[Fact]
+	public void HiredTrainingShowsThePrincessCheeringEachLevelUpUnderEvenlyScrollingStars()
+	{
+		QuietGame();
+		HeroData hero = UserData.heroses.list[0];
+		UserData.heroses.BuyAutoTime(TimeSpan.FromHours(1));			// the shop's product
+		Play.Open(TutorialKey.Training, MenuMgr.MenuType.Traning);
+		Host.Exec("wait 2");
+		hero.curExp = hero.maxExp - 1;
+		hero.training.getExpTime = DateTime.Now;
+		Host.Exec("wait 2");
+		Assert.Equal(2, hero.level);
+		UISpriteAni princess = UnityEngine.Object.FindObjectOfType<Princess>().ani;
+		Assert.Same(princess.ani01[0], princess.img.overrideSprite);	// the cheer over, her idle clip again
+		ScrollStar stars = UnityEngine.Object.FindObjectOfType<ScrollStar>();
+		Host.Exec("wait 150");											// each tile has gone round once
+		Assert.Equal(stars.xSize, stars.bgs[1].localPosition.x - stars.bgs[0].localPosition.x, 1);
 	}
 
 	[Fact]
