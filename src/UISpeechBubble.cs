@@ -157,12 +157,12 @@ public class UISpeechBubble : MonoBehaviour {
         }
         Alpha = 1f;
 	    for (int i = 0; i < line.Length; i++) {
-	            // Only maxLine lines stay visible: the oldest line and its newline are dropped
-	            // from the front.
-	            if (i >= maxLine) {
-	                string removeStr = line[i - maxLine];
-	                sb.Remove(0, removeStr.Length + 1);
-	            }
+	        // Only maxLine lines stay visible: the oldest line and its newline are dropped
+	        // from the front.
+	        if (i >= maxLine) {
+	            string removeStr = line[i - maxLine];
+	            sb.Remove(0, removeStr.Length + 1);
+	        }
 	        if (string.IsNullOrEmpty(line[i])) {
 	            yield return new WaitForSeconds(lineSec);
 	        }
