@@ -101,8 +101,7 @@ public class AchieveMgr : Manager<AchieveMgr>
         if (isSuccess == false || unSendingList.Count == 0)
         {
             isLock = false;
-            while (waitList.Count > 0 && !isLock)
-                UnlockAchievement(waitList.Dequeue());
+            UnlockWaitList();
             return;
         }
 
@@ -153,13 +152,15 @@ public class AchieveMgr : Manager<AchieveMgr>
         isLock = false;
         Save();
 
+        UnlockWaitList();
+    }
+
+    void UnlockWaitList()
+    {
+        // Queued keys are taken until one sets isLock again; a key already complete takes no
+        // lock, so the next one is tried.
         while (waitList.Count > 0 && !isLock)
-        {
-            // Queued keys are taken until one sets isLock again; a key already complete takes no
-            // lock, so the next one is tried.
             UnlockAchievement(waitList.Dequeue());
-        }
-        
     }
     public void ShowAchievements()
     {
