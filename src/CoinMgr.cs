@@ -26,7 +26,7 @@ public class CoinMgr : Manager<CoinMgr> {
         int dropCnt = 3;
         // The relic multiplier applies before the split: 300 with dropGold 2 gives 200 per coin.
         amount *= UserData.relic.dropGold;
-        amount /= (LargeFloat)dropCnt;
+        amount /= dropCnt;
         for (int i = 0; i < dropCnt; i++) {
             Coin coin = objectPool.Pop();
             // With the pool empty, the shares of the coins not spawned are credited directly and
@@ -34,7 +34,7 @@ public class CoinMgr : Manager<CoinMgr> {
             if (coin == null) {
                 UnityEngine.Debug.Log("동전 " + activeList.Count + "개 사용중.");
                 UnityEngine.Debug.LogError("동전이 모잘라~!");
-                Manager<GameMgr>.Instance.GetCoin(amount * (LargeFloat)(dropCnt - i));
+                Manager<GameMgr>.Instance.GetCoin(amount * (dropCnt - i));
                 return;
             }
 

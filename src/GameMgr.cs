@@ -383,7 +383,7 @@ public class GameMgr : Manager<GameMgr> {
 	public void GetCoin(LargeFloat gold) {
 		AudioManager.Instance.Play("fx_get_coin");
 		display.ShowGoldFX(gold, coinTxtColor);
-		UserData.money.AddGold((ObscuredLargeFloat)gold);
+		UserData.money.AddGold(gold);
 		display.Gold = UserData.money.Gold;
 	}
 

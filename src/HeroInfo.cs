@@ -26,25 +26,25 @@ public static class HeroInfo
 	/// </summary>
 	private readonly static Info[] infoList = new Info[]
 	{
-		new Info(1, HeroType.Flame, HeroGrade.Beginner, 20,  5, "Flame_Beginner_icon",		(LargeFloat)100, (LargeFloat)10),
-		new Info(2, HeroType.Forest, HeroGrade.Beginner, 20, 6, "Forest_Beginner_icon",		(LargeFloat)80,  (LargeFloat)10),
-		new Info(3, HeroType.Light, HeroGrade.Beginner, 20,  7, "Light_Beginner_icon",		(LargeFloat)70,  (LargeFloat)10),
-		new Info(4, HeroType.Water, HeroGrade.Beginner, 20,  8, "Water_Beginner_icon",		(LargeFloat)120, (LargeFloat)10),
+		new Info(1, HeroType.Flame, HeroGrade.Beginner, 20,  5, "Flame_Beginner_icon",		100, 10),
+		new Info(2, HeroType.Forest, HeroGrade.Beginner, 20, 6, "Forest_Beginner_icon",		80,  10),
+		new Info(3, HeroType.Light, HeroGrade.Beginner, 20,  7, "Light_Beginner_icon",		70,  10),
+		new Info(4, HeroType.Water, HeroGrade.Beginner, 20,  8, "Water_Beginner_icon",		120, 10),
 
-		new Info(5, HeroType.Flame, HeroGrade.Expert, max_exp_multiple, 9,  "Flame_Expert_icon",		(LargeFloat)870,  (LargeFloat)first_max_exp),
-		new Info(6, HeroType.Forest, HeroGrade.Expert, max_exp_multiple, 10, "Forest_Expert_icon",		(LargeFloat)810,  (LargeFloat)first_max_exp),
-		new Info(7, HeroType.Light, HeroGrade.Expert, max_exp_multiple, 11, "Light_Expert_icon",		(LargeFloat)780,  (LargeFloat)first_max_exp),
-		new Info(8, HeroType.Water, HeroGrade.Expert, max_exp_multiple, 12, "Water_Expert_icon",		(LargeFloat)930,  (LargeFloat)first_max_exp),
+		new Info(5, HeroType.Flame, HeroGrade.Expert, max_exp_multiple, 9,  "Flame_Expert_icon",		870,  first_max_exp),
+		new Info(6, HeroType.Forest, HeroGrade.Expert, max_exp_multiple, 10, "Forest_Expert_icon",		810,  first_max_exp),
+		new Info(7, HeroType.Light, HeroGrade.Expert, max_exp_multiple, 11, "Light_Expert_icon",		780,  first_max_exp),
+		new Info(8, HeroType.Water, HeroGrade.Expert, max_exp_multiple, 12, "Water_Expert_icon",		930,  first_max_exp),
 
-		new Info(9, HeroType.Flame, HeroGrade.Master,100, 13, "Flame_Master_icon",		(LargeFloat)8490, (LargeFloat)100),
-		new Info(10, HeroType.Forest, HeroGrade.Master,100,14, "Forest_Master_icon",		(LargeFloat)8310, (LargeFloat)100),
-		new Info(11, HeroType.Light, HeroGrade.Master,100,15, "Light_Master_icon",		(LargeFloat)8220, (LargeFloat)100),
-		new Info(12, HeroType.Water, HeroGrade.Master,100,16, "Water_Master_icon",		(LargeFloat)8670, (LargeFloat)100),
+		new Info(9, HeroType.Flame, HeroGrade.Master,100, 13, "Flame_Master_icon",		8490, 100),
+		new Info(10, HeroType.Forest, HeroGrade.Master,100,14, "Forest_Master_icon",		8310, 100),
+		new Info(11, HeroType.Light, HeroGrade.Master,100,15, "Light_Master_icon",		8220, 100),
+		new Info(12, HeroType.Water, HeroGrade.Master,100,16, "Water_Master_icon",		8670, 100),
 		
-		new Info(13, HeroType.Flame, HeroGrade.GrandMaster,100,-1, "Flame_GrandMaster_icon",	(LargeFloat)55170,	(LargeFloat)200),
-		new Info(14, HeroType.Forest, HeroGrade.GrandMaster, 100, -1, "Forest_GrandMaster_icon",(LargeFloat)54630,	(LargeFloat)200),
-		new Info(15, HeroType.Light, HeroGrade.GrandMaster, 100, -1, "Light_GrandMaster_icon",	(LargeFloat)54360,	(LargeFloat)200),
-		new Info(16, HeroType.Water, HeroGrade.GrandMaster, 100, -1, "Water_GrandMaster_icon",	(LargeFloat)55710,	(LargeFloat)200)
+		new Info(13, HeroType.Flame, HeroGrade.GrandMaster,100,-1, "Flame_GrandMaster_icon",	55170,	200),
+		new Info(14, HeroType.Forest, HeroGrade.GrandMaster, 100, -1, "Forest_GrandMaster_icon",54630,	200),
+		new Info(15, HeroType.Light, HeroGrade.GrandMaster, 100, -1, "Light_GrandMaster_icon",	54360,	200),
+		new Info(16, HeroType.Water, HeroGrade.GrandMaster, 100, -1, "Water_GrandMaster_icon",	55710,	200)
 	};
 
 	/// <summary>
@@ -54,10 +54,10 @@ public static class HeroInfo
 	/// </summary>
 	private readonly static LargeFloat[][] levelUpExpList = new LargeFloat[][]
 	{
-		new LargeFloat[]{ (LargeFloat)10,     (LargeFloat)10,     (LargeFloat)10,     (LargeFloat)10,     (LargeFloat)15,     (LargeFloat)15,     (LargeFloat)15,     (LargeFloat)15,     (LargeFloat)15,     (LargeFloat)15,     (LargeFloat)15,     (LargeFloat)15,     (LargeFloat)15,     (LargeFloat)15,     (LargeFloat)30,     (LargeFloat)30,     (LargeFloat)30,     (LargeFloat)30,     (LargeFloat)30,     (LargeFloat)300 },/*초보*/
-		new LargeFloat[]{ (LargeFloat)350,    (LargeFloat)400,    (LargeFloat)450,    (LargeFloat)500,    (LargeFloat)550,    (LargeFloat)600,    (LargeFloat)650,    (LargeFloat)700,    (LargeFloat)750,    (LargeFloat)800,    (LargeFloat)850,    (LargeFloat)900,    (LargeFloat)950,    (LargeFloat)1000,   (LargeFloat)1050,   (LargeFloat)1100,   (LargeFloat)1150,   (LargeFloat)1200,   (LargeFloat)1250,   (LargeFloat)1300,   (LargeFloat)1350,   (LargeFloat)1400,   (LargeFloat)1450,   (LargeFloat)1500,   (LargeFloat)1550,   (LargeFloat)1600,   (LargeFloat)1650,   (LargeFloat)1700,   (LargeFloat)1750,   (LargeFloat)1800,   (LargeFloat)1850,   (LargeFloat)1900,   (LargeFloat)1950,   (LargeFloat)2000,   (LargeFloat)2050,   (LargeFloat)2100,   (LargeFloat)2150,   (LargeFloat)2200,   (LargeFloat)2250,   (LargeFloat)2300,   (LargeFloat)2350,   (LargeFloat)2400,   (LargeFloat)2450,   (LargeFloat)2500,   (LargeFloat)2550,   (LargeFloat)2600,   (LargeFloat)2650,   (LargeFloat)2700,   (LargeFloat)2750,   (LargeFloat)5000 }, /*전문 50*/
-		new LargeFloat[]{ (LargeFloat)5100,   (LargeFloat)5200,   (LargeFloat)5300,   (LargeFloat)5400,   (LargeFloat)5500,   (LargeFloat)5600,   (LargeFloat)5700,   (LargeFloat)5800,   (LargeFloat)5900,   (LargeFloat)6000,   (LargeFloat)6100,   (LargeFloat)6200,   (LargeFloat)6300,   (LargeFloat)6400,   (LargeFloat)6500,   (LargeFloat)6600,   (LargeFloat)6700,   (LargeFloat)6800,   (LargeFloat)6900,   (LargeFloat)7000,   (LargeFloat)7100,   (LargeFloat)7200,   (LargeFloat)7300,   (LargeFloat)7400,   (LargeFloat)7500,   (LargeFloat)7600,   (LargeFloat)7700,   (LargeFloat)7800,   (LargeFloat)7900,   (LargeFloat)8000,   (LargeFloat)8100,   (LargeFloat)8200,   (LargeFloat)8300,   (LargeFloat)8400,   (LargeFloat)8500,   (LargeFloat)8600,   (LargeFloat)8700,   (LargeFloat)8800,   (LargeFloat)8900,   (LargeFloat)9000,   (LargeFloat)9100,   (LargeFloat)9200,   (LargeFloat)9300,   (LargeFloat)9400,   (LargeFloat)9500,   (LargeFloat)9600,   (LargeFloat)9700,   (LargeFloat)9800,   (LargeFloat)9900,   (LargeFloat)10000, (LargeFloat)10100, (LargeFloat)10200, (LargeFloat)10300, (LargeFloat)10400, (LargeFloat)10500, (LargeFloat)10600, (LargeFloat)10700, (LargeFloat)10800, (LargeFloat)10900, (LargeFloat)11000, (LargeFloat)11100, (LargeFloat)11200, (LargeFloat)11300, (LargeFloat)11400, (LargeFloat)11500, (LargeFloat)11600, (LargeFloat)11700, (LargeFloat)11800, (LargeFloat)11900, (LargeFloat)12000, (LargeFloat)12100, (LargeFloat)12200, (LargeFloat)12300, (LargeFloat)12400, (LargeFloat)12500, (LargeFloat)12600, (LargeFloat)12700, (LargeFloat)12800, (LargeFloat)12900, (LargeFloat)13000, (LargeFloat)13100, (LargeFloat)13200, (LargeFloat)13300, (LargeFloat)13400, (LargeFloat)13500, (LargeFloat)13600, (LargeFloat)13700, (LargeFloat)13800, (LargeFloat)13900, (LargeFloat)14000, (LargeFloat)14100, (LargeFloat)14200, (LargeFloat)14300, (LargeFloat)14400, (LargeFloat)14500, (LargeFloat)14600, (LargeFloat)14700, (LargeFloat)14800, (LargeFloat)14900, (LargeFloat)30000 }, /*대가 100*/
-		new LargeFloat[]{ (LargeFloat)35000,  (LargeFloat)40000,  (LargeFloat)45000,  (LargeFloat)50000,  (LargeFloat)55000,  (LargeFloat)60000,  (LargeFloat)65000,  (LargeFloat)70000,  (LargeFloat)75000,  (LargeFloat)80000,  (LargeFloat)85000,  (LargeFloat)90000,  (LargeFloat)95000,  (LargeFloat)100000, (LargeFloat)105000, (LargeFloat)110000, (LargeFloat)115000, (LargeFloat)120000, (LargeFloat)125000, (LargeFloat)130000, (LargeFloat)135000, (LargeFloat)140000, (LargeFloat)145000, (LargeFloat)150000, (LargeFloat)155000, (LargeFloat)160000, (LargeFloat)165000, (LargeFloat)170000, (LargeFloat)175000, (LargeFloat)180000, (LargeFloat)185000, (LargeFloat)190000, (LargeFloat)195000, (LargeFloat)200000, (LargeFloat)205000, (LargeFloat)210000, (LargeFloat)215000, (LargeFloat)220000, (LargeFloat)225000, (LargeFloat)230000, (LargeFloat)235000, (LargeFloat)240000, (LargeFloat)245000, (LargeFloat)250000, (LargeFloat)255000, (LargeFloat)260000, (LargeFloat)265000, (LargeFloat)270000, (LargeFloat)275000, (LargeFloat)280000, (LargeFloat)285000, (LargeFloat)290000, (LargeFloat)295000, (LargeFloat)300000, (LargeFloat)305000, (LargeFloat)310000, (LargeFloat)315000, (LargeFloat)320000, (LargeFloat)325000, (LargeFloat)330000, (LargeFloat)335000, (LargeFloat)340000, (LargeFloat)345000, (LargeFloat)350000, (LargeFloat)355000, (LargeFloat)360000, (LargeFloat)365000, (LargeFloat)370000, (LargeFloat)375000, (LargeFloat)380000, (LargeFloat)385000, (LargeFloat)390000, (LargeFloat)395000, (LargeFloat)400000, (LargeFloat)405000, (LargeFloat)410000, (LargeFloat)415000, (LargeFloat)420000, (LargeFloat)425000, (LargeFloat)430000, (LargeFloat)435000, (LargeFloat)440000, (LargeFloat)445000, (LargeFloat)450000, (LargeFloat)455000, (LargeFloat)460000, (LargeFloat)465000, (LargeFloat)470000, (LargeFloat)475000, (LargeFloat)480000, (LargeFloat)485000, (LargeFloat)490000, (LargeFloat)495000, (LargeFloat)500000, (LargeFloat)505000, (LargeFloat)510000, (LargeFloat)515000, (LargeFloat)520000, (LargeFloat)525000, (LargeFloat)(-1) },
+		new LargeFloat[]{ 10,     10,     10,     10,     15,     15,     15,     15,     15,     15,     15,     15,     15,     15,     30,     30,     30,     30,     30,     300 },/*초보*/
+		new LargeFloat[]{ 350,    400,    450,    500,    550,    600,    650,    700,    750,    800,    850,    900,    950,    1000,   1050,   1100,   1150,   1200,   1250,   1300,   1350,   1400,   1450,   1500,   1550,   1600,   1650,   1700,   1750,   1800,   1850,   1900,   1950,   2000,   2050,   2100,   2150,   2200,   2250,   2300,   2350,   2400,   2450,   2500,   2550,   2600,   2650,   2700,   2750,   5000 }, /*전문 50*/
+		new LargeFloat[]{ 5100,   5200,   5300,   5400,   5500,   5600,   5700,   5800,   5900,   6000,   6100,   6200,   6300,   6400,   6500,   6600,   6700,   6800,   6900,   7000,   7100,   7200,   7300,   7400,   7500,   7600,   7700,   7800,   7900,   8000,   8100,   8200,   8300,   8400,   8500,   8600,   8700,   8800,   8900,   9000,   9100,   9200,   9300,   9400,   9500,   9600,   9700,   9800,   9900,   10000, 10100, 10200, 10300, 10400, 10500, 10600, 10700, 10800, 10900, 11000, 11100, 11200, 11300, 11400, 11500, 11600, 11700, 11800, 11900, 12000, 12100, 12200, 12300, 12400, 12500, 12600, 12700, 12800, 12900, 13000, 13100, 13200, 13300, 13400, 13500, 13600, 13700, 13800, 13900, 14000, 14100, 14200, 14300, 14400, 14500, 14600, 14700, 14800, 14900, 30000 }, /*대가 100*/
+		new LargeFloat[]{ 35000,  40000,  45000,  50000,  55000,  60000,  65000,  70000,  75000,  80000,  85000,  90000,  95000,  100000, 105000, 110000, 115000, 120000, 125000, 130000, 135000, 140000, 145000, 150000, 155000, 160000, 165000, 170000, 175000, 180000, 185000, 190000, 195000, 200000, 205000, 210000, 215000, 220000, 225000, 230000, 235000, 240000, 245000, 250000, 255000, 260000, 265000, 270000, 275000, 280000, 285000, 290000, 295000, 300000, 305000, 310000, 315000, 320000, 325000, 330000, 335000, 340000, 345000, 350000, 355000, 360000, 365000, 370000, 375000, 380000, 385000, 390000, 395000, 400000, 405000, 410000, 415000, 420000, 425000, 430000, 435000, 440000, 445000, 450000, 455000, 460000, 465000, 470000, 475000, 480000, 485000, 490000, 495000, 500000, 505000, 510000, 515000, 520000, 525000, -1 },
 	};
 
 	/// <summary>
@@ -126,7 +126,7 @@ public static class HeroInfo
 		LargeFloat[] exp_arr = levelUpExpList[(int)grade];
 		// Level must be 1 or more; level 0 indexes -1 and throws. A level past the row length
 		// returns -1.
-		return level > exp_arr.Length ? (LargeFloat)(-1) : exp_arr[level - 1];
+		return level > exp_arr.Length ? -1 : exp_arr[level - 1];
 	}
 
 	/// <summary> 무한의 탑 현재 레벨에 따른 획득 경험치 </summary>
@@ -139,7 +139,7 @@ public static class HeroInfo
 	public static LargeFloat GetTraningLevelUpCost(int trainingLevel)
 	{
 		// Level 300 and above has no further cost, so this returns -1 as the cap marker.
-		return trainingLevel < 300 ? TrainingInfo.GetLevelUpCost(trainingLevel) : (LargeFloat)(-1);
+		return trainingLevel < 300 ? TrainingInfo.GetLevelUpCost(trainingLevel) : -1;
 	}
 
 	/// <summary> 무한의 탑 현재 레벨에 따른 쿨타임 </summary>

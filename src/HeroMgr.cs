@@ -247,7 +247,7 @@ public class HeroMgr : Manager<HeroMgr>
 		++activeSkillCnt;
 		SkillData skillData = UserData.heroses.list[atkIndex].skill;
 		// e.g. val1 250 gives 2.5x Atk.
-		LargeFloat dmg = hero.Atk * (LargeFloat)(skillData.val1 / 100f);
+		LargeFloat dmg = hero.Atk * (skillData.val1 / 100f);
 		base.StartCoroutine(SkillAttack(hero, target, dmg, SkillType.Bash, 0f));
 
 		return true;
@@ -310,7 +310,7 @@ public class HeroMgr : Manager<HeroMgr>
 			return false;
 
         SkillData skillData = UserData.heroses.list[skillIndex].skill;
-		LargeFloat dmg = hero.Atk * (LargeFloat)(skillData.val1 / 100f);
+		LargeFloat dmg = hero.Atk * (skillData.val1 / 100f);
 		
 		System.Collections.Generic.List<MonsterCtrl> fTarget = new System.Collections.Generic.List<MonsterCtrl>();
 		// Only the first two monsters are primary targets. The third is hit later as a secondary

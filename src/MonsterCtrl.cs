@@ -226,7 +226,7 @@ public class MonsterCtrl : MonoBehaviour
             dmg = 0f;
         }
 
-        Manager<DamageTxtMgr>.Instance.Play((LargeFloat)dmg, dmgPosition, isCritical);
+        Manager<DamageTxtMgr>.Instance.Play(dmg, dmgPosition, isCritical);
         float aniTime = ani.Damage();
 
         if(state != State.Die && data.hp <= 0f)

@@ -16,7 +16,7 @@ public class Product {
 
     public float cashCost;
     public string inappID;
-    public LargeFloat goldValue = (LargeFloat) 0;
+    public LargeFloat goldValue = 0;
     public TimeSpan coolTime;
     private DateTime adActiveTime;
 
@@ -105,7 +105,7 @@ public class Product {
             case ProductType.Inapp:
                 return true;
             case ProductType.Cash:
-                if ((LargeFloat)cashCost > UserData.money.Cash) {
+                if (cashCost > UserData.money.Cash) {
                     return false;
                 }
                 switch (productID) {

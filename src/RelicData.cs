@@ -78,11 +78,11 @@ public class RelicData
             totalGrade += UserData.heroses.list[i].weapon.GetGrade();
         }
 
-        LargeFloat rst = (LargeFloat)totalGrade;
+        LargeFloat rst = totalGrade;
         // Raises totalGrade to the 12th power in total: the start value times eleven
         // multiplications, then times its square root below, giving totalGrade^12.5.
         for (int i = 0; i < 11; i++) rst *= totalGrade;
-        rst *= (LargeFloat)Mathf.Pow(totalGrade, 0.5f);
+        rst *= Mathf.Pow(totalGrade, 0.5f);
         // The 2e-17 scale keeps small totals near zero; a total grade of 20 gives about 20^12.5 *
         // 2e-17, roughly 3.
         rst *= (LargeFloat)"2e-17"; 
@@ -95,16 +95,16 @@ public class RelicData
     {
         var grade = UserData.heroses.GetTotalGrade();
         // Indexes the table directly with no clamp, so a total grade outside 0..12 throws.
-        return (LargeFloat)hero_grade_bonus[grade];  
+        return hero_grade_bonus[grade];  
     }
 
     static readonly LargeFloat[] hero_level_bonus = new LargeFloat[]
     {
-        (LargeFloat)0, (LargeFloat)5, (LargeFloat)15, (LargeFloat)25, (LargeFloat)35, (LargeFloat)45, (LargeFloat)55, (LargeFloat)65, (LargeFloat)75, (LargeFloat)85,
-        (LargeFloat)95, (LargeFloat)125, (LargeFloat)155, (LargeFloat)185, (LargeFloat)215, (LargeFloat)245, (LargeFloat)275, (LargeFloat)305, (LargeFloat)335, (LargeFloat)365,
-        (LargeFloat)395, (LargeFloat)445, (LargeFloat)495, (LargeFloat)545, (LargeFloat)595, (LargeFloat)645, (LargeFloat)695, (LargeFloat)745, (LargeFloat)795, (LargeFloat)845,
-        (LargeFloat)895, (LargeFloat)1095, (LargeFloat)1295, (LargeFloat)1495, (LargeFloat)1695, (LargeFloat)1895, (LargeFloat)2095, (LargeFloat)2295, (LargeFloat)2495, (LargeFloat)2695,
-        (LargeFloat)2895
+        0, 5, 15, 25, 35, 45, 55, 65, 75, 85,
+        95, 125, 155, 185, 215, 245, 275, 305, 335, 365,
+        395, 445, 495, 545, 595, 645, 695, 745, 795, 845,
+        895, 1095, 1295, 1495, 1695, 1895, 2095, 2295, 2495, 2695,
+        2895
     };
     public LargeFloat GetHeroLevelBonus()
     {
@@ -116,13 +116,13 @@ public class RelicData
 
     static readonly LargeFloat[] stage_reborn_bonus = new LargeFloat[]
     {
-        (LargeFloat)10, (LargeFloat)20, (LargeFloat)30, (LargeFloat)40, (LargeFloat)50, (LargeFloat)60, (LargeFloat)90, (LargeFloat)120, (LargeFloat)150, (LargeFloat)180,
-        (LargeFloat)210, (LargeFloat)260, (LargeFloat)310, (LargeFloat)360, (LargeFloat)410, (LargeFloat)460, (LargeFloat)560, (LargeFloat)960, (LargeFloat)1360, (LargeFloat)1760,
-        (LargeFloat)2160, (LargeFloat)3160, (LargeFloat)4660
+        10, 20, 30, 40, 50, 60, 90, 120, 150, 180,
+        210, 260, 310, 360, 410, 460, 560, 960, 1360, 1760,
+        2160, 3160, 4660
     };
     public LargeFloat GetStageBonus()
     {
-        if (!IsRebronAble) return (LargeFloat)0;
+        if (!IsRebronAble) return 0;
         // Floor 10 maps to index 0 (10 points); floors from 32 upward all give the last entry,
         // 4660.
         var index = Mathf.Clamp((int)UserData.record.currentFloor - 10 ,0, stage_reborn_bonus.Length-1); 
