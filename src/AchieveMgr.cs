@@ -140,7 +140,7 @@ public class AchieveMgr : Manager<AchieveMgr>
         Save();
         Debug.Log("UnlockAchievement");
         activeMgr.UnlockAchievement(curKey, AchievementCallback);
-        Manager<SaveNLoader>.Instance.googleAnalytics.LogEvent("Achievement", "Unlocked", string.Format("Achievement {0} : {1}", (int)curKey, key.ToString()), 1);
+        Manager<SaveNLoader>.Instance.googleAnalytics.LogEvent("Achievement", "Unlocked", string.Format("Achievement {0} : {1}", curKey, key.ToString()), 1);
     }
   
     void AchievementCallback(bool isSuccess)

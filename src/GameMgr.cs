@@ -125,7 +125,7 @@ public class GameMgr : Manager<GameMgr> {
 
 	public void LoadStage() {
 		state = GameState.StageLoading;
-		StageMgr.Instance.LoadStage((int)UserData.record.currentFloor, (int)UserData.record.currentStage, UserData.record.monData);
+		StageMgr.Instance.LoadStage(UserData.record.currentFloor, UserData.record.currentStage, UserData.record.monData);
 	}
 
 	/// <summary>
@@ -134,7 +134,7 @@ public class GameMgr : Manager<GameMgr> {
 	/// </summary>
 	public void GoNextStage() {
 		state = GameState.StageLoading;
-		StageMgr.Instance.LoadNewStage((int)UserData.record.currentFloor, (int)UserData.record.currentStage);
+		StageMgr.Instance.LoadNewStage(UserData.record.currentFloor, UserData.record.currentStage);
 		SaveNLoader.Instance.SaveToLocalDrive();
 		optionAutoBtn.IsOn = UserData.record.isAutoRoute;
 	}
@@ -170,7 +170,7 @@ public class GameMgr : Manager<GameMgr> {
 		}
 		
 		HeroMgr.Instance.CancelDebuffAll();
-		victorySceneFloor = (int)UserData.record.currentFloor;
+		victorySceneFloor = UserData.record.currentFloor;
 		bool isNewClear;
 		if (UserData.record.ClearStage(out isNewClear)) {
 			isBuyJob = false;
@@ -223,7 +223,7 @@ public class GameMgr : Manager<GameMgr> {
 	public void WarpEnd() {
 		state = GameState.StageLoading;
 		Debug.Log(UserData.record.currentStage);
-		StageMgr.Instance.LoadNewStage((int)UserData.record.currentFloor, (int)UserData.record.currentStage, false);
+		StageMgr.Instance.LoadNewStage(UserData.record.currentFloor, UserData.record.currentStage, false);
 		SaveNLoader.Instance.SaveToLocalDrive();
 		optionAutoBtn.IsOn = UserData.record.isAutoRoute;
 	}

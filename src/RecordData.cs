@@ -680,7 +680,7 @@ public class RecordData
         if (map[playerPosition.x, playerPosition.y].state == MapState.Boss)
         {
             // Boss collection is indexed from 0 while floors count from 1.
-            UserData.collection.boss.Complete((int)currentFloor-1);
+            UserData.collection.boss.Complete(currentFloor-1);
             // The floor never rises above 35, yet the boss can be cleared again on the top floor.
             if (currentFloor < MAX_FLOOR)
             {

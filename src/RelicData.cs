@@ -30,7 +30,7 @@ public class RelicData
     public float bossAddTime;
     public float bossAddDamage;
 
-    public bool IsRebronAble { get { return (int)UserData.record.currentFloor >= 10; } }
+    public bool IsRebronAble { get { return UserData.record.currentFloor >= 10; } }
 
     public RelicData()
     {
@@ -125,7 +125,7 @@ public class RelicData
         if (!IsRebronAble) return 0;
         // Floor 10 maps to index 0 (10 points); floors from 32 upward all give the last entry,
         // 4660.
-        var index = Mathf.Clamp((int)UserData.record.currentFloor - 10 ,0, stage_reborn_bonus.Length-1); 
+        var index = Mathf.Clamp(UserData.record.currentFloor - 10 ,0, stage_reborn_bonus.Length-1); 
         return stage_reborn_bonus[index]; 
     }
 
@@ -156,14 +156,14 @@ public class RelicData
         {
             // The first occurrence of an ID is kept; only later occurrences are collected for
             // refund.
-            if (duplicationChecker.Contains((int)list[i].relicID))
+            if (duplicationChecker.Contains(list[i].relicID))
             {
                 duplicatedRelic.Add(list[i]);
                 duplicatedIndex.Add(i);
             }
             else
             {
-                duplicationChecker.Add((int)list[i].relicID);
+                duplicationChecker.Add(list[i].relicID);
             }
         }
 
@@ -185,7 +185,7 @@ public class RelicData
             bool isDuplicate = false;
             for (int i = 0; i < list.Count; i++)
             {
-                if ((int)list[i].relicID == nextRelicID)
+                if (list[i].relicID == nextRelicID)
                 {
                     isDuplicate = true;
                     break;
@@ -210,7 +210,7 @@ public class RelicData
 
         // Level 1 is the bought state, so costs for levels 1..level-1 were paid; a level-4 relic
         // adds the costs at 1, 2 and 3.
-        for (int i = 1; i < (int)relic.level; i++)
+        for (int i = 1; i < relic.level; i++)
             cost += info.GetLevelUpCost(i);
 
         cost *= ratio;
@@ -255,7 +255,7 @@ public class RelicData
 
         for (int i = 0; i < list.Count; i++)
         {
-            tmp.RemoveAll(id => id == (int)list[i].relicID);
+            tmp.RemoveAll(id => id == list[i].relicID);
         }
 
         return tmp[UnityEngine.Random.Range(0, tmp.Count)];
@@ -346,7 +346,7 @@ public class RelicData
         {
             case 1: case 2: case 3: case 4:
                 // IDs 1..4 map to skill slots 0..3; a value of 20 gives a multiplier of 0.8.
-                skillCooldown[(int)relic.relicID - 1] = GetReduceValue(relic.Value);
+                skillCooldown[relic.relicID - 1] = GetReduceValue(relic.Value);
                 break;
 
             case 5:
@@ -362,7 +362,7 @@ public class RelicData
 
             case 8: case 9: case 10: case 11:
                 // IDs 8..11 map to hero slots 0..3.
-                heroAtkRatio[(int)relic.relicID - 8] = GetAddValue(relic.Value);
+                heroAtkRatio[relic.relicID - 8] = GetAddValue(relic.Value);
                 break;
 
             case 12:
@@ -486,7 +486,7 @@ public class RelicData
             level = data.level;
 
             // 문안해보이지만 안전을 위해 넣음.
-            if ((int)maxLevel != -1 && (int)maxLevel < (int)level)
+            if (maxLevel != -1 && maxLevel < level)
                 level = maxLevel;
         }
 
@@ -508,7 +508,7 @@ public class RelicData
             get
             {
                 // 레벨만빵인 경우.
-                if ((int)maxLevel > -1 && (int)level >= (int)maxLevel)
+                if (maxLevel > -1 && level >= maxLevel)
                 {
                     // -1 signals the cap is reached, for display.
                     return -1; 

@@ -163,8 +163,8 @@ public class StageMgr : Manager<StageMgr>
 
 		// Giving up reloads the current floor and stage, so they are saved before the curtain
 		// callback runs.
-		nFloor = (int)UserData.record.currentFloor; 
-		nStage = (int)UserData.record.currentStage;
+		nFloor = UserData.record.currentFloor; 
+		nStage = UserData.record.currentStage;
 
 		curtain.Close (GiveUpStageStep2);
 	}
@@ -204,8 +204,8 @@ public class StageMgr : Manager<StageMgr>
 	{
 		timer.Off();
 
-		nFloor = (int) UserData.record.currentFloor;
-		nStage = (int)UserData.record.currentStage;
+		nFloor = UserData.record.currentFloor;
+		nStage = UserData.record.currentStage;
 
 		curtain.Close(BossStageFailStep2);
 	}
@@ -226,7 +226,7 @@ public class StageMgr : Manager<StageMgr>
 
 		// The boss attacks at once on every floor above 30 and on odd floors 21 to 29; the warning
 		// then lasts 0.5 s longer to match BossAttackAction.
-		bool isAttack = (int)UserData.record.currentFloor > 30 || ((int)UserData.record.currentFloor > 20 && (int)UserData.record.currentFloor % 2 == 1);
+		bool isAttack = UserData.record.currentFloor > 30 || (UserData.record.currentFloor > 20 && UserData.record.currentFloor % 2 == 1);
 		
 		float pBossWarningTime = 2.4f;
 
@@ -277,10 +277,10 @@ public class StageMgr : Manager<StageMgr>
 
 	private void ReviewCheck() 
 	{
-		if ((int) UserData.record.currentFloor != 6 
-			||  lastReviewFloor == (int)UserData.record.currentFloor) return;
+		if (UserData.record.currentFloor != 6 
+			||  lastReviewFloor == UserData.record.currentFloor) return;
 
-		lastReviewFloor = (int)UserData.record.currentFloor;
+		lastReviewFloor = UserData.record.currentFloor;
 		
 		// The key being absent (-1) or any value other than 1 counts as not reviewed.
 		bool isReviewComplete = (PlayerPrefs.GetInt(REVIEW_CHECK_KEY, -1) == 1);

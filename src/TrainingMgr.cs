@@ -68,7 +68,7 @@ public class TrainingMgr : Manager<TrainingMgr>
                     UserData.collection.hero.Complete(heroList[i].type, beforeGrade, heroList[i].grade);
 
                     //log : promotion
-                    SaveNLoader.Instance.SendLogPromotion((int)UserData.record.rebornCount, UserData.heroses.list[i].grade);
+                    SaveNLoader.Instance.SendLogPromotion(UserData.record.rebornCount, UserData.heroses.list[i].grade);
                 }
             }
         }

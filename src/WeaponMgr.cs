@@ -51,7 +51,7 @@ public class WeaponMgr : MonoBehaviour
 
         for(int i = 1; i < weapons.Length; i++)
         {
-            Transform clone = ((GameObject)Instantiate(weaponItemPrefab)).transform;
+            Transform clone = Instantiate(weaponItemPrefab).transform;
             clone.SetParent(weaponSet);
             clone.localPosition = GetWeaponPosition(i);
             weapons[i] = clone.GetComponent<WeaponItem>();
