@@ -162,34 +162,34 @@ public class StrMgr
     {
         // Each lookup adds an enum or id to the first line of its block; ids starting at 1
         // subtract 1, e.g. weapon 1 maps to line 174.
-        int startIndex = 538;
+        int startIndex = (int)StrKey.HERO_NAME_START;
         return GetStr(startIndex + (int)type);
     }
 
     public string GetHeroClassName(HeroType type, HeroGrade grade)
     {
-        int startIndex1 = 528;
+        int startIndex1 = (int)StrKey.HERO_TYPE_START;
 
-        int startIndex2 = 533;
+        int startIndex2 = (int)StrKey.HERO_GRADE_START;
 
         return string.Format("{0} {1}", GetStr(startIndex1 + (int)type), GetStr(startIndex2 + (int)grade));
     }
     public string GetSkillName(SkillType type)
     {
-        int startIndex = 255;
+        int startIndex = (int)StrKey.SKILL_NAME_START;
 
         return GetStr(startIndex + (int)type);
     }
     public string GetSkillDesc(SkillType type)
     {
-        int startIndex = 260;
+        int startIndex = (int)StrKey.SKILL_DESC_START;
 
         return GetStr(startIndex + (int)type);
     }
 
     public string GetWeaponName(int weaponID)
     {
-        int sIndex = 174;
+        int sIndex = (int)StrKey.WEAPON_NAME_START;
         int gapIndex = weaponID - 1;
 
         int index = sIndex + gapIndex;
@@ -200,48 +200,48 @@ public class StrMgr
 
     public string GetProductName(int pId)
     {
-        int startIndex = 265;
+        int startIndex = (int)StrKey.SHOP_PRODUCT_NAME_START;
         return GetStr(startIndex + pId - 1);
     }
 
     public string GetProductDesc(int pId)
     {
-        int startIndex = 284;
+        int startIndex = (int)StrKey.SHOP_PRODUCT_DESC_START;
         return GetStr(startIndex + pId - 1);
     }
 
     public string GetRelicName(int id)
     {
 
-        int startIndex = 608;
+        int startIndex = (int)StrKey.RELIC_NAME_START;
         return GetStr(startIndex + id - 1);
     }
 
     public string GetRelicDesc(int id)
     {
-        int startIndex = 629;
+        int startIndex = (int)StrKey.RELIC_DESC_START;
         return GetStr(startIndex + id - 1);
     }
 
     public string GetRelicDescInCollection(int id)
     {
-        int startIndex = 650;
+        int startIndex = (int)StrKey.RELIC_DESC_IN_COL_START;
         return GetStr(startIndex + id - 1);
     }
 
     public string GetPrologueStr(int index)
     {
-        return GetStr(165 + index);
+        return GetStr((int)StrKey.PROLOGUE_START + index);
     }
 
     public string GetTutorialStr(int index)
     {
-        return GetStr(671 + index);
+        return GetStr((int)StrKey.TUTORIAL_START + index);
     }
 
     public string GetHeroTalk(HeroType hType)
     {
-        int sIndex = 543;
+        int sIndex = (int)StrKey.TAK_TRAINING_FLAME_START;
         int hIndex = (int)hType * 15;
         // The upper bound is exclusive, so this picks 0 to 13 and the last of each hero's 15 lines
         // is never chosen.
@@ -256,52 +256,52 @@ public class StrMgr
     public string GetMineMonTalk()
     {
         // Picks line 106 to 127; 128 is excluded.
-        int index = Random.Range(106, 128);
+        int index = Random.Range((int)StrKey.TAK_MINE_START, (int)StrKey.TAK_MINE_END + 1);
         return GetStr(index);
     }
 
     public string GetMineAutoShopTalk(int id)
     {
-        int index = 129 + id - 1;
+        int index = (int)StrKey.TAK_MINE_AUTO_START + id - 1;
         return GetStr(index);
     }
 
     public string GetAchieveTitle(int index)
     {
-        return GetStr(472 + index);
+        return GetStr((int)StrKey.ACHIEVE_TITLE_START + index);
     }
     public string GetAchieveContent(int index)
     {
-        return GetStr(500 + index);
+        return GetStr((int)StrKey.ACHIEVE_CONTENT_START + index);
     }
 
     public string GetCollectionName(int id)
     {
-        int index = 303 + id - 1;
+        int index = (int)StrKey.COLLECTION_ETC_NAME_START + id - 1;
         return GetStr(index);
     }
 
     public string GetCollectionDesc(int id)
     {
-        int index = 367 + id - 1;
+        int index = (int)StrKey.COLLECTION_ETC_DESC_START + id - 1;
         return GetStr(index);
     }
 
     public string GetMaxLevelTalk(HeroType type)
     {
-        return GetStr(603 + (int)type);
+        return GetStr((int)StrKey.TAK_TRAINING_MAX_START + (int)type);
     }
 
 
     public string GetMixtureName(int id)
     {
-        int index = 354 + id - 1;
+        int index = (int)StrKey.MIXTURE_NAME_START + id - 1;
         return GetStr(index);
     }
 
     public string GetMixtureDesc(int id)
     {
-        int index = 418 + id - 1;
+        int index = (int)StrKey.MIXTURE_DESC_START + id - 1;
         return GetStr(index);
     }
 }
