@@ -160,7 +160,7 @@ public class GameMgr : Manager<GameMgr> {
 		}
 
 		// 튜토리얼 모드 미해제시 + 맵설명 튜토리얼이 아닐때
-		if (!TutorialMgr.Instance.Condition[3] && TutorialMgr.Instance.CurrentKey != TutorialKey.MapDesc) {
+		if (!TutorialMgr.Instance.Condition[(int)TutorialKey.MapDesc] && TutorialMgr.Instance.CurrentKey != TutorialKey.MapDesc) {
 			// While the tutorial condition is unmet, clearing just walks right into the next room
 			// instead of showing victory or stage select.
 			HeroMgr.Instance.WalkToNextRoom(Direction.Right);

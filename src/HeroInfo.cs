@@ -139,7 +139,7 @@ public static class HeroInfo
 	public static LargeFloat GetTraningLevelUpCost(int trainingLevel)
 	{
 		// Level 300 and above has no further cost, so this returns -1 as the cap marker.
-		return trainingLevel < 300 ? TrainingInfo.GetLevelUpCost(trainingLevel) : -1;
+		return trainingLevel < TrainingData.MAX_LEVEL ? TrainingInfo.GetLevelUpCost(trainingLevel) : -1;
 	}
 
 	/// <summary> 무한의 탑 현재 레벨에 따른 쿨타임 </summary>

@@ -238,7 +238,7 @@ public class HeroMgr : Manager<HeroMgr>
 		if (target == null)
 			return false;
 
-		int atkIndex = 0;
+		int atkIndex = (int)SkillType.Bash;
 		HeroCtrl hero = heroses[atkIndex];
 		if (IsUseSkillCheck(hero) == false)
 			return false;
@@ -258,7 +258,7 @@ public class HeroMgr : Manager<HeroMgr>
 		if (state != State.Battle || Manager<MonsterMgr>.Instance.GetCurrentMonster() == null)
 			return false;
 
-		int skillIndex = 3;
+		int skillIndex = (int)SkillType.CriticalChance;
 		HeroCtrl hero = heroses[skillIndex];
 		if (IsUseSkillCheck(hero) == false)
 			return false;
@@ -304,7 +304,7 @@ public class HeroMgr : Manager<HeroMgr>
 		if (monsters == null)
 			return false;
 
-		int skillIndex = 2;
+		int skillIndex = (int)SkillType.WholeAttack;
 		HeroCtrl hero = heroses[skillIndex];
 		if (IsUseSkillCheck(hero) == false)
 			return false;
@@ -401,7 +401,7 @@ public class HeroMgr : Manager<HeroMgr>
 		if (state != State.Battle || Manager<MonsterMgr>.Instance.GetCurrentMonster() == null)
 			return false;
 
-		int skillIndex = 1;
+		int skillIndex = (int)SkillType.PowerUp;
 		HeroCtrl hero = heroses[skillIndex];
 		if (IsUseSkillCheck(hero) == false)
 			return false;

@@ -112,7 +112,7 @@ public static class JobInfo
 			// For jobs 1 to 30, the gold auto-job cost passed in (always 0 in the table) is
 			// replaced by outputPerLevel * 500; for job 3 that is 50 * 500 = 25000. Jobs 31 and up
 			// keep the value from the table.
-			if (id <= 30)
+			if (id <= JobData.BUY_JOB_MAX)
 				autoJobCostInGold = outputPerLevel * 500;
 
 			autoJobCostInCash = autoCostCash;

@@ -86,7 +86,7 @@ public class MonsterMgr : Manager<MonsterMgr>
     {
         MonsterData[] datas = MonsterInfo.GetStageMonsterData(floor, level);
         // Level 10 of a floor is the boss stage.
-        SpwanMonster(datas, (level == 10), level);
+        SpwanMonster(datas, (level == MonsterInfo.BOSS_STAGE), level);
     }
 
     public void SpwanMonster(MonsterData[] monData, bool isBossStage, int level)

@@ -179,7 +179,7 @@ public class RecordData
         
         bossPosition = playerPosition;
         bossPosition.x += 3;
-        map[bossPosition.x, bossPosition.y].stageNumber = WARP_START_FLOOR;
+        map[bossPosition.x, bossPosition.y].stageNumber = MonsterInfo.BOSS_STAGE;
         map[bossPosition.x, bossPosition.y].state = MapState.Boss;
 
         // The two tiles between player and boss become stages 1 and 2.
@@ -357,17 +357,17 @@ public class RecordData
 
     public bool[] GetDoorState()
     {
-        bool[] state = new bool[4];
+        bool[] state = new bool[(int)Direction.END];
         var dist = bossPosition - playerPosition;
 
         // On the boss tile every door flag is false.
         if (IsBossStage) { return state; }      // 보스스테이지일 경우 모든 상황을 능가함
 
         // Indices are 0 up, 1 down, 2 left, 3 right; a door is true when the boss lies that way.
-        state[3] = dist.x > 0;
-        state[2] = dist.x < 0;
-        state[0] = dist.y > 0;
-        state[1] = dist.y < 0;
+        state[(int)Direction.Right] = dist.x > 0;
+        state[(int)Direction.Left] = dist.x < 0;
+        state[(int)Direction.Up] = dist.y > 0;
+        state[(int)Direction.Down] = dist.y < 0;
         return state;
     }
 
@@ -478,7 +478,7 @@ public class RecordData
         bossPosition = GetBossPoint(playerPosition, BOSS_DISTANCE);
         var bossData = map[bossPosition.x, bossPosition.y];
 
-        bossData.stageNumber = WARP_START_FLOOR;
+        bossData.stageNumber = MonsterInfo.BOSS_STAGE;
         bossData.state = MapState.Boss;
         pointList.Remove(bossData);
         #endregion
@@ -566,7 +566,7 @@ public class RecordData
         bossPosition = GetBossPoint(playerPosition, BOSS_DISTANCE);
         var bossData = map[bossPosition.x, bossPosition.y];
         bossData.state = MapState.Boss;
-        bossData.stageNumber = WARP_START_FLOOR;
+        bossData.stageNumber = MonsterInfo.BOSS_STAGE;
         pointList.Remove(bossData);
 
         // 보물 랜덤 체크
@@ -616,9 +616,9 @@ public class RecordData
         warpGates = GetWarpGates((currentFloor < WARP_START_FLOOR) ? 0 : 1); // 10층 부터 입구 및 출구 생성
 
         // 각 스테이지별 리스트에 추가
-        for (int i = 2; i < WARP_START_FLOOR; ++i)
+        for (int i = 2; i < MonsterInfo.BOSS_STAGE; ++i)
         {
-            var ii = 2 * (WARP_START_FLOOR - i);  //스테이지에 갯수지정 변경
+            var ii = 2 * (MonsterInfo.BOSS_STAGE - i);  //스테이지에 갯수지정 변경
 
             // Stops early if the pool runs out, so higher stages may get fewer tiles.
             if (pointList.Count == 0) { break; }

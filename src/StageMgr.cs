@@ -91,7 +91,7 @@ public class StageMgr : Manager<StageMgr>
 
 		// Stage 10 of a floor is the boss stage; only then can the player give up, so the back
 		// button shows only there.
-		bool isBossStage = stageNumber == 10;
+		bool isBossStage = stageNumber == MonsterInfo.BOSS_STAGE;
 
 		objBackBtn.SetActive(isBossStage);
 
@@ -102,7 +102,7 @@ public class StageMgr : Manager<StageMgr>
 		curStage.SetDoorActive (UserData.record.GetDoorState());
 		// One door sprite for each of the four Direction values 0 to 3, found by names such as
 		// "VolcanoDoor0"-style map keys.
-		for (int i = 0; i < 4; i++) 
+		for (int i = 0; i < (int)Direction.END; i++) 
 		{
 			curStage.SetDoorSrite ((Direction)i, Manager<SpriteMgr>.Instance.GetMapSprite (string.Format ("{0}Door{1}", mapName, (Direction)i)));
 		}

@@ -124,7 +124,7 @@ public class TutorialMgr : Manager<TutorialMgr>
 
         // Skill buttons stay hidden until the UseSkill lesson, which is slot 2, has been
         // completed.
-        Manager<SkillButtonMgr>.Instance.SetActive(UserData.record.tutorialCondition[2]);
+        Manager<SkillButtonMgr>.Instance.SetActive(UserData.record.tutorialCondition[(int)TutorialKey.UseSkill]);
     }
 
     /// <summary>
@@ -227,7 +227,7 @@ public class TutorialMgr : Manager<TutorialMgr>
     {
         isPlay = false;
         UserData.record.tutorialCondition[(int)currentKey] = true;
-        PlayerPrefs.SetString("IS_TUTORIAL_CON", JsonMapper.ToJson(UserData.record.tutorialCondition));
+        PlayerPrefs.SetString(SaveOptionKey.TUTORIAL_CONDITION, JsonMapper.ToJson(UserData.record.tutorialCondition));
 
         totalObj.SetActive(false);
 
@@ -771,7 +771,7 @@ public class TutorialMgr : Manager<TutorialMgr>
         {
             case 0:
                 step++;
-                Manager<MenuMgr>.Instance.btns[6].SetState(UIBottomButton.State.Normal);
+                Manager<MenuMgr>.Instance.btns[(int)MenuMgr.MenuType.Collection].SetState(UIBottomButton.State.Normal);
                 select.SetStep(25);
                 
                 bubble.SetCatState(TutorialBubble.CatState.None);
