@@ -134,11 +134,11 @@ public class EventMgr : Manager<EventMgr>
                 continue;
             }
             
-            PromotionEvent com = child.GetComponent<PromotionEvent>();
+            PromotionEvent pr = child.GetComponent<PromotionEvent>();
 
-            if (com != null)
+            if (pr != null)
             {
-                prArray[prCount++] = com;
+                prArray[prCount++] = pr;
                 continue;
             }
         }

@@ -540,11 +540,11 @@ public class GameMgr : Manager<GameMgr> {
 	private IEnumerator AutoSave() {
 		yield return new WaitForSeconds(300f);
 		while(enableAutoSave) {
-			int sec = 0;
-			while(enableAutoSave && sec < 5) {
+			int saveCount = 0;
+			while(enableAutoSave && saveCount < 5) {
 				SaveNLoader.Instance.SaveToLocalDrive();
 				yield return new WaitForSeconds(300f);
-				sec++;
+				saveCount++;
 			}
 			if (enableAutoSave) PlayerPrefs.Save();
 		}

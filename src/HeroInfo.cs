@@ -11,8 +11,8 @@ public static class HeroInfo
 	/// <summary>
 	/// Expert heroes use these two constants: levelAtk is 40 and maxLevel is 50.
 	/// </summary>
-	private const int first_max_exp = 40;
-	private const int max_exp_multiple = 50;
+	private const int expert_level_atk = 40;
+	private const int expert_max_level = 50;
 
 	/// <summary> 주인공 공격속도 </summary>
 	private static readonly float[] speed = { 20, 30, 40, 25 };
@@ -31,10 +31,10 @@ public static class HeroInfo
 		new Info(3, HeroType.Light, HeroGrade.Beginner, 20,  7, "Light_Beginner_icon",		70,  10),
 		new Info(4, HeroType.Water, HeroGrade.Beginner, 20,  8, "Water_Beginner_icon",		120, 10),
 
-		new Info(5, HeroType.Flame, HeroGrade.Expert, max_exp_multiple, 9,  "Flame_Expert_icon",		870,  first_max_exp),
-		new Info(6, HeroType.Forest, HeroGrade.Expert, max_exp_multiple, 10, "Forest_Expert_icon",		810,  first_max_exp),
-		new Info(7, HeroType.Light, HeroGrade.Expert, max_exp_multiple, 11, "Light_Expert_icon",		780,  first_max_exp),
-		new Info(8, HeroType.Water, HeroGrade.Expert, max_exp_multiple, 12, "Water_Expert_icon",		930,  first_max_exp),
+		new Info(5, HeroType.Flame, HeroGrade.Expert, expert_max_level, 9,  "Flame_Expert_icon",		870,  expert_level_atk),
+		new Info(6, HeroType.Forest, HeroGrade.Expert, expert_max_level, 10, "Forest_Expert_icon",		810,  expert_level_atk),
+		new Info(7, HeroType.Light, HeroGrade.Expert, expert_max_level, 11, "Light_Expert_icon",		780,  expert_level_atk),
+		new Info(8, HeroType.Water, HeroGrade.Expert, expert_max_level, 12, "Water_Expert_icon",		930,  expert_level_atk),
 
 		new Info(9, HeroType.Flame, HeroGrade.Master,100, 13, "Flame_Master_icon",		8490, 100),
 		new Info(10, HeroType.Forest, HeroGrade.Master,100,14, "Forest_Master_icon",		8310, 100),

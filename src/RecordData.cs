@@ -618,12 +618,12 @@ public class RecordData
         // 각 스테이지별 리스트에 추가
         for (int i = 2; i < MonsterInfo.BOSS_STAGE; ++i)
         {
-            var ii = 2 * (MonsterInfo.BOSS_STAGE - i);  //스테이지에 갯수지정 변경
+            var tileCnt = 2 * (MonsterInfo.BOSS_STAGE - i);  //스테이지에 갯수지정 변경
 
             // Stops early if the pool runs out, so higher stages may get fewer tiles.
             if (pointList.Count == 0) { break; }
 
-            for (int j = 0; j < ii && pointList.Count > 0; ++j)
+            for (int j = 0; j < tileCnt && pointList.Count > 0; ++j)
             {
                 var point = pointList[UnityEngine.Random.Range(0, pointList.Count)];        // 20151201 범위 수정
                 point.stageNumber = i;
