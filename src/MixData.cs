@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 
 using CodeStage.AntiCheat.ObscuredTypes;
-using ItemMixData = MixInfo;   // 조합표의 예전 이름
 
 public class MixData
 {
@@ -89,46 +88,46 @@ public class MixData
             // can never be used.
             switch (this.id)
             {
-                case (int)ItemMixData.MixtureID.RuneStone_1:
-                case (int)ItemMixData.MixtureID.RuneStone_2:
+                case (int)MixInfo.MixtureID.RuneStone_1:
+                case (int)MixInfo.MixtureID.RuneStone_2:
                     {
                         return UserData.record.IsBossStage == false; // 보스 스테이지에서 사용 불가능
                     }
 
-                case (int)ItemMixData.MixtureID.RuneStone_3:
+                case (int)MixInfo.MixtureID.RuneStone_3:
                     {
                         // Needs at least one treasure box or warp gate still on the floor to act
                         // on.
                         return UserData.record.GetEventPositionCount() > 0; // 이벤트 포지션이 존재 하지 않을 때 사용 불가능
                     }
-                case (int)ItemMixData.MixtureID.BubbleGun:
-                case (int)ItemMixData.MixtureID.PowerBoard:
-                case (int)ItemMixData.MixtureID.GoldenArmor:
-                case (int)ItemMixData.MixtureID.Nitro:
+                case (int)MixInfo.MixtureID.BubbleGun:
+                case (int)MixInfo.MixtureID.PowerBoard:
+                case (int)MixInfo.MixtureID.GoldenArmor:
+                case (int)MixInfo.MixtureID.Nitro:
                     {
                         return true;
                     }
-                case (int)ItemMixData.MixtureID.DoubleSpeed:
+                case (int)MixInfo.MixtureID.DoubleSpeed:
                     {
                         return UserData.record.buffDoubleSpeed.IsRun() == false; // 동작중 사용불가능
                     }
 
-                case (int)ItemMixData.MixtureID.HolyWater:
+                case (int)MixInfo.MixtureID.HolyWater:
                     {
                         return true;
                     }
-                case (int)ItemMixData.MixtureID.MoneyMultiplier:
+                case (int)MixInfo.MixtureID.MoneyMultiplier:
                     {
                         // A multiplier of 1 means no gold boost is running, so another cannot be
                         // stacked while one is active.
                         return UserData.money.GetGoldOutputMultiplier(DateTime.Now) == 1; // 버프가 적용중이면 사용 불가능
                     }
-                case (int)ItemMixData.MixtureID.SmartPath:
+                case (int)MixInfo.MixtureID.SmartPath:
                     {
                         return UserData.record.buffSmartPath.IsRun() == false; // 동작중 사용불가능
                     }
 
-                case (int)ItemMixData.MixtureID.SkillCooldown:
+                case (int)MixInfo.MixtureID.SkillCooldown:
                     {
                         return Manager<SkillButtonMgr>.Instance.IsUseableRefreshCooldown();
                     }
