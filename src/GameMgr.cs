@@ -370,13 +370,11 @@ public class GameMgr : Manager<GameMgr> {
 		/// Listeners are combined per money type and run after the matching display value is set.
 		/// </summary>
 		public void AddMoneyUpdateMethod(MoneyType type, Action method) {
-			int i = (int)type;
-			moneyUpdateMethod[i] += method;
+			moneyUpdateMethod[(int)type] += method;
 		}
 
 		public void RemoveMoneyUpdateMethod(MoneyType type, Action method) {
-			int i = (int)type;
-			moneyUpdateMethod[i] -= method;
+			moneyUpdateMethod[(int)type] -= method;
 		}
 	}
 

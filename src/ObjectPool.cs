@@ -104,7 +104,6 @@ public class ObjectPool<T> where T : class
     public T[] GetArray()
     {
         // Stack order, so the most recently pushed object comes first.
-        T[] array = objects.ToArray();
-        return array;
+        return objects.ToArray();
     }
 };

@@ -189,12 +189,7 @@ public class StrMgr
 
     public string GetWeaponName(int weaponID)
     {
-        int sIndex = (int)StrKey.WEAPON_NAME_START;
-        int gapIndex = weaponID - 1;
-
-        int index = sIndex + gapIndex;
-
-        return GetStr(index);
+        return GetStr((int)StrKey.WEAPON_NAME_START + weaponID - 1);
     }
 
 

@@ -152,9 +152,7 @@ public class TutorialMgr : Manager<TutorialMgr>
     /// </summary>
     public bool Play(TutorialKey key)
     {
-        int keyIndex = (int)key;
-
-        if (isComplete == true || isPlay == true || UserData.record.tutorialCondition[keyIndex] == true)
+        if (isComplete == true || isPlay == true || UserData.record.tutorialCondition[(int)key] == true)
             return false;
 
         isPlay = true;
