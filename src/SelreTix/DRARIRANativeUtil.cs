@@ -266,8 +266,7 @@ namespace SelreTix
             {
                 // int.Parse throws if the text is not an integer, and the callback is then
                 // skipped.
-                int iVal = int.Parse(_str);
-                mDialogCallback(iVal);
+                mDialogCallback(int.Parse(_str));
             }
         }
 
