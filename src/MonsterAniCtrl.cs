@@ -96,8 +96,8 @@ public class MonsterAniCtrl : MonoBehaviour {
         dmgSprite = dmgAnimator.GetComponent<tk2dSprite>();
 
         fxObjs = new GameObject[2];
-        fxObjs[(int)FX_BG_INDEX] = fxBgSprite.gameObject;
-        fxObjs[(int)FX_FG_INDEX] = fxSprite.gameObject;
+        fxObjs[FX_BG_INDEX] = fxBgSprite.gameObject;
+        fxObjs[FX_FG_INDEX] = fxSprite.gameObject;
 
     }
 
@@ -191,7 +191,7 @@ public class MonsterAniCtrl : MonoBehaviour {
         }
 
         // 전체 프레임 / 초당 프레임 = 초
-        return clip == null ? 0f : ((float)clip.frames.Length / clip.fps);
+        return clip == null ? 0f : (clip.frames.Length / clip.fps);
     }
 
     public void Idle()

@@ -11,7 +11,7 @@ public class UICounter : MonoBehaviour
     public float playTime;
     public string stringFormat = "+ {0}";
 
-    private LargeFloat val = (LargeFloat)0;
+    private LargeFloat val = 0;
 
     public LargeFloat DisplayVal
     {
@@ -46,7 +46,7 @@ public class UICounter : MonoBehaviour
     IEnumerator CounterAni(LargeFloat startVal, LargeFloat endVal)
     {
         // Rate per second, computed as (end - start) / playTime.
-        LargeFloat moveVal = (endVal - startVal) * (LargeFloat)Mathf.Pow(playTime, -1f);
+        LargeFloat moveVal = (endVal - startVal) * Mathf.Pow(playTime, -1f);
         LargeFloat curVal = startVal;
         float time = 0;
         // When Val changes mid-run, this coroutine stops and leaves the newer animation in control
@@ -56,7 +56,7 @@ public class UICounter : MonoBehaviour
             yield return new WaitForEndOfFrame();
             time += Time.deltaTime;
 
-            curVal += moveVal * (LargeFloat)Time.deltaTime;
+            curVal += moveVal * Time.deltaTime;
             DisplayVal = curVal;
         }
         if (val == endVal)

@@ -72,8 +72,8 @@ public class UICurtain : MonoBehaviour
 
         // Block counts are rounded up, so a partial block covers the right and top edges. For
         // example, a width of 730 gives 37 columns.
-        widthCnt = Mathf.CeilToInt(rect.width / (float)QUAD_SIZE.x);
-        heightCnt = Mathf.CeilToInt(rect.height / (float)QUAD_SIZE.y);
+        widthCnt = Mathf.CeilToInt(rect.width / QUAD_SIZE.x);
+        heightCnt = Mathf.CeilToInt(rect.height / QUAD_SIZE.y);
 
         mainTexture = new Texture2D(width, height);
         closeColor = new Color[width * height];

@@ -9,8 +9,8 @@ public class UIHPBar : UIProgressBar
     /// <summary>
     /// Starts at 1 to avoid a zero maximum before Reset is called.
     /// </summary>
-    private LargeFloat maxHP = (LargeFloat)1;
-    private LargeFloat curHP = (LargeFloat)0;
+    private LargeFloat maxHP = 1;
+    private LargeFloat curHP = 0;
 
     public LargeFloat CurrentHP
     {
@@ -61,7 +61,7 @@ public class UIHPBar : UIProgressBar
         {
             yield return new WaitForEndOfFrame();
             sec += Time.deltaTime;
-            FillAmount = Mathf.Lerp(startAmount, endAmount, (float)sec / ANI_PLAY_SEC);
+            FillAmount = Mathf.Lerp(startAmount, endAmount, sec / ANI_PLAY_SEC);
         }
 
         if (myID == aniID)

@@ -48,7 +48,7 @@ public class UIHeroStatus : MonoBehaviour
         // shown as atk * 0.25 and "25%".
         float atkBonus = data.GetAtkTotalBonusRatio() - 1;
         float relicBonus = data.GetAtkRelicBonusRatio() - 1;
-        txtHeroATK.text = string.Format(HERO_ATK_FORMAT, data.atk.ToIntString(), ((LargeFloat)atkBonus * data.atk).ToIntString());
+        txtHeroATK.text = string.Format(HERO_ATK_FORMAT, data.atk.ToIntString(), (atkBonus * data.atk).ToIntString());
         txtWeaponATK.text = data.weapon.atk.ToString();
         txtReclicBonus.text = string.Format(STR_BONSU_RATIO, relicBonus * 100);
         txtTotalAtk.text = data.GetAtk().ToIntString();
