@@ -30,7 +30,7 @@ public class DamageTxtMgr : Manager<DamageTxtMgr>
 	IEnumerator MakeObj ()
 	{
 		for (int i = 0; i < 7; i++) {
-			Transform obj = ((GameObject)Instantiate (txtPrefab)).transform;
+			Transform obj = Instantiate (txtPrefab).transform;
 			obj.SetParent (set);
 			DamageTxtFX txt = obj.GetComponent<DamageTxtFX> ();
 			// Finished texts put themselves back into the pool.
