@@ -33,15 +33,15 @@ public class ValetAniCtrl : MonoBehaviour
         if (dir == Direction.None || dir == Direction.Down)
             return;
 
-        Vector3 pos = ani.transform.localScale;
+        Vector3 scale = ani.transform.localScale;
 
         // The sprite is flipped by negating scale x; positive x counts as facing left and negative
         // x as facing right.
-        if( dir == Direction.Left && pos.x > 0 || dir == Direction.Right && pos.x < 0 )
+        if( dir == Direction.Left && scale.x > 0 || dir == Direction.Right && scale.x < 0 )
             return;
 
-        pos.x *= -1;
-        ani.transform.localScale = pos;
+        scale.x *= -1;
+        ani.transform.localScale = scale;
     }
 
     public void Stop()
