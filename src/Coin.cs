@@ -87,10 +87,9 @@ public class Coin : MonoBehaviour {
             yield return new WaitForEndOfFrame();
             flyTime += Time.deltaTime;
 
-            float dropPosX = destination.x;
             // Horizontal drift is dropped once the coin is left of the destination, so only the
             // pull steers it.
-            if (dropPosX > myTrans.localPosition.x) {
+            if (destination.x > myTrans.localPosition.x) {
                 speedVec.x = 0;
             }
 
