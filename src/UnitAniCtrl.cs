@@ -44,7 +44,7 @@ public class UnitAniCtrl : MonoBehaviour {
 
 	public virtual void InitAniClip() 
 	{
-		aniClips = new tk2dSpriteAnimationClip[5];
+		aniClips = new tk2dSpriteAnimationClip[ani_names.Length];
 
 		for (int i = 0; i < aniClips.Length; i++) 
 		{
