@@ -36,9 +36,9 @@ public class UISkillRemainTimerMgr : MonoBehaviour
 		// has two icons, map and gold one each.
 		icons = new Sprite[3][];
 
-		icons[0] = new Sprite[]{ iconSpeed01, iconSpeed02 };
-		icons[1] = new Sprite[]{ iconMap };
-		icons[2] = new Sprite[]{ iconGold };
+		icons[(int)BuffSkillType.Speed] = new Sprite[]{ iconSpeed01, iconSpeed02 };
+		icons[(int)BuffSkillType.SmartPath] = new Sprite[]{ iconMap };
+		icons[(int)BuffSkillType.GoldOutput] = new Sprite[]{ iconGold };
 
 		// Objects are built one per physics step; calls to On made before this finishes are queued
 		// in waitList and replayed afterwards.
