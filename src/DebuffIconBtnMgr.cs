@@ -28,7 +28,7 @@ public class DebuffIconBtnMgr : MonoBehaviour {
         pool = new ObjectPool<DebuffIconBtn>(pool_size);
         Transform parent = transform;
         for (int i = 0; i < pool_size; i++) {
-            Transform trans = ((GameObject)Instantiate(prefab)).transform;
+            Transform trans = Instantiate(prefab).transform;
             trans.SetParent(parent);
             DebuffIconBtn script = trans.GetComponent<DebuffIconBtn>();
             script.Init();

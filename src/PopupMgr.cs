@@ -78,7 +78,7 @@ public class PopupMgr : Manager<PopupMgr>
 		{
 			// Each window from TutorialStart through HalfDaySale is replaced by a copy parented
 			// under this manager; the enum order decides which windows are copied.
-			var obj=((GameObject)Instantiate (popupWindows[i].gameObject)).transform;
+			var obj=Instantiate (popupWindows[i].gameObject).transform;
 			obj.SetParent(myTransform);
 			popupWindows[i] = obj.GetComponent<PopupWindow>();
 			popupWindows[i].Init();

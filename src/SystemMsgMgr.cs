@@ -22,7 +22,7 @@ public class SystemMsgMgr : Manager<SystemMsgMgr>
 
 		Transform parent = sampleText.transform.parent;
 		for (int i = 1; i < size; i++) {
-			SystemMsgText txt = ((GameObject)Instantiate (sampleText.gameObject)).GetComponent<SystemMsgText> ();
+			SystemMsgText txt = Instantiate (sampleText.gameObject).GetComponent<SystemMsgText> ();
 			txt.Init ().SetParent (parent);
 			textPool.Push (txt);
 		}
