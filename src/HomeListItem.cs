@@ -309,7 +309,7 @@ public class HomeListItem : UIDynamicListItem
     void OnClickUpgrade()
     {
 		// Cost is read before LevelUp, since leveling changes UpgradeCost.
-		LargeFloat upgardeCost = (LargeFloat)data.UpgradeCost;
+		LargeFloat upgardeCost = data.UpgradeCost;
         if (UserData.money.Gold < upgardeCost )
         {
 			Manager<SystemMsgMgr>.Instance.Print( StrKey.SYS_NOT_ENOUGH_GOLD );
@@ -464,7 +464,7 @@ public class HomeListItem : UIDynamicListItem
         for (int i = 0; i < cnt; i++)
         {
             // 자금 여유가 있는지 확인
-            LargeFloat upgardeCost = (LargeFloat)data.UpgradeCost;
+            LargeFloat upgardeCost = data.UpgradeCost;
             if (UserData.money.Gold < upgardeCost)
             {
                 UpdateBtnAcitive();
@@ -563,7 +563,7 @@ public class HomeListItem : UIDynamicListItem
         if (data.state == MineState.Lock || data.state == MineState.Empty) return;
         upgradeBtns[0].Enable = data.state != MineState.Lock
             && !data.IsMaxLevel
-            && UserData.money.Gold >= (LargeFloat)data.UpgradeCost;
+            && UserData.money.Gold >= data.UpgradeCost;
 
         // -10단계 업그레이드
         int levelUpCnt = data.GetMaxLevelUpCnt();

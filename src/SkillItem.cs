@@ -104,7 +104,7 @@ public class SkillItem : MonoBehaviour
             Manager<SystemMsgMgr>.Instance.Print(StrKey.SYS_MAX_LEVEL);
             return;
         }
-        UserData.money.AddGold((ObscuredLargeFloat)(-upgradeCost));
+        UserData.money.AddGold(-upgradeCost);
         Manager<GameMgr>.Instance.display.Gold = UserData.money.Gold;
 
         Level = data.level;
@@ -137,7 +137,7 @@ public class SkillItem : MonoBehaviour
                 Manager<GameMgr>.Instance.display.Gold = UserData.money.Gold;
                 return false;
             }
-            UserData.money.AddGold((ObscuredLargeFloat)(-upgradeCost));
+            UserData.money.AddGold(-upgradeCost);
         }
 
         Level = data.level;

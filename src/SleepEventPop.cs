@@ -24,7 +24,7 @@ public class SleepEventPop : PopupWindow
 
         txtGold.text = goldBonus.ToIntString();
         // Bonuses below 1 gold produce no popup; a loss always pops up.
-        isPop = goldBonus >= (LargeFloat)1;
+        isPop = goldBonus >= 1;
     }
     
     public void SetMinusMode(LargeFloat goldMinus)

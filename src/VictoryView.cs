@@ -32,8 +32,8 @@ public class VictoryView : MonoBehaviour {
     private bool isChangeJob;
     private int floorNumber;
 
-    private LargeFloat bonusGold = (LargeFloat)0;
-    private LargeFloat bonusCash = (LargeFloat)0;
+    private LargeFloat bonusGold = 0;
+    private LargeFloat bonusCash = 0;
 
     public void Init () {
         myObj = gameObject;
@@ -52,8 +52,8 @@ public class VictoryView : MonoBehaviour {
         for (int i = 0; i < heroAni.Length; i++) {
             heroAni[i].Init(UserData.heroses.list[i]);
         }
-        goldCounter.InitValue((LargeFloat)0);
-        cashCounter.InitValue((LargeFloat)0);
+        goldCounter.InitValue(0);
+        cashCounter.InitValue(0);
         bonusGold = MonsterInfo.GetBossGoldBonus(floorNumber);
         bonusCash = MonsterInfo.GetBossCashBonus(floorNumber);
         myObj.SetActive(true);
@@ -172,14 +172,14 @@ public class VictoryView : MonoBehaviour {
 
     private void GetBonus (int multiplier = 1) {
         resultPop.SetData(bonusGold, bonusCash, multiplier, isBuyJob, isChangeJob, floorNumber);
-        UserData.money.AddGold((ObscuredLargeFloat)((LargeFloat)multiplier * bonusGold));
-        UserData.money.AddCash((ObscuredLargeFloat)((LargeFloat)multiplier * bonusCash));
+        UserData.money.AddGold(multiplier * bonusGold);
+        UserData.money.AddCash(multiplier * bonusCash);
 
         Manager<GameMgr>.Instance.display.Gold = UserData.money.Gold;
         Manager<GameMgr>.Instance.display.Cash = UserData.money.Cash;
         // Bonuses are zeroed after paying so a later GetBonus adds nothing.
-        bonusCash = (LargeFloat)0;
-        bonusGold = (LargeFloat)0;
+        bonusCash = 0;
+        bonusGold = 0;
     }
 
     private void Close () {
