@@ -75,7 +75,7 @@ public class GetRelicPopup : PopupWindow
         txtName.text = data.name;
         txtLevel.text = data.level.ToString();
         txtDescription.text = data.Description;
-        MaxLevel = (int)data.maxLevel;
+        MaxLevel = data.maxLevel;
     }
 
     /// <summary>
@@ -102,11 +102,11 @@ public class GetRelicPopup : PopupWindow
     void ChangeRelic()
     {
         // Unmarking first then Complete again re-registers the relic as recently acquired.
-        UserData.collection.relic.UnComplete((int)data.relicID);                //최근 획득에서 지우고(도감에서 새로 획득이라는 이펙트 없애기!)
+        UserData.collection.relic.UnComplete(data.relicID);                //최근 획득에서 지우고(도감에서 새로 획득이라는 이펙트 없애기!)
         // ChangeRelic changes data, so SetData re-reads it for display.
         UserData.relic.ChangeRelic(data);
         SetData(data);
-        UserData.collection.relic.Complete((int)data.relicID);                  //최근 획득에 다시 등록
+        UserData.collection.relic.Complete(data.relicID);                  //최근 획득에 다시 등록
         StartCoroutine(TitleAction());
         // Passing true also refreshes the visible list items.
         relicMenu.Refresh(true);

@@ -150,7 +150,7 @@ public class RelicMenu : DynamicCanvasCtrl<RelicData.Relic>
         var relicData = UserData.relic.BuyRelic();      //유물 뽑기
 
         // Recorded as recently acquired so the collection shows it as new.
-        UserData.collection.relic.Complete((int)relicData.relicID);       //최근 획득에 기록
+        UserData.collection.relic.Complete(relicData.relicID);       //최근 획득에 기록
 
         getPopup.SetData(relicData);        //획득한 유물 팝업 데이터 채우기
         Manager<PopupMgr>.Instance.Pop(PopupType.Relic);     //획득한 유물 팝업 띄우기
