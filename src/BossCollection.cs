@@ -10,7 +10,7 @@ public class BossCollection : MonoBehaviour
     {
         // The total is fixed at 35. frames index isComplete, so there must be no more frames than
         // entries in it.
-        txtRatio.text = string.Format("{0}/{1}", UserData.collection.boss.GetCompleteCnt(), 35);
+        txtRatio.text = string.Format("{0}/{1}", UserData.collection.boss.GetCompleteCnt(), RecordData.MAX_FLOOR);
         for (int i = 0; i < frames.Length; i++)
         {
             frames[i].IsComplete = UserData.collection.boss.isComplete[i];

@@ -42,9 +42,9 @@ public class WeaponCollection : MonoBehaviour {
     /// Refresh assumes the build coroutine has filled all 80 frames.
     /// </summary>
     void Refresh() {
-        txtRatio.text = string.Format("{0}/{1}", UserData.collection.weapon.GetCompleteCnt(), 20 * 4);
+        txtRatio.text = string.Format("{0}/{1}", UserData.collection.weapon.GetCompleteCnt(), WeaponInfo.GRADE_COUNT * 4);
 
-        for (int wGrade = 0; wGrade < 20; ++wGrade) {
+        for (int wGrade = 0; wGrade < WeaponInfo.GRADE_COUNT; ++wGrade) {
             for (int hIndex = 0; hIndex < 4; ++hIndex) {
                 weapons[hIndex, wGrade].IsComplete = UserData.collection.weapon.isComplete[hIndex, wGrade];
             }
@@ -55,7 +55,7 @@ public class WeaponCollection : MonoBehaviour {
         GameObject prefab = sampleFrame.gameObject;
 
         if (weapons == null) {
-            weapons = new UIWeaponFrame[4, 20];
+            weapons = new UIWeaponFrame[4, WeaponInfo.GRADE_COUNT];
         }
 
         // The scene sample frame is cell 0,0; it is not reparented since it already sits under the
@@ -85,7 +85,7 @@ public class WeaponCollection : MonoBehaviour {
             yield return new WaitForEndOfFrame();
         }
 
-        for (int wGrade = 1; wGrade < 20; ++wGrade) {
+        for (int wGrade = 1; wGrade < WeaponInfo.GRADE_COUNT; ++wGrade) {
             for (int hIndex = 0; hIndex < 4; ++hIndex) {
                 if (weapons[hIndex, wGrade] == null) {
                     weapons[hIndex, wGrade] = Instantiate(prefab).GetComponent<UIWeaponFrame>();
@@ -104,7 +104,7 @@ public class WeaponCollection : MonoBehaviour {
         }
 
         // The ratio is first shown only after the grid finishes building.
-        txtRatio.text = string.Format("{0}/{1}", UserData.collection.weapon.GetCompleteCnt(), 20 * 4);
+        txtRatio.text = string.Format("{0}/{1}", UserData.collection.weapon.GetCompleteCnt(), WeaponInfo.GRADE_COUNT * 4);
         isInitialized = true;
     }
 
