@@ -71,7 +71,7 @@ public class VictoryView : MonoBehaviour {
     }
 
 	public void OnTouch () {
-        if (!Manager<TutorialMgr>.Instance.Condition[4])
+        if (!Manager<TutorialMgr>.Instance.Condition[(int)TutorialKey.MineDesc])
             return;
         if (isActive) {
             GetBonus();
@@ -113,7 +113,7 @@ public class VictoryView : MonoBehaviour {
     }
 
     private void ActiveADBtn () {
-        if (Manager<TutorialMgr>.Instance.Condition[4]) {
+        if (Manager<TutorialMgr>.Instance.Condition[(int)TutorialKey.MineDesc]) {
             objAD.SetActive(true);
             adBtnAni.gameObject.SetActive(true);
             adBtnAni.Play(0, true);
@@ -155,7 +155,7 @@ public class VictoryView : MonoBehaviour {
         cashCounter.Val = bonusCash;
         yield return new WaitForSeconds(goldCounter.playTime);
         MonsterAttack();
-        if (Manager<TutorialMgr>.Instance.Condition[4]) {
+        if (Manager<TutorialMgr>.Instance.Condition[(int)TutorialKey.MineDesc]) {
             yield return new WaitForSeconds(10f);
             // Auto-collects after 10 s only if the view is still open and no video was started.
             if (isActive) {
