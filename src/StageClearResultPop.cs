@@ -26,7 +26,7 @@ public class StageClearResultPop : PopupWindow
 	bool isBuyJob;
 	bool isChangeJob;
 	int floorNum;
-	int tmpID;
+	int popID;
 
 
 	/// <summary>
@@ -101,7 +101,7 @@ public class StageClearResultPop : PopupWindow
 	{
         base.Pop ();
 		// Each Pop gets a new id, so an auto close timer from an earlier opening does nothing.
-		StartCoroutine (AutoCloser (++tmpID));
+		StartCoroutine (AutoCloser (++popID));
 	}
     
 	
@@ -171,7 +171,7 @@ public class StageClearResultPop : PopupWindow
 		yield return new WaitForSeconds (AUTO_CLOSE_TIME);
 
 		// Closes only if the popup wasn't reopened or closed meanwhile.
-		if (myID == tmpID && state == PopupWindow.State.Pop) {
+		if (myID == popID && state == PopupWindow.State.Pop) {
 			Close ();
 		}
 	}
