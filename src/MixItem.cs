@@ -174,22 +174,22 @@ public class MixItem : UIDynamicListItem
 
         switch ((int)data.id)
         {
-            case 1: //무작위 워프
+            case (int)MixInfo.MixtureID.RuneStone_1: //무작위 워프
                 Manager<GameMgr>.Instance.Warp(UserData.record.GetRandomWarpPoint());
                 break;
 
-            case 2: //보스 워프
+            case (int)MixInfo.MixtureID.RuneStone_2: //보스 워프
                 Manager<GameMgr>.Instance.Warp(UserData.record.bossPosition);
                 break;
 
-            case 3: //이벤트 워프
+            case (int)MixInfo.MixtureID.RuneStone_3: //이벤트 워프
                 Manager<GameMgr>.Instance.Warp(UserData.record.GetEventPointNearPlayer());
                 break;
 
-            case 4: //도입부 지우기
-            case 5: //중반부 지우기
-            case 6: //후반부 지우기
-            case 7: //초반부 지우기
+            case (int)MixInfo.MixtureID.BubbleGun: //도입부 지우기
+            case (int)MixInfo.MixtureID.PowerBoard: //중반부 지우기
+            case (int)MixInfo.MixtureID.GoldenArmor: //후반부 지우기
+            case (int)MixInfo.MixtureID.Nitro: //초반부 지우기
                 // Only the item recipes can fail here; returning skips UseItems so materials are
                 // kept at the hold limit.
                 if (!data.AddItem(1))
@@ -200,25 +200,25 @@ public class MixItem : UIDynamicListItem
                 UpdateCount();
                 break;
 
-            case 8: //10분 동안 모든 히어로 2배속
+            case (int)MixInfo.MixtureID.DoubleSpeed: //10분 동안 모든 히어로 2배속
                 Manager<GameMgr>.Instance.BuyDoubleSpeed(0, new System.TimeSpan(0, 10, 0));
                 break;
 
-            case 9: //1시간 동안 자동 진행
+            case (int)MixInfo.MixtureID.HolyWater: //1시간 동안 자동 진행
                 UserData.heroses.BuyAutoTime(new System.TimeSpan(1, 0, 0));
                 break;
 
-            case 10: //1시간 동안 골드 2배
+            case (int)MixInfo.MixtureID.MoneyMultiplier: //1시간 동안 골드 2배
                 UserData.money.BuyGoldMultiplier(new System.TimeSpan(1, 0, 0));
                 Manager<GameMgr>.Instance.display.buffTimerMgr.On(BuffSkillType.GoldOutput, 0, UserData.money.GoldMultipleEndTime);
                 break;
 
-            case 11: //10분 동안 스마트 패스
+            case (int)MixInfo.MixtureID.SmartPath: //10분 동안 스마트 패스
                 UserData.record.buffSmartPath.Buy(0, new System.TimeSpan(0, 10, 0));
                 Manager<GameMgr>.Instance.display.buffTimerMgr.On(BuffSkillType.SmartPath, 0, UserData.record.buffSmartPath.endTime);
                 break;
 
-            case 12: //스킬 버튼 쿨다운 원상복귀
+            case (int)MixInfo.MixtureID.SkillCooldown: //스킬 버튼 쿨다운 원상복귀
                 Manager<SkillButtonMgr>.Instance.RefreshCooldown();
                 break;
 

@@ -104,7 +104,7 @@ public class TitleMgr : Manager<TitleMgr> {
     }
 
     private void OnFinishPrologue() {
-        PlayerPrefs.SetInt("IS_SHOW_PROLOGUE", 0);
+        PlayerPrefs.SetInt(SaveOptionKey.SHOW_PROLOGUE, 0);
         LoadMain();
     }
 
@@ -115,7 +115,7 @@ public class TitleMgr : Manager<TitleMgr> {
             }
         }
         touchObj.SetActive(false);
-        bool isShowPrologue = (PlayerPrefs.GetInt("IS_SHOW_PROLOGUE", 1) == 1);
+        bool isShowPrologue = (PlayerPrefs.GetInt(SaveOptionKey.SHOW_PROLOGUE, 1) == 1);
         if (isShowPrologue) {
             prologue.Play(OnFinishPrologue);
         }
